@@ -196,7 +196,7 @@ namespace ChartUtil.Demo
             flag = true;
             _level = GameState.GetData<IntType>(gameStateTableName, globals, "level").Value;
             level = _level;
-            OrderedDictionary<string, DataboxObject.DatabaseEntry> tempEntries;
+            Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> tempEntries;
             tempEntries = PluckingManagement.GetEntriesFromTable(pluckingTableName);
             noOfButtons = tempEntries.Count;
 

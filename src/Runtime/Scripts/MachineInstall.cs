@@ -222,7 +222,7 @@ namespace ChartUtil.Demo
             _LeafLoop = GetComponent<LeafLoop>();
             _sfxPlay = GetComponent<sfxPlay>();
 
-            OrderedDictionary<string, DataboxObject.DatabaseEntry> database =
+            Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> database =
             LeafChemicalsStatic.GetEntriesFromTable(leafChemicalsStaticTableName);
 
             count = database.Count;

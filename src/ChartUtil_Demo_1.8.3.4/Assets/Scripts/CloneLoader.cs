@@ -164,7 +164,7 @@ namespace ChartUtil.Demo
             _level = GameState.GetData<IntType>(gameStateTableName, globals, "level");
             level = _level.Value;
 
-            OrderedDictionary<string, DataboxObject.DatabaseEntry> cloneData;
+            Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> cloneData;
             cloneData = CloneProperties.GetEntriesFromTable(clonePropertiesTableName);
             noOfCloneButtons = cloneData.Count;
             for (int i = 1; i <= noOfCloneButtons; i++)

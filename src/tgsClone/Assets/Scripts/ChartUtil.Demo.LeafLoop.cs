@@ -524,10 +524,10 @@ namespace ChartUtil.Demo {
     public void updateData() {
 
       //Check how many DataBoxObject Entries thre are in the LeafCompoundTable
-      OrderedDictionary<string, DataboxObject.DatabaseEntry> LeafChemicalsDict = LeafChemicalsStatic.GetEntriesFromTable(leafChemicalsStaticTableName);
+      Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> LeafChemicalsDict = LeafChemicalsStatic.GetEntriesFromTable(leafChemicalsStaticTableName);
       count = LeafChemicalsDict.Count;
 
-      OrderedDictionary<string, DataboxObject.DatabaseEntry> factorySlotsDict = FactorySlots.GetEntriesFromTable(factorySlotsTableName);
+      Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> factorySlotsDict = FactorySlots.GetEntriesFromTable(factorySlotsTableName);
       factoryCount = factorySlotsDict.Count;
       //Check for hoopers with leaves and update moisture, kgs, color and box if they are updated.
 
@@ -1396,7 +1396,7 @@ namespace ChartUtil.Demo {
 
               if (_entryName.Contains("leafCollection0")) {
                 _valI = GameState.GetData<IntType>(gameStateTableName, globals, "workers");
-                int currWorker = _valI.Value;
+                currWorker = _valI.Value;
                 currWorker -= 1;
                 GameState.SetData<IntType>(gameStateTableName, globals, "workers", new IntType(currWorker));
 
@@ -1606,7 +1606,7 @@ namespace ChartUtil.Demo {
       _skipTrash.SetActive(true);
       _cancelSkip.SetActive(true);
       playing = false;
-      OrderedDictionary<string, DataboxObject.DatabaseEntry> LeafProperties_DataDict = LeafProperties.GetEntriesFromTable(leafPropertiesTableName);
+      Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> LeafProperties_DataDict = LeafProperties.GetEntriesFromTable(leafPropertiesTableName);
       bool allLeavesReady = true;
       foreach (string key in LeafProperties_DataDict.Keys) {
         _valB = LeafProperties.GetData<BoolType>(leafPropertiesTableName, key, "ready");
@@ -1670,7 +1670,7 @@ namespace ChartUtil.Demo {
       _skipTrash.SetActive(false);
       _cancelSkip.SetActive(false);
       playing = false;
-      OrderedDictionary<string, DataboxObject.DatabaseEntry> LeafProperties_DataDict = LeafProperties.GetEntriesFromTable(leafPropertiesTableName);
+      Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> LeafProperties_DataDict = LeafProperties.GetEntriesFromTable(leafPropertiesTableName);
       bool allLeavesReady = true;
       foreach (string key in LeafProperties_DataDict.Keys) {
         _valB = LeafProperties.GetData<BoolType>(leafPropertiesTableName, key, "ready");

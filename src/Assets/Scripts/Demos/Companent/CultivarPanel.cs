@@ -133,7 +133,7 @@ public class CultivarPanel : MonoBehaviour
         flag = true;
         _level = GameState.GetData<IntType>(gameStateTableName, globals, "level");
         level = _level.Value;
-        OrderedDictionary<string, DataboxObject.DatabaseEntry> ab = CloneProperties.GetEntriesFromTable(clonePropertiesTableName);
+        Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> ab = CloneProperties.GetEntriesFromTable(clonePropertiesTableName);
         noOfCloneButtons = ab.Count;
         for(int a=1; a<=noOfCloneButtons; a++){
             buttonID = "clone"+a.ToString();

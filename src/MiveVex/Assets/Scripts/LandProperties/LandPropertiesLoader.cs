@@ -150,7 +150,7 @@ namespace ChartUtil.Demo
             flag = true;
             _level = GameState.GetData<IntType>(gameStateTableName, globals, "level");
             level = _level.Value;
-            OrderedDictionary<string, DataboxObject.DatabaseEntry> entries= LandManagement.GetEntriesFromTable(landManagementTableName);
+            Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> entries= LandManagement.GetEntriesFromTable(landManagementTableName);
             noOfLandTreatmentButtons = entries.Count;
             for (int i = 1; i <= noOfLandTreatmentButtons; i++) {
                 

@@ -158,7 +158,7 @@ public DataboxObject LeafProperties;
         
 		////// Now access count of compounds
 
-		OrderedDictionary<string, DataboxObject.DatabaseEntry> dataEntriesstaticLeaf = LeafChemicalsStatic.GetEntriesFromTable(leafChemicalsStaticTableName);
+		Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> dataEntriesstaticLeaf = LeafChemicalsStatic.GetEntriesFromTable(leafChemicalsStaticTableName);
 
 		count = dataEntriesstaticLeaf.Count;
     }

@@ -1,0 +1,159 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using ChartUtil.Demo;
+using Databox;
+using UnityEngine;
+
+namespace Play
+{
+    /// <summary>Builds a scene's objects as the scene file would have: the roots with their components, then each
+    /// serialized field wired, generically: the settings and database assets; an object (or an array of them,
+    /// elements named with their index) named after the field, made under the object that holds the field, or the
+    /// child of that name already there; prefabs as assets; blank sprites and clips. Scenes.cs gives what a field's
+    /// name can't: array lengths, children, values, links to other objects, and objects that start inactive.</summary>
+    public class Builder
+    {
+        /// <summary>Keys are "Type.field" or "field". Lengths of arrays (and of lists the scene fills).</summary>
+        public Dictionary<string, int> Lengths = new Dictionary<string, int>();
+        /// <summary>Children of the object made for a field: "a/b:Component,Component" (":Component" for the object itself).</summary>
+        public Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
+        /// <summary>Values the scene sets, by the index of the object in its array (-1 outside one); null leaves the field empty.</summary>
+        public Dictionary<string, Func<int, object>> Values = new Dictionary<string, Func<int, object>>();
+        /// <summary>Fields that hold an object made elsewhere: a path from a scene root, {i} for the array index.</summary>
+        public Dictionary<string, string> Links = new Dictionary<string, string>();
+        /// <summary>The name of the object made for a field, where it differs from the field's name.</summary>
+        public Dictionary<string, string> Names = new Dictionary<string, string>();
+
+        readonly List<Action> linking = new List<Action>();
+
+        /// <summary>The engine components a scene's objects carry for the code that asks for them.</summary>
+        static readonly HashSet<Type> onDemand = new HashSet<Type>
+        {
+            typeof(CanvasGroup), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.RawImage), typeof(UnityEngine.UI.Text),
+            typeof(UnityEngine.UI.Slider), typeof(UnityEngine.UI.Toggle), typeof(TMPro.TextMeshProUGUI), typeof(TMPro.TextMeshPro), typeof(TMPro.TMP_InputField),
+            typeof(Animator), typeof(Renderer), typeof(SpriteRenderer), typeof(LineRenderer), typeof(MeshRenderer), typeof(AudioSource),
+            typeof(UnityEngine.Rendering.SortingGroup), typeof(UnityEngine.Experimental.Rendering.Universal.Light2D),
+        };
+
+        public static Component Provide(GameObject go, Type type) { return onDemand.Contains(type) ? go.AddComponent(type) : null; }
+
+        static readonly HashSet<Type> blankAssets = new HashSet<Type> { typeof(Sprite), typeof(Texture2D), typeof(Texture), typeof(AudioClip), typeof(Material) };
+
+        public GameObject Root(string name, params Type[] components)
+        {
+            var go = new GameObject(name);
+            Add(go, components, -1);
+            return go;
+        }
+
+        public void Add(GameObject go, IEnumerable<Type> components, int index)
+        {
+            var added = components.Select(t => go.GetComponent(t) ?? go.AddComponent(t)).ToList();
+            foreach (var c in added.Where(c => c.GetType().Assembly == typeof(UIManager).Assembly)) Wire(c, index);
+        }
+
+        /// <summary>Links the fields that point elsewhere, once every object is made.</summary>
+        public void Finish()
+        {
+            foreach (var link in linking) link();
+            linking.Clear();
+        }
+
+        static T Find<T>(Dictionary<string, T> table, Component c, string field, out bool found)
+        {
+            for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                if (table.TryGetValue(t.Name + "." + field, out var v)) { found = true; return v; }
+            found = table.TryGetValue(field, out var w);
+            return w;
+        }
+
+        static IEnumerable<FieldInfo> Serialized(Type type)
+        {
+            for (var t = type; t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly && !f.IsDefined(typeof(HideInInspector)) && !f.IsNotSerialized)
+                        yield return f;
+        }
+
+        static bool IsObject(Type t) { return typeof(UnityEngine.Object).IsAssignableFrom(t); }
+
+        void Wire(Component c, int index)
+        {
+            foreach (var f in Serialized(c.GetType()))
+            {
+                var value = Find(Values, c, f.Name, out bool hasValue);
+                if (hasValue) { f.SetValue(c, value?.Invoke(index)); continue; }
+                var link = Find(Links, c, f.Name, out bool hasLink);
+                if (hasLink) { linking.Add(() => f.SetValue(c, Linked(link, f.FieldType, index))); continue; }
+                var ft = f.FieldType;
+                if (ft == typeof(TGSScriptableObjects)) f.SetValue(c, Assets.Settings);
+                else if (ft == typeof(DataboxObject)) f.SetValue(c, Assets.Database(f.Name));
+                else if (ft.IsArray && IsObject(ft.GetElementType()))
+                {
+                    int n = Find(Lengths, c, f.Name, out _);
+                    var array = Array.CreateInstance(ft.GetElementType(), n);
+                    for (int i = 0; i < n; i++) array.SetValue(Make(c, f.Name, f.Name + i, ft.GetElementType(), i), i);
+                    f.SetValue(c, array);
+                }
+                else if (IsObject(ft) && f.GetValue(c) == null) f.SetValue(c, Make(c, f.Name, f.Name, ft, -1));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsObject(ft.GetGenericArguments()[0]))
+                {
+                    int n = Find(Lengths, c, f.Name, out bool hasLength);
+                    if (!hasLength) continue;
+                    var list = (IList)Activator.CreateInstance(ft);
+                    for (int i = 0; i < n; i++) list.Add(Make(c, f.Name, f.Name + i, ft.GetGenericArguments()[0], i));
+                    f.SetValue(c, list);
+                }
+            }
+        }
+
+        object Linked(string path, Type type, int index)
+        {
+            var go = Session.Find(path.Replace("{i}", index.ToString()));
+            return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+        }
+
+        UnityEngine.Object Make(Component holder, string field, string name, Type type, int index)
+        {
+            if (blankAssets.Contains(type)) return (UnityEngine.Object)Activator.CreateInstance(type);
+            var objName = Find(Names, holder, field, out bool renamed);
+            if (renamed) name = index < 0 ? objName : objName + index;
+            var children = Find(Children, holder, field, out _);
+            GameObject go;
+            if (field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
+                go = EngineLoop.Asset(() => Object(name, children, type, index));
+            else
+            {
+                var host = holder.transform;
+                var existing = host.Cast<Transform>().FirstOrDefault(t => string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase));
+                go = existing != null ? existing.gameObject : Object(name, children, type, index);
+                if (existing == null) go.transform.SetParent(host, false);
+                else if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && go.GetComponent(type) == null) Add(go, new[] { type }, index);
+            }
+            return type == typeof(GameObject) ? go : (UnityEngine.Object)go.GetComponent(type);
+        }
+
+        /// <summary>A new object with the children "a/b:Component,Component" and, if the type is a component, that component.</summary>
+        public GameObject Object(string name, string[] children, Type type, int index)
+        {
+            var go = new GameObject(name);
+            foreach (var spec in children ?? new string[0])
+            {
+                var parts = spec.Split(':');
+                var t = go.transform;
+                foreach (var step in parts[0].Split('/', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var next = t.Find(step);
+                    if (next == null) { next = new GameObject(step).transform; next.SetParent(t, false); }
+                    t = next;
+                }
+                if (parts.Length > 1) Add(t.gameObject, parts[1].Split(',').Select(Assets.TypeNamed), index);
+            }
+            if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform)) Add(go, new[] { type }, index);
+            return go;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using ChartUtil.Demo;
+using UnityEngine;
+
+namespace Play
+{
+    /// <summary>The scenes the game loads (menu, cutscene1..cutscene4, level) and the prefabs that Resources gives.</summary>
+    public static partial class Scenes
+    {
+        public static void Build(string name)
+        {
+            var b = new Builder();
+            if (name == "menu") Menu(b);
+            else if (name.StartsWith("cutscene")) CutScene(b, int.Parse(name.Substring(8)));
+            else if (name == "level") Level(b);
+            else throw new ArgumentException("no scene " + name);
+            b.Finish();
+        }
+
+        static void Menu(Builder b)
+        {
+            foreach (var slots in new[] { "newGameSlots", "newGameSlotsRecycle", "loadGameSlots" })
+            {
+                b.Lengths[slots] = 5;
+                b.Children[slots] = new[] { ":GameSlotButton", "Name" };
+            }
+            b.Children["saveNameButton"] = b.Children["DeleteWarningYesButton"] = new[] { ":GameSlotButton" };
+            b.Values["GameSlotButton.ID"] = i => Math.Max(i, 0);
+            b.Children["languagePanel"] = Enumerable.Range(0, 5).Select(i => "LangButtons/Lang" + i + "/Tick").ToArray();
+            b.Children["gameQuality"] = b.Children["fullScreenMode"] = b.Children["audioEnable"] = new[] { ":bl_SingleSettingsBinding" };
+            b.Values["bl_SingleSettingsBinding.optionsNames"] = i => new string[6];
+            b.Lengths["MenuLocalization.UITexts"] = 1;
+            b.Values["MenuLocalization.localizationTextID"] = i => new[] { 1 };
+            b.Lengths["sfxPlay.clips"] = 5;
+            b.Root("GameManager", typeof(Menu), typeof(MenuLocalization), typeof(sfxPlay));
+        }
+
+        static void CutScene(Builder b, int n)
+        {
+            throw new NotImplementedException("cutscene" + n);
+        }
+
+        static void Level(Builder b)
+        {
+            throw new NotImplementedException("level");
+        }
+
+        public static void RegisterPrefabs()
+        {
+        }
+    }
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Play
+{
+    /// <summary>One run of the game: a fresh engine with the menu scene loaded, driven by typed commands
+    /// (call, type, wait, show, quit) that do what a player's click, hover, drop or typing does.</summary>
+    public class Session
+    {
+        public const float FrameTime = 1f / 30f;
+
+        public Session(string saveFolder, string scene = "menu")
+        {
+            EngineLoop.Reset();
+            Assets.Reset();
+            Application.persistentDataPath = saveFolder;
+            EngineLoop.SceneBuilder = Scenes.Build;
+            GameObject.ComponentProvider = Builder.Provide;
+            EngineLoop.LoadNow(scene);
+            EngineLoop.Frame(FrameTime);
+        }
+
+        /// <summary>Runs one command line; false when the player quits.</summary>
+        public bool Execute(string line)
+        {
+            var words = Split(line);
+            if (words.Count == 0 || words[0].StartsWith("#")) return true;
+            switch (words[0])
+            {
+                case "quit": return false;
+                case "wait": EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture), FrameTime); break;
+                case "show": Print(Show(Find(words[1]))); break;
+                case "type": EngineLoop.Guard(() => Type(Find(words[1]), string.Join(" ", words.Skip(2)))); EngineLoop.Frame(FrameTime); break;
+                case "call": EngineLoop.Guard(() => Call(Find(words[1]), words[2], words[3], words.Skip(4).ToArray())); EngineLoop.Frame(FrameTime); break;
+                default: Print("unknown command: " + words[0]); break;
+            }
+            return true;
+        }
+
+        static void Print(string text) { Debug.Sink(text); }
+
+        static List<string> Split(string line)
+        {
+            var words = new List<string>();
+            var sb = new StringBuilder();
+            bool quoted = false, any = false;
+            foreach (char ch in line.Trim())
+            {
+                if (ch == '"') { quoted = !quoted; any = true; }
+                else if (ch == ' ' && !quoted) { if (any) words.Add(sb.ToString()); sb.Clear(); any = false; }
+                else { sb.Append(ch); any = true; }
+            }
+            if (any) words.Add(sb.ToString());
+            return words;
+        }
+
+        /// <summary>The object at a path from a scene root, like GameManager/newGameSlots0/Name.</summary>
+        public static GameObject Find(string path)
+        {
+            var parts = path.Split(new[] { '/' }, 2);
+            var root = EngineLoop.Roots().FirstOrDefault(r => r.name == parts[0]);
+            var t = root == null ? null : parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+            if (t == null) throw new ArgumentException("no object " + path);
+            return t.gameObject;
+        }
+
+        static Component ComponentOf(GameObject go, string typeName)
+        {
+            return go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName)
+                ?? go.GetComponent(Assets.TypeNamed(typeName))
+                ?? throw new ArgumentException("no " + typeName + " on " + go.name);
+        }
+
+        /// <summary>A click, hover, drop or drag: the named method, event or settable property of the component.</summary>
+        public static void Call(GameObject go, string typeName, string member, string[] args)
+        {
+            var c = ComponentOf(go, typeName);
+            var type = c.GetType();
+            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            var method = type.GetMethods(flags).FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length);
+            if (method != null)
+            {
+                var result = method.Invoke(c, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+                if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+                return;
+            }
+            var prop = type.GetProperty(member, flags);
+            var field = type.GetField(member, flags);
+            object value = prop != null ? prop.GetValue(c) : field?.GetValue(c);
+            var invoke = value?.GetType().GetMethod("Invoke");
+            if (invoke != null && invoke.GetParameters().Length == args.Length)
+                invoke.Invoke(value, invoke.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
+            else if (prop != null && prop.CanWrite && args.Length == 1) prop.SetValue(c, Convert(args[0], prop.PropertyType));
+            else if (field != null && args.Length == 1) field.SetValue(c, Convert(args[0], field.FieldType));
+            else throw new ArgumentException("no " + member + " with " + args.Length + " arguments on " + typeName);
+        }
+
+        static object Convert(string text, System.Type type)
+        {
+            if (type == typeof(string)) return text;
+            if (type == typeof(GameObject)) return Find(text);
+            if (typeof(Component).IsAssignableFrom(type)) { var go = Find(text); return type == typeof(Transform) ? go.transform : go.GetComponent(type); }
+            if (type.IsEnum) return Enum.Parse(type, text);
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Types into the input field on the object, one character after another, as a player does.</summary>
+        static void Type(GameObject go, string text)
+        {
+            var input = go.GetComponent<TMPro.TMP_InputField>();
+            input.text = "";
+            foreach (char ch in text) input.text += ch;
+        }
+
+        /// <summary>The object's active subtree as a player sees it.</summary>
+        public static string Show(GameObject go)
+        {
+            var sb = new StringBuilder();
+            Show(go.transform, 0, sb);
+            return sb.ToString().TrimEnd();
+        }
+
+        static void Show(Transform t, int depth, StringBuilder sb)
+        {
+            if (!t.gameObject.activeSelf) return;
+            var parts = t.gameObject.GetComponents<Component>().Select(Describe).Where(d => d != null);
+            sb.Append(new string(' ', depth * 2)).Append(t.name);
+            foreach (var p in parts) sb.Append("  [").Append(p).Append(']');
+            sb.AppendLine();
+            foreach (Transform child in t) Show(child, depth + 1, sb);
+        }
+
+        static string Describe(Component c)
+        {
+            switch (c)
+            {
+                case TMPro.TMP_Text t: return "\"" + t.text + "\"";
+                case UnityEngine.UI.Text t: return "\"" + t.text + "\"";
+                case TMPro.TMP_InputField f: return "input \"" + f.text + "\"" + (f.interactable ? "" : " off");
+                case UnityEngine.UI.Slider s: return "slider " + s.value + " of " + s.minValue + ".." + s.maxValue;
+                case UnityEngine.UI.Toggle t: return "toggle " + (t.isOn ? "on" : "off");
+                case UnityEngine.UI.Selectable s: return s.GetType().Name + (s.interactable ? "" : " off");
+                case UnityEngine.UI.Image i: return i.fillAmount < 1 ? "fill " + i.fillAmount.ToString("0.##") : null;
+                case CanvasGroup g: return "alpha " + g.alpha + (g.interactable ? "" : " off");
+                case Animator a: return a.lastTrigger == null ? null : "anim " + a.lastTrigger;
+                case ChartUtil.Chart chart: return "chart " + string.Join(" | ", chart.chartData.series.Select(se =>
+                    se.name + ": " + string.Join(" ", se.data.Select(d => d.value.ToString("0.##")))));
+                case Transform _: return null;
+                case MonoBehaviour m when m.GetType().Assembly == typeof(ChartUtil.Demo.UIManager).Assembly: return m.GetType().Name;
+                default: return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Plays the UI sound effects (missing from the first commit; rebuilt from its uses).
+using UnityEngine;
+
+namespace ChartUtil.Demo
+{
+    public class sfxPlay : MonoBehaviour
+    {
+        public AudioSource audioSource;
+        public AudioClip[] clips;
+
+        public void sfxButton(int ID)
+        {
+            audioSource.PlayOneShot(clips[ID - 1]);
+        }
+    }
+}

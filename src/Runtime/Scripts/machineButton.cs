@@ -1,0 +1,23 @@
+// A machine of the machine catalogue (missing from the first commit; rebuilt from MachineInstall's uses).
+using UnityEngine;
+
+namespace ChartUtil.Demo
+{
+    public class machineButton : MonoBehaviour
+    {
+        public int ID;
+        private GameObject gameManager;
+        private MachineInstall _machineInstall;
+
+        void Start()
+        {
+            gameManager = GameObject.Find("GameManager");
+            _machineInstall = gameManager.GetComponent<MachineInstall>();
+        }
+
+        public void MachineButton()
+        {
+            _machineInstall.MachineButtonClicked(ID);
+        }
+    }
+}
