@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using ChartUtil;
 using ChartUtil.Demo;
 using Databox;
 using UnityEngine;
@@ -18,14 +20,20 @@ namespace Play
     {
         /// <summary>Keys are "Type.field" or "field". Lengths of arrays (and of lists the scene fills).</summary>
         public Dictionary<string, int> Lengths = new Dictionary<string, int>();
-        /// <summary>Children of the object made for a field: "a/b:Component,Component" (":Component" for the object itself).</summary>
+        /// <summary>Children of the object made for a field: "a/b:Component,Component" (":Component" for the object itself);
+        /// a last step "name[N]" makes name1..nameN, their components wired with the indices 0..N-1.</summary>
         public Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
         /// <summary>Values the scene sets, by the index of the object in its array (-1 outside one); null leaves the field empty.</summary>
         public Dictionary<string, Func<int, object>> Values = new Dictionary<string, Func<int, object>>();
-        /// <summary>Fields that hold an object made elsewhere: a path from a scene root, {i} for the array index.</summary>
+        /// <summary>Fields that hold an object made elsewhere: a path from a scene root, {i} (or {i+10}) for the array index.</summary>
         public Dictionary<string, string> Links = new Dictionary<string, string>();
-        /// <summary>The name of the object made for a field, where it differs from the field's name.</summary>
+        /// <summary>The name of the object made for a field, where it differs from the field's name: "a/name" makes it
+        /// under the child a of the holder; array elements get their index appended, or put where "{n}" (index+1) is.</summary>
         public Dictionary<string, string> Names = new Dictionary<string, string>();
+        /// <summary>The shape of a chart made for a field: categories, series, points in each series.</summary>
+        public Dictionary<string, int[]> Charts = new Dictionary<string, int[]>();
+        /// <summary>Names of the scene's objects that start inactive.</summary>
+        public HashSet<string> Inactive = new HashSet<string>();
 
         readonly List<Action> linking = new List<Action>();
 
@@ -52,7 +60,7 @@ namespace Play
         public void Add(GameObject go, IEnumerable<Type> components, int index)
         {
             var added = components.Select(t => go.GetComponent(t) ?? go.AddComponent(t)).ToList();
-            foreach (var c in added.Where(c => c.GetType().Assembly == typeof(UIManager).Assembly)) Wire(c, index);
+            foreach (var c in added) Wire(c, index);
         }
 
         /// <summary>Links the fields that point elsewhere, once every object is made.</summary>
@@ -60,6 +68,14 @@ namespace Play
         {
             foreach (var link in linking) link();
             linking.Clear();
+            foreach (var r in EngineLoop.Roots()) Deactivate(r.transform);
+        }
+
+        /// <summary>Sets the objects named in Inactive inactive, under t.</summary>
+        public void Deactivate(Transform t)
+        {
+            foreach (Transform child in t) Deactivate(child);
+            if (Inactive.Contains(t.name)) t.gameObject.SetActive(false);
         }
 
         static T Find<T>(Dictionary<string, T> table, Component c, string field, out bool found)
@@ -112,7 +128,7 @@ namespace Play
 
         object Linked(string path, Type type, int index)
         {
-            var go = Session.Find(path.Replace("{i}", index.ToString()));
+            var go = Session.Find(Regex.Replace(path, @"\{i([+-]\d+)?\}", m => (index + (m.Groups[1].Success ? int.Parse(m.Groups[1].Value) : 0)).ToString()));
             return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
         }
 
@@ -120,20 +136,43 @@ namespace Play
         {
             if (blankAssets.Contains(type)) return (UnityEngine.Object)Activator.CreateInstance(type);
             var objName = Find(Names, holder, field, out bool renamed);
-            if (renamed) name = index < 0 ? objName : objName + index;
+            if (renamed) name = objName.Contains("{n}") ? objName.Replace("{n}", (index + 1).ToString()) : index < 0 ? objName : objName + index;
             var children = Find(Children, holder, field, out _);
+            var host = holder.transform;
+            int slash = name.LastIndexOf('/');
+            if (slash >= 0) { host = Path(host, name.Substring(0, slash)); name = name.Substring(slash + 1); }
             GameObject go;
             if (field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
                 go = EngineLoop.Asset(() => Object(name, children, type, index));
             else
             {
-                var host = holder.transform;
                 var existing = host.Cast<Transform>().FirstOrDefault(t => string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase));
                 go = existing != null ? existing.gameObject : Object(name, children, type, index);
                 if (existing == null) go.transform.SetParent(host, false);
                 else if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && go.GetComponent(type) == null) Add(go, new[] { type }, index);
             }
+            var shape = Find(Charts, holder, field, out bool isChart);
+            if (isChart) Shape(go.GetComponent<Chart>(), shape);
             return type == typeof(GameObject) ? go : (UnityEngine.Object)go.GetComponent(type);
+        }
+
+        static void Shape(Chart chart, int[] shape)
+        {
+            if (chart.chartData.series.Count > 0) return;
+            chart.chartData.categories.AddRange(Enumerable.Repeat("", shape[0]));
+            for (int s = 0; s < shape[1]; s++)
+                chart.chartData.series.Add(new Series { name = "series" + s, data = Enumerable.Range(0, shape[2]).Select(x => new Data(0, x)).ToList() });
+        }
+
+        static Transform Path(Transform t, string path)
+        {
+            foreach (var step in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var next = t.Find(step);
+                if (next == null) { next = new GameObject(step).transform; next.SetParent(t, false); }
+                t = next;
+            }
+            return t;
         }
 
         /// <summary>A new object with the children "a/b:Component,Component" and, if the type is a component, that component.</summary>
@@ -143,14 +182,13 @@ namespace Play
             foreach (var spec in children ?? new string[0])
             {
                 var parts = spec.Split(':');
-                var t = go.transform;
-                foreach (var step in parts[0].Split('/', StringSplitOptions.RemoveEmptyEntries))
+                var many = Regex.Match(parts[0], @"^(.*)\[(\d+)\]$");
+                int n = many.Success ? int.Parse(many.Groups[2].Value) : 1;
+                for (int k = 0; k < n; k++)
                 {
-                    var next = t.Find(step);
-                    if (next == null) { next = new GameObject(step).transform; next.SetParent(t, false); }
-                    t = next;
+                    var t = Path(go.transform, many.Success ? many.Groups[1].Value + (k + 1) : parts[0]);
+                    if (parts.Length > 1) Add(t.gameObject, parts[1].Split(',').Select(Assets.TypeNamed), many.Success ? k : index);
                 }
-                if (parts.Length > 1) Add(t.gameObject, parts[1].Split(',').Select(Assets.TypeNamed), index);
             }
             if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform)) Add(go, new[] { type }, index);
             return go;

@@ -25,29 +25,18 @@ namespace Play
                 b.Lengths[slots] = 5;
                 b.Children[slots] = new[] { ":GameSlotButton", "Name" };
             }
+            b.Children["newGameSlotsRecycle"] = new[] { ":GameSlotButton" };
             b.Children["saveNameButton"] = b.Children["DeleteWarningYesButton"] = new[] { ":GameSlotButton" };
             b.Values["GameSlotButton.ID"] = i => Math.Max(i, 0);
             b.Children["languagePanel"] = Enumerable.Range(0, 5).Select(i => "LangButtons/Lang" + i + "/Tick").ToArray();
             b.Children["gameQuality"] = b.Children["fullScreenMode"] = b.Children["audioEnable"] = new[] { ":bl_SingleSettingsBinding" };
             b.Values["bl_SingleSettingsBinding.optionsNames"] = i => new string[6];
-            b.Lengths["MenuLocalization.UITexts"] = 1;
-            b.Values["MenuLocalization.localizationTextID"] = i => new[] { 1 };
+            var textIDs = new[] { 1, 2, 3, 4, 5, 6, 7, 9, 10, 11, 12, 13, 14 };
+            b.Lengths["MenuLocalization.UITexts"] = textIDs.Length;
+            b.Values["MenuLocalization.localizationTextID"] = i => textIDs;
             b.Lengths["sfxPlay.clips"] = 5;
             b.Root("GameManager", typeof(Menu), typeof(MenuLocalization), typeof(sfxPlay));
         }
 
-        static void CutScene(Builder b, int n)
-        {
-            throw new NotImplementedException("cutscene" + n);
-        }
-
-        static void Level(Builder b)
-        {
-            throw new NotImplementedException("level");
-        }
-
-        public static void RegisterPrefabs()
-        {
-        }
     }
 }

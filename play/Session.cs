@@ -16,10 +16,13 @@ namespace Play
     {
         public const float FrameTime = 1f / 30f;
 
-        public Session(string saveFolder, string scene = "menu")
+        /// <summary>A fresh engine in the scene; setup runs once the assets are made, before the scene is built
+        /// (a test may turn the demo off there to reach a release-only path).</summary>
+        public Session(string saveFolder, string scene = "menu", Action setup = null)
         {
             EngineLoop.Reset();
             Assets.Reset();
+            setup?.Invoke();
             Application.persistentDataPath = saveFolder;
             EngineLoop.SceneBuilder = Scenes.Build;
             GameObject.ComponentProvider = Builder.Provide;

@@ -37,11 +37,11 @@ namespace Databox
             return null;
         }
 
+        /// <summary>Sets (or adds) a field of an entry; an entry that does not exist is not made.</summary>
         public void SetData<T>(string tableID, string entryID, string valueID, T value) where T : DataboxType
         {
-            Entries(tableID).TryGetValue(entryID, out var entry);
-            if (entry == null) Entries(tableID)[entryID] = entry = new DatabaseEntry();
-            entry.data[valueID] = value;
+            if (Entries(tableID).TryGetValue(entryID, out var entry)) entry.data[valueID] = value;
+            else Debug.Log("Databox " + name + ": no entry " + tableID + "/" + entryID + " to set " + valueID);
         }
 
         public bool EntryExists(string tableID, string entryID)
@@ -81,9 +81,13 @@ namespace Databox
             else
                 foreach (var table in JsonNode.Parse(File.ReadAllText(path)).AsObject())
                     foreach (var entry in table.Value.AsObject())
-                        foreach (var field in entry.Value.AsObject())
-                            foreach (var typed in field.Value.AsObject())
-                                SetData(table.Key, entry.Key, field.Key, DataboxType.FromJson(typed.Key, typed.Value));
+                        {
+                            var e = new DatabaseEntry();
+                            foreach (var field in entry.Value.AsObject())
+                                foreach (var typed in field.Value.AsObject())
+                                    e.data[field.Key] = DataboxType.FromJson(typed.Key, typed.Value);
+                            Entries(table.Key)[entry.Key] = e;
+                        }
             OnDatabaseLoaded?.Invoke();
         }
 

@@ -34,6 +34,8 @@ namespace UnityEngine
         public static void Reset()
         {
             roots.Clear(); toStart.Clear(); routines.Clear(); toDestroy.Clear(); Exceptions.Clear();
+            PlayerPrefs.Clear();
+            Random.InitState(0);
             time = 0; deltaTime = 0; frameCount = 0; activeScene = ""; pendingScene = null; pendingOp = null; building = false;
         }
 

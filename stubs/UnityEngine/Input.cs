@@ -18,6 +18,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
 
+        internal static void Clear() { prefs.Clear(); }
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { prefs.Remove(key); }
         public static void SetInt(string key, int value) { prefs[key] = value; }

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Databox;
+using Play;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>A run of the game from play/ in a fresh save folder, with its log collected.</summary>
+    public sealed class GameRun : IDisposable
+    {
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "tea-" + Guid.NewGuid().ToString("N"));
+        public readonly List<string> Log = new List<string>();
+        public Session Session;
+
+        public GameRun(string scene = "menu", Action<GameRun> setup = null)
+        {
+            Debug.Sink = Log.Add;
+            Steamworks.SteamUserStats.Achieved.Clear();
+            Session = new Session(Folder, scene, () => setup?.Invoke(this));
+        }
+
+        /// <summary>Runs the commands as a player types them.</summary>
+        public GameRun Do(params string[] commands)
+        {
+            foreach (var c in commands) Session.Execute(c);
+            return this;
+        }
+
+        public GameObject Obj(string path) { return Session.Find(path); }
+        public T Get<T>(string path) { return Obj(path).GetComponent<T>(); }
+        public string Text(string path) { return Get<TMPro.TMP_Text>(path).text; }
+        public DataboxObject Db(string name) { return Assets.Database(name); }
+        public int Int(string db, string entry, string field) { return Db(db).GetData<IntType>(db, entry, field).Value; }
+        public float Float(string db, string entry, string field) { return Db(db).GetData<FloatType>(db, entry, field).Value; }
+        public bool Bool(string db, string entry, string field) { return Db(db).GetData<BoolType>(db, entry, field).Value; }
+        public string Str(string db, string entry, string field) { return Db(db).GetData<StringType>(db, entry, field).Value; }
+
+        /// <summary>No exception was thrown by the game and no data it read was missing.</summary>
+        public void Clean()
+        {
+            Assert.Empty(EngineLoop.Exceptions.Select(e => e.ToString()));
+            Assert.Empty(Log.Where(l => l.StartsWith("Databox")));
+        }
+
+        public void Dispose()
+        {
+            Debug.Sink = Console.WriteLine;
+            if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+        }
+    }
+}
