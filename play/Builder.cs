@@ -12,24 +12,33 @@ using UnityEngine;
 namespace Play
 {
     /// <summary>Builds a scene's objects as the scene file would have: the roots with their components, then each
-    /// serialized field wired, generically: the settings and database assets; an object (or an array of them,
-    /// elements named with their index) named after the field, made under the object that holds the field, or the
-    /// child of that name already there; prefabs as assets; blank sprites and clips. Scenes.cs gives what a field's
-    /// name can't: array lengths, children, values, links to other objects, and objects that start inactive.</summary>
+    /// serialized field wired, generically: the settings and database assets; strings and plain arrays never null (as
+    /// Unity serializes them); an object (or an array of them, elements named with their index) named after the field,
+    /// made under the object that holds the field, or the child of that name already there; prefabs as assets; blank
+    /// sprites and clips. Scenes.cs gives what a field's name can't: array lengths, children, values, links to other
+    /// objects, panels that hold a component's objects, chart shapes, and objects that start inactive.</summary>
     public class Builder
     {
         /// <summary>Keys are "Type.field" or "field". Lengths of arrays (and of lists the scene fills).</summary>
         public Dictionary<string, int> Lengths = new Dictionary<string, int>();
         /// <summary>Children of the object made for a field: "a/b:Component,Component" (":Component" for the object itself);
-        /// a last step "name[N]" makes name1..nameN, their components wired with the indices 0..N-1.</summary>
+        /// a step "name[N]" makes name1..nameN ("name[4,7]": name4, name7; "name[A,B]": nameA, nameB), their components
+        /// wired with the indices 0, 1, ...</summary>
         public Dictionary<string, string[]> Children = new Dictionary<string, string[]>();
         /// <summary>Values the scene sets, by the index of the object in its array (-1 outside one); null leaves the field empty.</summary>
         public Dictionary<string, Func<int, object>> Values = new Dictionary<string, Func<int, object>>();
-        /// <summary>Fields that hold an object made elsewhere: a path from a scene root, {i} (or {i+10}) for the array index.</summary>
+        /// <summary>Fields that hold an object made elsewhere: a path from a scene root, {i} (or {i+10}) for the array index,
+        /// or "path0|path1|..." one an element; a path of ".." steps goes up from the holder.</summary>
         public Dictionary<string, string> Links = new Dictionary<string, string>();
         /// <summary>The name of the object made for a field, where it differs from the field's name: "a/name" makes it
         /// under the child a of the holder; array elements get their index appended, or put where "{n}" (index+1) is.</summary>
         public Dictionary<string, string> Names = new Dictionary<string, string>();
+        /// <summary>Where the objects made for a game component's fields go, by its type: a path under the holder (a panel);
+        /// the field named like the path's last step is that object itself.</summary>
+        public Dictionary<string, string> Groups = new Dictionary<string, string>();
+        /// <summary>What the scene wires into the UI event of the object made for a field (see SceneListener):
+        /// "Component.Method args" on that object, or "path:Component.Method args"; {i} for the array index.</summary>
+        public Dictionary<string, string> Listeners = new Dictionary<string, string>();
         /// <summary>The shape of a chart made for a field: categories, series, points in each series.</summary>
         public Dictionary<string, int[]> Charts = new Dictionary<string, int[]>();
         /// <summary>Names of the scene's objects that start inactive.</summary>
@@ -71,7 +80,7 @@ namespace Play
             foreach (var r in EngineLoop.Roots()) Deactivate(r.transform);
         }
 
-        /// <summary>Sets the objects named in Inactive inactive, under t.</summary>
+        /// <summary>Sets the objects named in Inactive inactive, under t (a scene root or a prefab).</summary>
         public void Deactivate(Transform t)
         {
             foreach (Transform child in t) Deactivate(child);
@@ -103,10 +112,23 @@ namespace Play
                 var value = Find(Values, c, f.Name, out bool hasValue);
                 if (hasValue) { f.SetValue(c, value?.Invoke(index)); continue; }
                 var link = Find(Links, c, f.Name, out bool hasLink);
-                if (hasLink) { linking.Add(() => f.SetValue(c, Linked(link, f.FieldType, index))); continue; }
+                if (hasLink && f.FieldType.IsArray)
+                {
+                    var array = Array.CreateInstance(f.FieldType.GetElementType(), Find(Lengths, c, f.Name, out _));
+                    linking.Add(() => { for (int i = 0; i < array.Length; i++) array.SetValue(Linked(c.transform, link, array.GetType().GetElementType(), i), i); });
+                    f.SetValue(c, array);
+                    continue;
+                }
+                if (hasLink) { linking.Add(() => f.SetValue(c, Linked(c.transform, link, f.FieldType, index))); continue; }
                 var ft = f.FieldType;
                 if (ft == typeof(TGSScriptableObjects)) f.SetValue(c, Assets.Settings);
                 else if (ft == typeof(DataboxObject)) f.SetValue(c, Assets.Database(f.Name));
+                else if (ft == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
+                else if (ft.IsArray && !IsObject(ft.GetElementType()))
+                {
+                    int n = Find(Lengths, c, f.Name, out bool hasLength);
+                    if (hasLength || f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), n));
+                }
                 else if (ft.IsArray && IsObject(ft.GetElementType()))
                 {
                     int n = Find(Lengths, c, f.Name, out _);
@@ -126,10 +148,12 @@ namespace Play
             }
         }
 
-        object Linked(string path, Type type, int index)
+        object Linked(Transform holder, string path, Type type, int index)
         {
-            var go = Session.Find(Regex.Replace(path, @"\{i([+-]\d+)?\}", m => (index + (m.Groups[1].Success ? int.Parse(m.Groups[1].Value) : 0)).ToString()));
-            return type == typeof(GameObject) ? go : (object)go.GetComponent(type);
+            var paths = path.Split('|');
+            path = Regex.Replace(paths[Math.Min(Math.Max(index, 0), paths.Length - 1)], @"\{i([+-]\d+)?\}", m => (index + (m.Groups[1].Success ? int.Parse(m.Groups[1].Value) : 0)).ToString());
+            var go = path.StartsWith("..") ? path.Split('/').Aggregate(holder, (t, step) => step == ".." ? t.parent : t.Find(step)).gameObject : Session.Find(path);
+            return type == typeof(GameObject) ? go : type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : (object)go.GetComponent(type);
         }
 
         UnityEngine.Object Make(Component holder, string field, string name, Type type, int index)
@@ -139,11 +163,20 @@ namespace Play
             if (renamed) name = objName.Contains("{n}") ? objName.Replace("{n}", (index + 1).ToString()) : index < 0 ? objName : objName + index;
             var children = Find(Children, holder, field, out _);
             var host = holder.transform;
+            if (Groups.TryGetValue(holder.GetType().Name, out var group))
+            {
+                int cut = group.LastIndexOf('/');
+                bool self = string.Equals(group.Substring(cut + 1), name, StringComparison.OrdinalIgnoreCase);
+                host = Path(host, self ? group.Substring(0, Math.Max(cut, 0)) : group);
+            }
             int slash = name.LastIndexOf('/');
             if (slash >= 0) { host = Path(host, name.Substring(0, slash)); name = name.Substring(slash + 1); }
             GameObject go;
             if (field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
                 go = EngineLoop.Asset(() => Object(name, children, type, index));
+                Deactivate(go.transform);
+            }
             else
             {
                 var existing = host.Cast<Transform>().FirstOrDefault(t => string.Equals(t.name, name, StringComparison.OrdinalIgnoreCase));
@@ -151,6 +184,8 @@ namespace Play
                 if (existing == null) go.transform.SetParent(host, false);
                 else if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform) && go.GetComponent(type) == null) Add(go, new[] { type }, index);
             }
+            var listener = Find(Listeners, holder, field, out bool listens);
+            if (listens) SceneListener.Add(go, listener.Replace("{i}", index.ToString()));
             var shape = Find(Charts, holder, field, out bool isChart);
             if (isChart) Shape(go.GetComponent<Chart>(), shape);
             return type == typeof(GameObject) ? go : (UnityEngine.Object)go.GetComponent(type);
@@ -182,11 +217,12 @@ namespace Play
             foreach (var spec in children ?? new string[0])
             {
                 var parts = spec.Split(':');
-                var many = Regex.Match(parts[0], @"^(.*)\[(\d+)\]$");
-                int n = many.Success ? int.Parse(many.Groups[2].Value) : 1;
-                for (int k = 0; k < n; k++)
+                var many = Regex.Match(parts[0], @"^(.*?)\[([\w,]+)\](.*)$");
+                var ids = !many.Success ? new[] { "" } : many.Groups[2].Value.Contains(',') ? many.Groups[2].Value.Split(',')
+                    : Enumerable.Range(1, int.Parse(many.Groups[2].Value)).Select(k => k.ToString()).ToArray();
+                for (int k = 0; k < ids.Length; k++)
                 {
-                    var t = Path(go.transform, many.Success ? many.Groups[1].Value + (k + 1) : parts[0]);
+                    var t = Path(go.transform, many.Success ? many.Groups[1].Value + ids[k] + many.Groups[3].Value : parts[0]);
                     if (parts.Length > 1) Add(t.gameObject, parts[1].Split(',').Select(Assets.TypeNamed), many.Success ? k : index);
                 }
             }

@@ -13,6 +13,7 @@ namespace Play
             var gameManager = b.Root("GameManager", typeof(CutScene), typeof(TextAnim), typeof(sfxPlay));
             for (int c = 1; c <= 3; c++)
                 gameManager.transform.Find("_character" + c).GetComponent<CutSceneHoverButton>().ID = 12 + c;
+            gameManager.transform.Find("hover1").GetComponent<UnityEngine.CanvasGroup>().alpha = 0;
         }
     }
 }

@@ -35,7 +35,9 @@ namespace Play
             b.Lengths["MenuLocalization.UITexts"] = textIDs.Length;
             b.Values["MenuLocalization.localizationTextID"] = i => textIDs;
             b.Lengths["sfxPlay.clips"] = 5;
-            b.Root("GameManager", typeof(Menu), typeof(MenuLocalization), typeof(sfxPlay));
+            var quit = b.Root("GameManager", typeof(Menu), typeof(MenuLocalization), typeof(sfxPlay)).transform.Find("QuitGamePanel").GetComponent<CanvasGroup>();
+            quit.alpha = 0;
+            quit.interactable = quit.blocksRaycasts = false;
         }
 
     }

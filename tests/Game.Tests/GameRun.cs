@@ -32,6 +32,13 @@ namespace Game.Tests
             return this;
         }
 
+        /// <summary>Quits and starts the program again on the same save folder.</summary>
+        public GameRun Restart(string scene = "menu", Action<GameRun> setup = null)
+        {
+            Session = new Session(Folder, scene, () => setup?.Invoke(this));
+            return this;
+        }
+
         public GameObject Obj(string path) { return Session.Find(path); }
         public T Get<T>(string path) { return Obj(path).GetComponent<T>(); }
         public string Text(string path) { return Get<TMPro.TMP_Text>(path).text; }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's events (UnityEngine.Events): listeners added at run time, invoked in order.
-using System;
+// Stand-in for the Unity engine's events (UnityEngine.Events): the listeners a scene wires (persistent ones, which
+// RemoveAllListeners leaves) are invoked first, then those the code adds at run time. A copied object's event starts
+// empty: its scene wires it again, and run-time listeners are not copied.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -9,36 +10,25 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal abstract UnityEventBase Copy();
+        internal UnityEventBase Copy() { return (UnityEventBase)System.Activator.CreateInstance(GetType()); }
     }
 
     public class UnityEvent : UnityEventBase
     {
-        List<UnityAction> listeners = new List<UnityAction>();
+        readonly List<UnityAction> persistent = new List<UnityAction>(), listeners = new List<UnityAction>();
+        /// <summary>A listener wired by the scene, as the inspector wires one.</summary>
+        public void AddPersistentListener(UnityAction call) { persistent.Add(call); }
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-        internal override UnityEventBase Copy()
-        {
-            var e = (UnityEvent)MemberwiseClone();
-            e.listeners = new List<UnityAction>(listeners);
-            return e;
-        }
+        public void Invoke() { foreach (var l in persistent.ToArray()) l(); foreach (var l in listeners.ToArray()) l(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        readonly List<UnityAction<T0>> persistent = new List<UnityAction<T0>>(), listeners = new List<UnityAction<T0>>();
+        public void AddPersistentListener(UnityAction<T0> call) { persistent.Add(call); }
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke(T0 arg0) { foreach (var l in listeners.ToArray()) l(arg0); }
-        internal override UnityEventBase Copy()
-        {
-            var e = (UnityEvent<T0>)MemberwiseClone();
-            e.listeners = new List<UnityAction<T0>>(listeners);
-            return e;
-        }
+        public void Invoke(T0 arg0) { foreach (var l in persistent.ToArray()) l(arg0); foreach (var l in listeners.ToArray()) l(arg0); }
     }
 }
