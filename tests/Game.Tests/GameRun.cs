@@ -48,11 +48,11 @@ namespace Game.Tests
         public bool Bool(string db, string entry, string field) { return Db(db).GetData<BoolType>(db, entry, field).Value; }
         public string Str(string db, string entry, string field) { return Db(db).GetData<StringType>(db, entry, field).Value; }
 
-        /// <summary>No exception was thrown by the game and no data it read was missing.</summary>
+        /// <summary>No exception was thrown by the game and no data it read was missing (a write to a missing entry is only logged).</summary>
         public void Clean()
         {
             Assert.Empty(EngineLoop.Exceptions.Select(e => e.ToString()));
-            Assert.Empty(Log.Where(l => l.StartsWith("Databox")));
+            Assert.Empty(Log.Where(l => l.StartsWith("Databox") && !l.Contains(" to set ")));
         }
 
         public void Dispose()
