@@ -63,6 +63,7 @@ namespace Play
             b.Names["LevelLocalization.buttonBars"] = "ButtonBarRoot/buttonBars";
             b.Children["LevelLocalization.buttonBars"] = new[] { ":BarButton" };
             b.Values["BarButton._buttonID"] = i => i;
+            b.Listeners["LevelLocalization.buttonBars"] = "BarButton.buttonClickedManually";
             b.Links["BarButton.associatedPanel"] = string.Join("|", barPanels.Select(p => GM + "panelRoot/" + p));
             b.Links["UIManager.landButton"] = Bars + 0;
             b.Links["UIManager.pluckingButton"] = Bars + 2;
@@ -108,7 +109,7 @@ namespace Play
             b.Links["Tutorial._orderPanel"] = GM + "panelRoot/ordersPanel";
             b.Links["Tutorial.startPluckingButton"] = Pluck + "startStopPluckButton";
             b.Names["Plucking._startStopPluckButton"] = "startStopPluckButton";
-            b.Links["Tutorial.checkBoxes"] = string.Join("|", leafToggles.Select(t => Pluck + "leafCheckBoxes/" + t));
+            b.Names["Tutorial.checkBoxes"] = "panelRoot/pluckingPanel/leafButton{n}/checkBox";
             b.Links["Tutorial.checkBoxesButton"] = Pluck + "leafButton{i+1}";
             b.Lengths["Tutorial.checkBoxes"] = b.Lengths["Tutorial.checkBoxesButton"] = 6;
             b.Names["DayProgress._dayprogress"] = "dayProgressButton";
@@ -130,6 +131,9 @@ namespace Play
             b.Links["Tutorial._dropSlider"] = GM + "_weightSliderPanel/_weightSlider";
             b.Links["Tutorial._dropInputField"] = GM + "_weightSliderPanel/_weightInput";
             b.Names["Tutorial._dropButton"] = "_weightSliderPanel/_dropButton";
+            b.Listeners["UIManager._weightSlider"] = "GameManager:UIManager.WeightsliderChanged";
+            b.Listeners["UIManager._weightInput"] = "GameManager:UIManager.WeightSliderInputChanged";
+            b.Listeners["Tutorial._dropButton"] = "GameManager:UIManager.HoldingAreaTransferDropButtonPressed";
             b.Lengths["Tutorial.arrows"] = 52;
             b.Children["Tutorial.nextButton"] = new[] { "ArrowRoot" };
             b.Children["Tutorial.processButtonRoot"] = new[] { "process[25]/border", "process[25]:ProcessButton" };
@@ -142,6 +146,7 @@ namespace Play
             b.Names["_processCloseButton"] = "processPanel/processCloseButton";
             b.Links["CloseButton.panel"] = "..";
             b.Children["Tutorial.Recycle"] = new[] { "icon", ":RecycleButton" };
+            b.Inactive.UnionWith(new[] { "hover", "leaves" });
             b.Names["Tutorial._cultivarClosePanel"] = "cultivarPanel/_cultivarClosePanel";
             b.Links["OpenButton.panel"] = GM + "cultivarPanel";
             b.Links["OpenButton.closeThisPanel"] = GM + "processPanel";
@@ -161,11 +166,13 @@ namespace Play
             b.Links["LevelLocalization.Precursorcharts"] = GM + "panelRoot/landPanel/compoundChart|" + GM + "panelRoot/seasonsPanel/compoundChart";
             b.Names["OrderGenerator.orderButtonParent"] = b.Names["OrderGenerator.orderRoot"] = "panelRoot/ordersPanel/orders";
             foreach (var f in new[] { "orderTotal", "deliveryButton", "_orderNo" }) b.Names[f] = "panelRoot/ordersPanel/" + f;
+            b.Listeners["OrderGenerator.deliveryButton"] = "GameManager:OrderGenerator.deliveryButtonPressed";
             b.Lengths["LevelLocalization.UITexts"] = 13;
             b.Names["LevelLocalization.UITexts"] = "labels/UITexts";
             b.Values["LevelLocalization.localizationTextID"] = i => Enumerable.Range(43, 13).ToArray();
             b.Names["ChallengeLoader.ordersPanel"] = "panelRoot/ordersPanel";
             b.Children["OrderGenerator.orderButtonPrefab"] = new[] { "Type", "kgs", "price", "tick", ":OrderButton" };
+            b.Inactive.Add("tick");
             b.Values["OrderButton._buttonImage"] = i => null;
             b.Lengths["Achievement.ticks"] = 27;
             b.Groups["Achievement"] = "achievementsPanel";
@@ -226,6 +233,8 @@ namespace Play
             b.Lengths["LeafInspector.flavorStars"] = 11;
             b.Lengths["LeafInspector._leafmat"] = 7;
             b.Lengths["LeafInspector.TeaTypeTexts"] = 4;
+            b.Children["LeafInspector._leafPropertiesCanvas"] = new[] { "hover[42,43,44,54]:LeafHover" };
+            b.Values["LeafHover.ID"] = i => new[] { 42, 43, 44, 54 }[i];
             b.Lengths["_rapidText"] = b.Lengths["_rapidInc"] = 44;
             foreach (var (hover, id) in new[] { ("preUV", 21), ("preCD", 22), ("preM", 23), ("postUV", 24), ("postCD", 25), ("postE", 26), ("preO", 31), ("postO", 32) })
                 b.Values["LeafCompoundRow." + hover + "HoverID"] = i => id;
@@ -242,11 +251,18 @@ namespace Play
             foreach (var f in new[] { "_createStartBranding_stars", "_final_stars", "_editPanelSelector_stars", "_editPanelAdd_stars",
                 "_editPanelCompareProduct_stars", "_editPanelCompareSelected_stars", "StoreLoader.stars" })
                 b.Lengths[f] = 5;
-            b.Lengths["_packImages"] = 1;
+            b.Lengths["_packImages"] = 5;
             b.Lengths["StoreLoader.store"] = 4;
             b.Children["StoreLoader.store"] = new[] { "name", "kgs", "paused/text", "bottle[5]", "stars/star1 ([5])", "outOfStock/text", "price/priceValue", ":storeButton" };
             b.Values["storeButton.ID"] = i => i + 1;
+            b.Listeners["StoreLoader._createFinalizeButton"] = "GameManager:StoreLoader.CreateFinalize";
+            b.Listeners["StoreLoader._editPanelCompareButton"] = "GameManager:StoreLoader.AddToStockFinalize";
+            b.Listeners["StoreLoader._productNameT"] = "GameManager:StoreLoader.teaNameChanged";
 
+            PanelListeners(b);
+            ProgressListeners(b);
+            DayListeners(b);
+            FarmListeners(b);
             b.Root("Camera", typeof(Camera));
             b.Root("Cursor", typeof(SpriteRenderer));
             b.Root("linkCursor", typeof(SpriteRenderer));
@@ -257,10 +273,15 @@ namespace Play
                 typeof(FacilityManage), typeof(ChallengeLoader), typeof(OrderGenerator), typeof(StoreLoader), typeof(SeasonsLoader),
                 typeof(TeaChemicalsChart), typeof(Achievement), typeof(sfxPlay), typeof(CameraMovement), typeof(Automation), typeof(CultivarPanel));
             gm.GetComponent<SeasonsLoader>().icon.texture = new Texture2D { name = "month1Icon" };
+            FarmButtons(gm);
+            gm.GetComponent<UIManager>()._weightSlider.maxValue = 100;
             var leafLoop = gm.GetComponent<LeafLoop>();
             foreach (var (rows, ids) in new[] { (leafLoop.whiteCompounds, leafLoop.whiteA), (leafLoop.greenCompounds, leafLoop.greenA),
                 (leafLoop.oolongCompounds, leafLoop.oolongA), (leafLoop.blackCompounds, leafLoop.blackA) })
                 for (int i = 0; i < rows.Length; i++) rows[i].GetComponent<LeafCompoundRow>().ID = ids[i];
+            Panels(gm);
+            ProgressButtons(gm);
+            DayButtons(gm);
         }
 
         /// <summary>The blank placeholder prefabs that the data's ResourceType fields name (Machine machine1..14 and
@@ -277,9 +298,12 @@ namespace Play
             {
                 var parts = new[] { "empty", "full", "Leaf", "kgs", "Select", "Hover", "coin/rating", "Line", ":HoldingAreaSelectButton" };
                 var go = Register(b, name, parts.Select(p => "Done/Storage[" + storages + "]" + (p[0] == ':' ? p : "/" + p))
-                    .Concat(name == "facility2" ? new[] { "Done/progress", "Done/button:BlendingFacility" } : new string[0]).Append("WIP").Append("DWIP").ToArray());
+                    .Concat(name == "facility2" ? new[] { "Done/progress:TextMeshPro", "Done/button:BlendingFacility,Animator" } : new string[0]).Append("WIP").Append("DWIP").ToArray());
                 if (name == "facility2")
+                {
                     go.transform.Find("Done/button").GetComponent<BlendingFacility>().progressBar = go.transform.Find("Done/progress").GetComponent<TMPro.TextMeshPro>();
+                    SceneListener.Add(go.transform.Find("Done/button").gameObject, "BlendingFacility.startBlendingButton");
+                }
             }
         }
 

@@ -1097,7 +1097,7 @@ namespace ChartUtil.Demo
                         _holdingAreaSelectButton._selectEnabled = false;
                         nextButton.SetActive(true);
                         arrows[11].SetActive(false);
-                        _button = _machineInstall.buttoncache[0].gameObject.GetComponent<Button>();
+                        _button = _machineInstall.buttoncache[2].gameObject.GetComponent<Button>();
                         _button.interactable = false;
                         _button.onClick.RemoveAllListeners();
                         stepProgress();

@@ -1343,7 +1343,7 @@ namespace ChartUtil.Demo
                     }
                 }
 
-                RefreshMachineInstall(1, _valI.Value);
+                RefreshMachineInstall(1, tgsData._currentlySelectedFactoryID);
 
                 _UIManager.toolBox.SetActive(false);
             }

@@ -1001,7 +1001,7 @@ namespace ChartUtil.Demo
 
         public void AddToStockFinalize()
         {			
-				_val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "kgs");
+				_val = StoreBank.GetData<FloatType>(storeBankTableName, productID, "kgs");
 				_productKgs = _val.Value;
                 _productKgs = _productKgs + _selectedKgs;
                 StoreBank.SetData<FloatType>(storeBankTableName, productID, "kgs", new FloatType(_productKgs));
@@ -1297,6 +1297,7 @@ namespace ChartUtil.Demo
 			tgsData.todayIncome = tgsData.todayIncome + (int)salesTotal;
 			tgsData.todaySales = (int)salesTotal;
 			tgsData.yesterDaySales = (int)salesTotal;
+			RefreshStore(1);
             GameState.SetData<IntType>(gameStateTableName, globals, "money", new IntType(val));
 			_UIManager.StatsRefresh();
 		}

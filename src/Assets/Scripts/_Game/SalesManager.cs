@@ -121,7 +121,7 @@ namespace ChartUtil.Demo {
                 }
                 //show white tea price numbers
                 _entryName = "" + whiteTeaPrices[j];
-                _val = Sales.GetData<FloatType>(salesTableName, "month" + 1, _entryName);
+                _val = Sales.GetData<FloatType>(salesTableName, "month" + _valI.Value, _entryName);
 
                 wprice[j].text = "$ " + (_val.Value) + "/Kg";
             }
@@ -143,7 +143,7 @@ namespace ChartUtil.Demo {
                 }
                 //show green tea price numbers
                 _entryName = "" + greenTeaPrices[j];
-                _val = Sales.GetData<FloatType>(salesTableName, "month" + 1, _entryName);
+                _val = Sales.GetData<FloatType>(salesTableName, "month" + _valI.Value, _entryName);
 
                 gprice[j].text = "$ " + (_val.Value) + "/Kg";
             }
@@ -162,7 +162,7 @@ namespace ChartUtil.Demo {
                 }
                 //show oolong tea price numbers
                 _entryName = "" + oolongTeaPrices[j];
-                _val = Sales.GetData<FloatType>(salesTableName, "month" + 1, _entryName);
+                _val = Sales.GetData<FloatType>(salesTableName, "month" + _valI.Value, _entryName);
 
                 oprice[j].text = "$ " + (_val.Value) + "/Kg";
             }
@@ -181,7 +181,7 @@ namespace ChartUtil.Demo {
                 }
                 //show black tea price numbers
                 _entryName = "" + blackteaPrices[j];
-                _val = Sales.GetData<FloatType>(salesTableName, "month" + 1, _entryName);
+                _val = Sales.GetData<FloatType>(salesTableName, "month" + _valI.Value, _entryName);
 
                 bprice[j].text = "$ " + (_val.Value) + "/Kg";
             }

@@ -807,7 +807,7 @@ namespace ChartUtil.Demo
 					effect = rain / 1000f;
 					weed = (weed + effect) * weed_factor;
 					weed = Mathf.Clamp(weed, 0, 100);
-					PlantProperties.SetData<FloatType>(plantPropertiesTableName, landID, "weed", new FloatType(weed));
+					PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, "weed", new FloatType(weed));
 					//==========================================compute growth======================================
 					_val = LandProperties.GetData<FloatType>(landPropertiesTableName, landID, "altitude");
 					lpAltitude = _val.Value;
@@ -845,7 +845,7 @@ namespace ChartUtil.Demo
 					//pest
 					float factor_pest = .25f + .75f * (float)Math.Pow((100f - pest) / 100f, 0.3f);
 					//weed
-					float factor_weed = 0.5f + 0.5f * (float)Math.Pow(100f - weed / 100f, 2);
+					float factor_weed = 0.5f + 0.5f * (float)Math.Pow((100f - weed) / 100f, 2);
 
 					//growth
 					growthM1 = Math.Max(0, growthM1 * factor_height * factor_root * factor_pluckingTable * factor_pest * factor_weed);
@@ -1084,8 +1084,9 @@ namespace ChartUtil.Demo
 		{
 			if (day > daysInAYear)
 			{
-				year = day / daysInAYear;
+				year = (day - 1) / daysInAYear;
 				temp = day - (year * daysInAYear);
+				year++;
 			}
 			else
 			{

@@ -798,6 +798,8 @@ namespace ChartUtil.Demo {
 					int _treatmentID = _valI.Value;
 					_valI1 = LandProperties.GetData<IntType>(landPropertiesTableName,landID,"busy");
 					if(_valI1.Value > 0 && _treatmentID == 10  ){
+						farmID = "farm"+ID.ToString();
+						_pluckableDays = GameState.GetData<FloatType>(gameStateTableName,globals,"pluckableDays");
 						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName,farmID,"plantAge");
 						if(_val.Value > _pluckableDays.Value){
 							_child = farmland[ID-1].transform.Find("FieldC");
@@ -2755,7 +2757,6 @@ StartCoroutine(sMessage(_canvasGroup));
 			messageDone();
 		}
 		void messageDone(){
-			StopAllCoroutines();
 		}
 		IEnumerator waiter(int ID, string message){
 			yield return new WaitForSeconds(0.2f);

@@ -558,7 +558,7 @@ namespace ChartUtil.Demo
             }
             else
             {
-                s1.data.Add(new Data(Mathf.Clamp(value, 0f, 100f), x));
+                s1.data.Add(new Data(0, x));
             }
 
             s1 = LandPropertieschart2.chartData.series[1];
