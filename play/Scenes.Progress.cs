@@ -6,7 +6,7 @@ namespace Play
     public static partial class Scenes
     {
         /// <summary>The facility tab holds the catalogue (shown for an empty site) and the deconstruction panel (for a finished
-        /// facility); the sites take clicks in the farm's time only; what the scene wires into the facility panel's and the
+        /// facility); what the scene wires into the facility panel's and the
         /// cultivar browser's buttons.</summary>
         static void ProgressListeners(Builder b)
         {
@@ -14,7 +14,6 @@ namespace Play
             foreach (var f in new[] { "buttonParent", "priceR", "buy" }) b.Names["FacilityManage." + f] = "catalogue/" + f;
             foreach (var f in new[] { "installedFacilityDetailsT", "deconstructionPriceT", "deconstructionworkerReqT", "deconstructiondaysReqT", "deconstructButton" })
                 b.Names["FacilityManage." + f] = "facilityDeconstructPanel/" + f;
-            b.Links["DayProgress.facilityCanvas"] = GM + "facilitiesRoot";
             b.Listeners["facilityButtonPrefab"] = "FacilityInstallButton.facilityInstallButton";
             b.Listeners["FacilityManage.buy"] = "GameManager:FacilityManage.facilityBuyButtonClicked";
             b.Listeners["FacilityManage.deconstructButton"] = "GameManager:FacilityManage.faciliyDeconstructButtonClicked";

@@ -40,14 +40,37 @@ namespace Play
                 case "quit": return false;
                 case "wait": EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture), FrameTime); break;
                 case "show": Print(Show(Find(words[1]))); break;
-                case "type": EngineLoop.Guard(() => Type(Find(words[1]), string.Join(" ", words.Skip(2)))); EngineLoop.Frame(FrameTime); break;
-                case "call": EngineLoop.Guard(() => Call(Find(words[1]), words[2], words[3], words.Skip(4).ToArray())); EngineLoop.Frame(FrameTime); break;
+                case "type": Use(words[1], "TMP_InputField", go => Type(go, string.Join(" ", words.Skip(2)))); break;
+                case "call": Use(words[1], words[2], go => Call(go, words[2], words[3], words.Skip(4).ToArray())); break;
                 default: Print("unknown command: " + words[0]); break;
             }
             return true;
         }
 
         static void Print(string text) { Debug.Sink(text); }
+
+        /// <summary>Does what the player does to the object, then runs a frame; a control that is hidden, switched off
+        /// or under a locked panel can't be used.</summary>
+        static void Use(string path, string typeName, Action<GameObject> action)
+        {
+            EngineLoop.Guard(() =>
+            {
+                var go = Find(path);
+                if (Reachable(go, typeName)) action(go);
+                else Print(path + " can't be used now");
+            });
+            EngineLoop.Frame(FrameTime);
+        }
+
+        /// <summary>A UI control is reachable while active and interactable, and no parent CanvasGroup locks or hides it.</summary>
+        static bool Reachable(GameObject go, string typeName)
+        {
+            if (!(go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName) is UnityEngine.UI.Selectable s)) return true;
+            if (!go.activeInHierarchy || !s.interactable) return false;
+            for (var t = go.transform; t != null; t = t.parent)
+                if (t.gameObject.GetComponents<CanvasGroup>().Any(g => !g.interactable || !g.blocksRaycasts)) return false;
+            return true;
+        }
 
         static List<string> Split(string line)
         {

@@ -45,7 +45,7 @@ namespace Game.Tests
         [Fact]
         public void EachCutScenePlaysItsFramesBetweenItsEndsAndSetsItsProgress()
         {
-            var scenes = new[] { (first: 1, last: 24, progress: 1), (25, 34, 3), (35, 45, 5), (46, 62, 7) };
+            var scenes = new[] { (1, 24, 1), (25, 34, 3), (35, 45, 5), (46, 62, 7) };
             for (int n = 1; n <= 4; n++)
             {
                 var (first, last, progress) = scenes[n - 1];

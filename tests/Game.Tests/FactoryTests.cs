@@ -119,7 +119,7 @@ namespace Game.Tests
             Assert.False(run.Get<Button>(Panel + "buttonParents0/wither2").interactable);
             Assert.Equal("Full version", run.Text(Panel + "buttonParents5/dry2/level/levelT"));
             Assert.True(run.Get<Button>(Panel + "buttonParents6/roast1").interactable);
-            run.Do(Click(GM + "processPanel/processButtonRoot/process6"));
+            run.Do(Click(GM + "processButton"), Click(GM + "processPanel/processButtonRoot/process6"));
             Assert.Equal(UI(run, "processB6"), run.Text(GM + "processPanel/processText"));
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "panelRoot/machinePanel").alpha);
 

@@ -52,7 +52,7 @@ namespace Game.Tests
         public void Clean()
         {
             Assert.Empty(EngineLoop.Exceptions.Select(e => e.ToString()));
-            Assert.Empty(Log.Where(l => l.StartsWith("Databox") && !l.Contains(" to set ")));
+            Assert.DoesNotContain(Log, l => l.StartsWith("Databox") && !l.Contains(" to set "));
         }
 
         public void Dispose()
