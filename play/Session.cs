@@ -30,20 +30,25 @@ namespace Play
             EngineLoop.Frame(FrameTime);
         }
 
-        /// <summary>Runs one command line; false when the player quits.</summary>
+        /// <summary>Runs one command line; false when the player quits. A command that names no object, member or
+        /// value there is answered with what is wrong; what the game throws is logged, as the engine logs it.</summary>
         public bool Execute(string line)
         {
             var words = Split(line);
             if (words.Count == 0 || words[0].StartsWith("#")) return true;
-            switch (words[0])
+            try
             {
-                case "quit": return false;
-                case "wait": EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture), FrameTime); break;
-                case "show": Print(Show(Find(words[1]))); break;
-                case "type": Use(words[1], "TMP_InputField", go => Type(go, string.Join(" ", words.Skip(2)))); break;
-                case "call": Use(words[1], words[2], go => Call(go, words[2], words[3], words.Skip(4).ToArray())); break;
-                default: Print("unknown command: " + words[0]); break;
+                switch (words[0])
+                {
+                    case "quit": return false;
+                    case "wait": EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture), FrameTime); break;
+                    case "show": Print(Show(Find(words[1]))); break;
+                    case "type": Use(words[1], "TMP_InputField", go => () => Type(go, string.Join(" ", words.Skip(2)))); break;
+                    case "call": Use(words[1], words[2], go => Prepare(go, words[2], words[3], words.Skip(4).ToArray())); break;
+                    default: Print("unknown command: " + words[0]); break;
+                }
             }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException) { Print("can't: " + e.Message); }
             return true;
         }
 
@@ -51,14 +56,11 @@ namespace Play
 
         /// <summary>Does what the player does to the object, then runs a frame; a control that is hidden, switched off
         /// or under a locked panel can't be used.</summary>
-        static void Use(string path, string typeName, Action<GameObject> action)
+        static void Use(string path, string typeName, Func<GameObject, Action> prepare)
         {
-            EngineLoop.Guard(() =>
-            {
-                var go = Find(path);
-                if (Reachable(go, typeName)) action(go);
-                else Print(path + " can't be used now");
-            });
+            var go = Find(path);
+            if (Reachable(go, typeName)) EngineLoop.Guard(prepare(go));
+            else Print(path + " can't be used now");
             EngineLoop.Frame(FrameTime);
         }
 
@@ -105,7 +107,9 @@ namespace Play
         }
 
         /// <summary>A click, hover, drop or drag: the named method, event or settable property of the component.</summary>
-        public static void Call(GameObject go, string typeName, string member, string[] args)
+        public static void Call(GameObject go, string typeName, string member, string[] args) { Prepare(go, typeName, member, args)(); }
+
+        static Action Prepare(GameObject go, string typeName, string member, string[] args)
         {
             var c = ComponentOf(go, typeName);
             var type = c.GetType();
@@ -113,19 +117,21 @@ namespace Play
             var method = type.GetMethods(flags).FirstOrDefault(m => m.Name == member && m.GetParameters().Length == args.Length);
             if (method != null)
             {
-                var result = method.Invoke(c, method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
-                if (result is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
-                return;
+                var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                return () => { if (method.Invoke(c, values) is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine); };
             }
             var prop = type.GetProperty(member, flags);
             var field = type.GetField(member, flags);
-            object value = prop != null ? prop.GetValue(c) : field?.GetValue(c);
-            var invoke = value?.GetType().GetMethod("Invoke");
+            object target = prop != null ? prop.GetValue(c) : field?.GetValue(c);
+            var invoke = target?.GetType().GetMethod("Invoke");
             if (invoke != null && invoke.GetParameters().Length == args.Length)
-                invoke.Invoke(value, invoke.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray());
-            else if (prop != null && prop.CanWrite && args.Length == 1) prop.SetValue(c, Convert(args[0], prop.PropertyType));
-            else if (field != null && args.Length == 1) field.SetValue(c, Convert(args[0], field.FieldType));
-            else throw new ArgumentException("no " + member + " with " + args.Length + " arguments on " + typeName);
+            {
+                var values = invoke.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+                return () => invoke.Invoke(target, values);
+            }
+            if (prop != null && prop.CanWrite && args.Length == 1) { var v = Convert(args[0], prop.PropertyType); return () => prop.SetValue(c, v); }
+            if (field != null && args.Length == 1) { var v = Convert(args[0], field.FieldType); return () => field.SetValue(c, v); }
+            throw new ArgumentException("no " + member + " with " + args.Length + " arguments on " + typeName);
         }
 
         static object Convert(string text, System.Type type)
