@@ -1,5 +1,5 @@
 // Stand-in for the ChartUtil chart asset: a Chart keeps its data (categories, series of values) and options
-// as the game writes them, and counts its updates; nothing is drawn.
+// as the game writes them; nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,9 +9,8 @@ namespace ChartUtil
     {
         public ChartData chartData = new ChartData();
         public ChartOptions chartOptions = new ChartOptions();
-        public int updateCount;
 
-        public void UpdateChart() { updateCount++; }
+        public void UpdateChart() { }
     }
 
     public class ChartData

@@ -7,13 +7,12 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string lastTrigger;
-        public readonly List<string> triggers = new List<string>();
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         /// <summary>The length of the current state's clip; the start program may set it.</summary>
         public float stateLength;
         public float speed { get; set; } = 1f;
 
-        public void SetTrigger(string name) { lastTrigger = name; triggers.Add(name); }
+        public void SetTrigger(string name) { lastTrigger = name; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(stateLength); }

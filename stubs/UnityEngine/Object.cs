@@ -16,7 +16,6 @@ namespace UnityEngine
         public virtual string name { get; set; } = "";
         internal bool destroyed;
 
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
         public override int GetHashCode() { return id; }
@@ -28,9 +27,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { EngineLoop.Destroy(obj); }
 
-        public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineLoop.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Instantiate(original, position, rotation, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
             var copy = (T)EngineLoop.Clone(original, parent);
@@ -55,12 +51,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, EngineLoop.buildingAssets) { }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -174,6 +165,5 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutine(this, routine); }
         public void StopAllCoroutines() { EngineLoop.StopAllCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion rotation { get; set; } = Quaternion.identity;
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.position + localPosition; }
