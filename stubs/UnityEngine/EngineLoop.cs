@@ -23,6 +23,8 @@ namespace UnityEngine
 
         static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Behaviour> toStart = new List<Behaviour>();
+        /// <summary>The awoken behaviours that have an Update or FixedUpdate, so a frame need not walk every object.</summary>
+        static readonly List<Behaviour> updaters = new List<Behaviour>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
@@ -33,7 +35,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, routine and pending load: a fresh engine.</summary>
         public static void Reset()
         {
-            roots.Clear(); toStart.Clear(); routines.Clear(); toDestroy.Clear(); Exceptions.Clear();
+            roots.Clear(); toStart.Clear(); updaters.Clear(); routines.Clear(); toDestroy.Clear(); Exceptions.Clear();
             PlayerPrefs.Clear();
             Random.InitState(0);
             time = 0; deltaTime = 0; frameCount = 0; activeScene = ""; pendingScene = null; pendingOp = null; building = false;
@@ -93,7 +95,12 @@ namespace UnityEngine
         static void Wake(Component c)
         {
             if (c is not Behaviour b) return;
-            if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
+            if (!b.awoken)
+            {
+                b.awoken = true;
+                if (Message(b.GetType(), "Update") != null || Message(b.GetType(), "FixedUpdate") != null) updaters.Add(b);
+                Send(b, "Awake");
+            }
             if (b.enabled && !b.enableSent && b.gameObject.activeInHierarchy)
             {
                 b.enableSent = true;
@@ -313,8 +320,8 @@ namespace UnityEngine
                 toStart.Remove(b);
                 if (!b.destroyed && b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
             }
-            var live = SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>())
-                .Where(b => b.enabled && b.started).ToList();
+            updaters.RemoveAll(b => b.destroyed);
+            var live = updaters.Where(b => b.started && b.isActiveAndEnabled).ToList();
             foreach (var b in live) if (!b.destroyed && b.isActiveAndEnabled) Send(b, "FixedUpdate");
             foreach (var b in live) if (!b.destroyed && b.isActiveAndEnabled) Send(b, "Update");
             Resume(false);
