@@ -199,7 +199,7 @@ namespace Play
                 chart.chartData.series.Add(new Series { name = "series" + s, data = Enumerable.Range(0, shape[2]).Select(x => new Data(0, x)).ToList() });
         }
 
-        static Transform Path(Transform t, string path)
+        public static Transform Path(Transform t, string path)
         {
             foreach (var step in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
             {

@@ -35,6 +35,12 @@ namespace Play
             else GetComponent<Button>().onClick.AddPersistentListener(Call);
         }
 
+        /// <summary>Whether this event calls that method of the object's component.</summary>
+        public bool Answers(GameObject go, string typeName, string name)
+        {
+            return component == typeName && method == name && (target == null ? gameObject : Session.Find(target)) == go;
+        }
+
         void Call()
         {
             Session.Call(target == null ? gameObject : Session.Find(target), component, method, args);

@@ -23,7 +23,7 @@ namespace Play
         /// farm (one open at a time, each opened by its button), the tooltips and the weight slider start hidden; the
         /// HUD's hovers (UILocalizedStatic hover1..12); a tick on each leaf-type row (the tutorial's checkBoxes) does what
         /// the row's button does; the tutorial's previous button; back to the menu from the HUD (asking first during the
-        /// factory day) and from the demo's end.</summary>
+        /// factory day), from the demo's end and from bankruptcy; the dialogs that stop play until answered cover the screen.</summary>
         static void Panels(GameObject gm)
         {
             var t = gm.transform;
@@ -54,13 +54,11 @@ namespace Play
                 h.top = i < 4;
             }
             foreach (var (path, call) in new[] { ("tutorialPanel/prevButton", "Tutorial.PrevTut"), ("backButton", "LeafLoop.tryBack"),
-                ("_backPanel/quitButton", "LeafLoop.tryBackQuit"), ("_backPanel/continueButton", "LeafLoop.tryBackContinue"), ("demoPanel/menuButton", "LevelLoader.menuBack") })
-            {
-                var parent = path.Contains('/') ? t.Find(path.Split('/')[0]) : t;
-                var go = new GameObject(path.Split('/').Last());
-                go.transform.SetParent(parent, false);
-                SceneListener.Add(go, "GameManager:" + call);
-            }
+                ("_backPanel/quitButton", "LeafLoop.tryBackQuit"), ("_backPanel/continueButton", "LeafLoop.tryBackContinue"), ("demoPanel/menuButton", "LevelLoader.menuBack"),
+                ("bankRuptPanel/menuButton", "LevelLoader.menuBack"), ("panelRoot/leafInspectorPanel/leafPropertiesButton", "LeafInspector.LeafPropertieOpen"),
+                ("panelRoot/leafInspectorPanel/_leafPropertiesCanvas/closeButton", "LeafInspector.LeafPropertieClose") })
+                Button(t, path, "GameManager:" + call);
+            foreach (var p in new[] { "demoPanel", "bankRuptPanel", "waterWarningPanel", "overtimePanel", "_backPanel" }) t.Find(p).gameObject.AddComponent<Cover>();
         }
     }
 }

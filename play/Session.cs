@@ -10,6 +10,9 @@ using Object = UnityEngine.Object;
 
 namespace Play
 {
+    /// <summary>Marks a panel that covers the screen while it is shown: only the controls under it can be used.</summary>
+    public class Cover : MonoBehaviour { }
+
     /// <summary>One run of the game: a fresh engine with the menu scene loaded, driven by typed commands
     /// (call, type, wait, show, quit) that do what a player's click, hover, drop or typing does.</summary>
     public class Session
@@ -43,8 +46,12 @@ namespace Play
                     case "quit": return false;
                     case "wait": EngineLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture), FrameTime); break;
                     case "show": Print(Show(Find(words[1]))); break;
-                    case "type": Use(words[1], "TMP_InputField", go => () => Type(go, string.Join(" ", words.Skip(2)))); break;
-                    case "call": Use(words[1], words[2], go => Prepare(go, words[2], words[3], words.Skip(4).ToArray())); break;
+                    case "type": Use(words[1], go => () => Type(go, string.Join(" ", words.Skip(2)))); break;
+                    case "call":
+                        var button = ButtonFor(Find(words[1]), words[2], words[3]);
+                        if (button != null) Print(string.Join(" ", words.Skip(1).Take(3)) + " is done by clicking " + button);
+                        else Use(words[1], go => Prepare(go, words[2], words[3], words.Skip(4).ToArray()));
+                        break;
                     default: Print("unknown command: " + words[0]); break;
                 }
             }
@@ -54,25 +61,42 @@ namespace Play
 
         static void Print(string text) { Debug.Sink(text); }
 
-        /// <summary>Does what the player does to the object, then runs a frame; a control that is hidden, switched off
-        /// or under a locked panel can't be used.</summary>
-        static void Use(string path, string typeName, Func<GameObject, Action> prepare)
+        /// <summary>Does what the player does to the object, then runs a frame; a control that is hidden, switched off,
+        /// under a locked panel or covered can't be used.</summary>
+        static void Use(string path, Func<GameObject, Action> prepare)
         {
             var go = Find(path);
-            if (Reachable(go, typeName)) EngineLoop.Guard(prepare(go));
+            if (Reachable(go)) EngineLoop.Guard(prepare(go));
             else Print(path + " can't be used now");
             EngineLoop.Frame(FrameTime);
         }
 
-        /// <summary>A UI control is reachable while active and interactable, and no parent CanvasGroup locks or hides it.</summary>
-        static bool Reachable(GameObject go, string typeName)
+        /// <summary>An object on screen is reachable while active, interactable and raycast-targetable, no parent CanvasGroup
+        /// blocks its raycasts (or, for a control, locks it), and no panel that covers the screen is shown unless it is under
+        /// that panel.</summary>
+        static bool Reachable(GameObject go)
         {
-            if (!(go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == typeName) is UnityEngine.UI.Selectable s)) return true;
-            if (!go.activeInHierarchy || !s.interactable) return false;
+            var controls = go.GetComponents<UnityEngine.UI.Selectable>();
+            if (!go.activeInHierarchy || controls.Any(s => !s.interactable) || go.GetComponents<UnityEngine.UI.Image>().Any(i => !i.raycastTarget)) return false;
             for (var t = go.transform; t != null; t = t.parent)
-                if (t.gameObject.GetComponents<CanvasGroup>().Any(g => !g.interactable || !g.blocksRaycasts)) return false;
-            return true;
+                if (t.gameObject.GetComponents<CanvasGroup>().Any(g => !g.blocksRaycasts || !g.interactable && controls.Length > 0)) return false;
+            var covers = EngineLoop.Roots().SelectMany(r => All(r.transform)).Where(t => t.gameObject.activeInHierarchy && t.gameObject.GetComponents<Cover>().Length > 0).ToList();
+            return covers.Count == 0 || covers.Any(c => Under(go.transform, c));
         }
+
+        static bool Under(Transform t, Transform panel) { for (; t != null; t = t.parent) if (t == panel) return true; return false; }
+
+        static IEnumerable<Transform> All(Transform t) { return new[] { t }.Concat(t.Cast<Transform>().SelectMany(All)); }
+
+        /// <summary>The paths of the scene's buttons (or other controls) whose scene-wired event calls that method, if any do.</summary>
+        static string ButtonFor(GameObject go, string typeName, string method)
+        {
+            var paths = EngineLoop.Roots().SelectMany(r => All(r.transform)).Where(t => t.gameObject.GetComponents<SceneListener>().Any(l => l.Answers(go, typeName, method)))
+                .Select(PathOf).ToList();
+            return paths.Count == 0 ? null : string.Join(" or ", paths);
+        }
+
+        static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
         static List<string> Split(string line)
         {

@@ -20,11 +20,11 @@ namespace Game.Tests
         /// <summary>A new game in the level, the tutorial skipped: in the demo, or a story slot of the full version.</summary>
         internal static GameRun Level(bool release = false)
         {
-            var run = new GameRun("menu", r => Assets.Settings.demo = !release).Do("wait 2", "call GameManager Menu NewGamePanelOpen False", "wait 0.5");
+            var run = new GameRun("menu", r => Assets.Settings.demo = !release).Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 0.5");
             if (release)
-                run.Do("call GameManager/newGameSlots1 GameSlotButton EnterNewSlot", "type GameManager/_nameInput Assam",
-                    "call GameManager/saveNameButton GameSlotButton EnterNewSlotNameSave", "call GameManager/loadGameSlots1 GameSlotButton loadGameSlotPressed", "wait 0.5");
-            return run.Do("call GameManager CutScene ContinueToLevel", "wait 10", "call GameManager/skipTutorialButton Button onClick");
+                run.Do("call GameManager/newGamePanel/newGameSlots1 Button onClick", "type GameManager/EnterSlotNamePanel/_nameInput Assam",
+                    "call GameManager/EnterSlotNamePanel/saveNameButton Button onClick", "call GameManager/loadGamePanel/loadGameSlots1 Button onClick", "wait 0.5");
+            return run.Do("call GameManager/_buttons/skipButton Button onClick", "wait 10", "call GameManager/skipTutorialButton Button onClick");
         }
 
         internal static void Set<T>(GameRun run, string db, string entry, string field, T value) where T : DataboxType
@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.True(run.Get<Button>(GM + "dayProgressButton").interactable);
             run.Clean();
 
-            run.Restart().Do("wait 2", "call GameManager Menu LoadGameButtonPressed", "wait 10");
+            run.Restart().Do("wait 2", "call GameManager/menuPanel/loadGameButton Button onClick", "wait 10");
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
             Assert.Equal(4890, run.Int("GameState", "globals", "money"));
         }
@@ -106,6 +106,8 @@ namespace Game.Tests
             Assert.True(run.Obj(GM + "bankRuptPanel").activeSelf);
             Assert.False(run.Get<Button>(GM + "playButton").interactable);
             Assert.Equal(60, run.Int("GameState", "globals", "money"));
+            run.Refused(Next).Do("call GameManager/bankRuptPanel/menuButton Button onClick", "wait 1");
+            Assert.Equal("menu", EngineLoop.activeScene);
             run.Clean();
         }
 
@@ -125,6 +127,8 @@ namespace Game.Tests
             Assert.True(run.Obj(GM + "demoPanel").activeSelf);
             Assert.Equal(95, run.Int("GameData", "runtimeData", "demoCounter"));
             Assert.Empty(Steamworks.SteamUserStats.Achieved);
+            run.Refused(Next).Refused("call GameManager/backButton Button onClick").Do("call GameManager/demoPanel/menuButton Button onClick", "wait 1");
+            Assert.Equal("menu", EngineLoop.activeScene);
             run.Clean();
 
             using var full = Level(release: true);

@@ -16,16 +16,16 @@ namespace Game.Tests
         /// <summary>A new demo game in the level, its tutorial still on unless skipped.</summary>
         static GameRun Farm(bool skipTutorial = true)
         {
-            var run = new GameRun().Do("call GameManager Menu NewGamePanelOpen False", "wait 0.5", "call GameManager CutScene ContinueToLevel", "wait 10");
+            var run = new GameRun().Do("call GameManager/menuPanel/newGameButton Button onClick", "wait 0.5", "call GameManager/_buttons/skipButton Button onClick", "wait 10");
             return skipTutorial ? run.Do("call GameManager/skipTutorialButton Button onClick") : run;
         }
 
         /// <summary>A new sandbox game (release only: level 3, more money).</summary>
         static GameRun Sandbox()
         {
-            return new GameRun("menu", r => Assets.Settings.demo = false).Do("wait 2", "call GameManager Menu NewGamePanelOpen True",
-                "call GameManager/newGameSlots0 GameSlotButton EnterNewSlot", "type GameManager/_nameInput Farm",
-                "call GameManager/saveNameButton GameSlotButton EnterNewSlotNameSave", "call GameManager/loadGameSlots0 GameSlotButton loadGameSlotPressed", "wait 10");
+            return new GameRun("menu", r => Assets.Settings.demo = false).Do("wait 2", "call GameManager/menuPanel/Sandboxbutton Button onClick",
+                "call GameManager/newGamePanel/newGameSlots0 Button onClick", "type GameManager/EnterSlotNamePanel/_nameInput Farm",
+                "call GameManager/EnterSlotNamePanel/saveNameButton Button onClick", "call GameManager/loadGamePanel/loadGameSlots0 Button onClick", "wait 10");
         }
 
         static string Field(int n) { return "call GameManager/farmlandRoot/land" + n + " LandSelectButton LandButton"; }

@@ -25,11 +25,29 @@ namespace Game.Tests
             Session = new Session(Folder, scene, () => setup?.Invoke(this));
         }
 
-        /// <summary>Runs the commands as a player types them.</summary>
+        /// <summary>Runs the commands as a player types them; each must be one the screen lets the player do.</summary>
         public GameRun Do(params string[] commands)
         {
-            foreach (var c in commands) Session.Execute(c);
+            foreach (var c in commands)
+            {
+                var refused = Run(c);
+                Assert.True(refused == null, c + ": " + refused);
+            }
             return this;
+        }
+
+        /// <summary>Runs a command that the screen refuses.</summary>
+        public GameRun Refused(string command)
+        {
+            Assert.NotNull(Run(command));
+            return this;
+        }
+
+        string Run(string command)
+        {
+            int seen = Log.Count;
+            Session.Execute(command);
+            return Log.Skip(seen).FirstOrDefault(l => l.EndsWith(" can't be used now") || l.Contains(" is done by clicking ") || l.StartsWith("can't: "));
         }
 
         /// <summary>Quits and starts the program again on the same save folder.</summary>

@@ -19,7 +19,7 @@ namespace Game.Tests
 
         public static GameRun Load(int level, int month = 1)
         {
-            return new GameRun("menu", r => Write(r.Folder, level, month)).Do("call GameManager Menu LoadGameButtonPressed", "wait 8");
+            return new GameRun("menu", r => Write(r.Folder, level, month)).Do("call GameManager/menuPanel/loadGameButton Button onClick", "wait 8");
         }
 
         /// <summary>A drag from a storage, factory slot or facility storage (a path) dropped on a target ("path Component Method").</summary>
@@ -158,19 +158,19 @@ namespace Game.Tests
 
             run.Do($"call {Area}3 HoldingAreaSelectButton HoldingAreaButton", $"call {Area}4 HoldingAreaSelectButton HoldingAreaButton");
             Assert.Equal("Oolong tea compounds", run.Text(LI + "_flavourComp"));
-            run.Do("call GameManager LeafInspector OnItemChemicalLegendsClick 2 False");
-            Assert.False(run.Obj(LI + "oolongComps").activeSelf);
 
-            run.Do($"call {LI}_leafPropertiesCanvas/hover43 LeafHover HoverIn", "wait 1.2");
+            run.Do($"call {LI}leafPropertiesButton Button onClick", $"call {LI}_leafPropertiesCanvas/hover43 LeafHover HoverIn", "wait 1.2");
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "hover1").alpha);
             Assert.StartsWith(run.Str("UILocalizedStatic", "hover43", "english"), run.Text(GM + "hover1/hover1Text"));
             run.Do($"call {LI}_leafPropertiesCanvas/hover43 LeafHover HoverOut");
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "hover1").alpha);
-            var row = LI + "blackComps/blackCompound0";
+            var row = LI + "oolongComps/oolongCompound0";
             run.Do($"call {row} LeafCompoundRow DerivativeeNameHoverIn", "wait 1.2");
             Assert.StartsWith(run.Str("UILocalizedStatic", "compound" + run.Get<LeafCompoundRow>(row).ID, "english"), run.Text(GM + "hover3/hover3Text"));
             run.Do($"call {row} LeafCompoundRow DerivativeeNameHoverOut");
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "hover3").alpha);
+            run.Do("call GameManager LeafInspector OnItemChemicalLegendsClick 2 False");
+            Assert.False(run.Obj(LI + "oolongComps").activeSelf);
 
             run.Do($"call {Area}9 HoldingAreaSelectButton HoldingAreaButton");
             Assert.Equal("No leaves", run.Text(LI + "message"));
@@ -214,7 +214,7 @@ namespace Game.Tests
             Assert.False(run.Get<UIManager>("GameManager").linkMode);
             Assert.Equal(20, run.Float("LeafProperties", "leafCollection1", "kgs"));
 
-            run.Do("call GameManager/dayProgressButton Button onClick", "wait 10", $"call {Area}10 HoldingAreaSelectButton BeaconButtonClicked", "wait 20");
+            run.Do("call GameManager/dayProgressButton Button onClick", "wait 10", $"call {Area}10/beaconButton Button onClick", "wait 20");
             Assert.False(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection11"));
             Assert.Equal("leafCollection12", run.Str("FactorySlots", "slot2", "leafCollectionID"));
             Assert.InRange(run.Float("LeafProperties", "leafCollection12", "kgs"), 15, 20);

@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     public class LevelTests
     {
-        const string GM = "GameManager/", Notes = "call GameManager/ButtonBarRoot/notesButton Button onClick", Load = "call GameManager Menu LoadGameButtonPressed";
+        const string GM = "GameManager/", Notes = "call GameManager/ButtonBarRoot/notesButton Button onClick", Load = "call GameManager/menuPanel/loadGameButton Button onClick";
         static readonly string[] Runtime = { "ChallengeBank", "FacilitySlots", "FactorySlots", "GameState", "LandProperties", "LeafProperties",
             "PlantProperties", "Sales", "MonthlySales", "StoreBank" };
 
@@ -23,7 +23,7 @@ namespace Game.Tests
         [Fact]
         public void ANewGameLoadsTheTutorialLevelAndSavesItUnderItsSlot()
         {
-            using var run = new GameRun().Do("wait 2", "call GameManager Menu NewGamePanelOpen False", "wait 1", "call GameManager CutScene ContinueToLevel", "wait 3");
+            using var run = new GameRun().Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 3");
             Assert.Equal("level", EngineLoop.activeScene);
             Assert.True(run.Obj(GM + "canvasLoader").activeSelf);
             Assert.All(Runtime, db => Assert.True(File.Exists(Path.Combine(run.Folder, db + "0.json")), db));
@@ -44,9 +44,9 @@ namespace Game.Tests
         [Fact]
         public void TheSlotsProgressPicksTheSandboxTheSavedGameOrTheThirdLevel()
         {
-            using var run = new GameRun("menu", r => Assets.Settings.demo = false).Do("wait 2", "call GameManager Menu NewGamePanelOpen True",
-                "call GameManager/newGameSlots2 GameSlotButton EnterNewSlot", "type GameManager/_nameInput Nilgiri",
-                "call GameManager/saveNameButton GameSlotButton EnterNewSlotNameSave", "call GameManager/loadGameSlots2 GameSlotButton loadGameSlotPressed", "wait 11");
+            using var run = new GameRun("menu", r => Assets.Settings.demo = false).Do("wait 2", "call GameManager/menuPanel/Sandboxbutton Button onClick",
+                "call GameManager/newGamePanel/newGameSlots2 Button onClick", "type GameManager/EnterSlotNamePanel/_nameInput Nilgiri",
+                "call GameManager/EnterSlotNamePanel/saveNameButton Button onClick", "call GameManager/loadGamePanel/loadGameSlots2 Button onClick", "wait 11");
             Assert.True(File.Exists(Path.Combine(run.Folder, "GameState2.json")));
             Assert.Equal(101, run.Int("GameData", "runtimeData", "gameProgress2"));
             Assert.Equal(3, run.Int("GameState", "globals", "level"));
@@ -60,13 +60,13 @@ namespace Game.Tests
             int money = Money(run);
 
             run.Restart(setup: r => { Assets.Settings.demo = false; Steamworks.SteamUserStats.Achieved.Add("tutorial"); })
-                .Do("wait 2", Load, "call GameManager/loadGameSlots2 GameSlotButton loadGameSlotPressed", "wait 11");
+                .Do("wait 2", Load, "call GameManager/loadGamePanel/loadGameSlots2 Button onClick", "wait 11");
             Assert.Equal(money, Money(run));
             Assert.False(run.Obj(GM + "tutRecommendMessage").activeSelf);
             run.Db("GameData").SetData("GameData", "runtimeData", "gameProgress2", new IntType(7));
             run.Db("GameData").SaveDatabase("GameData");
 
-            run.Restart(setup: r => Assets.Settings.demo = false).Do("wait 2", Load, "call GameManager/loadGameSlots2 GameSlotButton loadGameSlotPressed", "wait 11");
+            run.Restart(setup: r => Assets.Settings.demo = false).Do("wait 2", Load, "call GameManager/loadGamePanel/loadGameSlots2 Button onClick", "wait 11");
             Assert.Equal(7, run.Int("GameData", "runtimeData", "gameProgress2"));
             Assert.Equal(money, Money(run));
             Assert.True(run.Get<LeafLoop>("GameManager").level3);

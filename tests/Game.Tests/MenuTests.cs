@@ -13,8 +13,8 @@ namespace Game.Tests
 
         static GameRun NameSlot(GameRun run, int slot, string name)
         {
-            return run.Do($"call GameManager/newGameSlots{slot} GameSlotButton EnterNewSlot", $"type GameManager/_nameInput {name}",
-                "call GameManager/saveNameButton GameSlotButton EnterNewSlotNameSave");
+            return run.Do($"call GameManager/newGamePanel/newGameSlots{slot} Button onClick", $"type GameManager/EnterSlotNamePanel/_nameInput {name}",
+                "call GameManager/EnterSlotNamePanel/saveNameButton Button onClick");
         }
 
         [Fact]
@@ -22,12 +22,12 @@ namespace Game.Tests
         {
             using var run = new GameRun();
             run.Do("wait 2");
-            Assert.Equal("Empty", run.Text("GameManager/newGameSlots0/Name"));
-            Assert.Equal("Empty", run.Text("GameManager/loadGameSlots4/Name"));
+            Assert.Equal("Empty", run.Text("GameManager/newGamePanel/newGameSlots0/Name"));
+            Assert.Equal("Empty", run.Text("GameManager/loadGamePanel/loadGameSlots4/Name"));
             Assert.StartsWith("Demo Version", run.Get<Text>("GameManager/eaVersion").text);
             Assert.Equal("Play the Demo", run.Text("GameManager/UITexts0"));
-            Assert.False(run.Obj("GameManager/Sandboxbutton").activeSelf);
-            Assert.False(run.Get<Button>("GameManager/loadGameButton").interactable);
+            Assert.False(run.Obj("GameManager/menuPanel/Sandboxbutton").activeSelf);
+            Assert.False(run.Get<Button>("GameManager/menuPanel/loadGameButton").interactable);
             Assert.Equal(0, run.Get<CanvasGroup>("GameManager/QuitGamePanel").alpha);
             run.Clean();
         }
@@ -36,13 +36,13 @@ namespace Game.Tests
         public void ANewDemoGameTakesSlotZeroAndIsKeptAfterARestart()
         {
             using var run = new GameRun();
-            run.Do("wait 2", "call GameManager Menu NewGamePanelOpen False", "wait 0.5");
+            run.Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 0.5");
             Assert.Equal("cutscene1", EngineLoop.activeScene);
             Assert.True(run.Bool("GameData", "runtimeData", "hasSlot0"));
             Assert.Equal(0, run.Int("GameData", "runtimeData", "gameProgress0"));
             run.Restart().Do("wait 2");
-            Assert.True(run.Get<Button>("GameManager/loadGameButton").interactable);
-            run.Do("call GameManager Menu LoadGameButtonPressed", "wait 0.5");
+            Assert.True(run.Get<Button>("GameManager/menuPanel/loadGameButton").interactable);
+            run.Do("call GameManager/menuPanel/loadGameButton Button onClick", "wait 0.5");
             Assert.Equal("cutscene1", EngineLoop.activeScene);
             run.Clean();
         }
@@ -51,30 +51,31 @@ namespace Game.Tests
         public void ANamedSlotRefusesAnEmptyNameAndStartsTheStoryOrTheSandbox()
         {
             using var run = new GameRun("menu", Release);
-            run.Do("wait 2", "call GameManager Menu NewGamePanelOpen False");
+            run.Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick");
             Assert.StartsWith("Release Version", run.Get<Text>("GameManager/eaVersion").text);
             Assert.Equal("Story Mode", run.Text("GameManager/UITexts0"));
-            Assert.True(run.Obj("GameManager/Sandboxbutton").activeSelf);
+            Assert.True(run.Obj("GameManager/menuPanel/Sandboxbutton").activeSelf);
             Assert.True(run.Obj("GameManager/newGamePanel").activeSelf);
             NameSlot(run, 1, "");
-            Assert.Equal("Empty", run.Text("GameManager/newGameSlots1/Name"));
+            Assert.Equal("Empty", run.Text("GameManager/newGamePanel/newGameSlots1/Name"));
             Assert.Equal(1, run.Get<CanvasGroup>("GameManager/EnterSlotNamePanel").alpha);
             Assert.False(run.Bool("GameData", "runtimeData", "hasSlot1"));
+            run.Refused("call GameManager/newGamePanel/newGameSlots2 Button onClick");
 
-            NameSlot(run, 1, "Darjeeling Hills");
-            Assert.Equal("Darjeeling Hills", run.Text("GameManager/loadGameSlots1/Name"));
+            run.Do("type GameManager/EnterSlotNamePanel/_nameInput Darjeeling Hills", "call GameManager/EnterSlotNamePanel/saveNameButton Button onClick");
+            Assert.Equal("Darjeeling Hills", run.Text("GameManager/loadGamePanel/loadGameSlots1/Name"));
             Assert.True(run.Obj("GameManager/loadGamePanel").activeSelf);
-            Assert.Equal("pulse", run.Get<Animator>("GameManager/loadGameSlots1").lastTrigger);
-            run.Do("call GameManager/loadGameSlots1 GameSlotButton loadGameSlotPressed", "wait 0.5");
+            Assert.Equal("pulse", run.Get<Animator>("GameManager/loadGamePanel/loadGameSlots1").lastTrigger);
+            run.Do("call GameManager/loadGamePanel/loadGameSlots1 Button onClick", "wait 0.5");
             Assert.Equal("cutscene1", EngineLoop.activeScene);
             run.Clean();
 
-            run.Restart(setup: Release).Do("wait 2", "call GameManager Menu NewGamePanelOpen True");
-            Assert.Equal("Darjeeling Hills", run.Text("GameManager/newGameSlots1/Name"));
-            Assert.False(run.Get<Button>("GameManager/newGameSlots1").interactable);
+            run.Restart(setup: Release).Do("wait 2", "call GameManager/menuPanel/Sandboxbutton Button onClick")
+                .Refused("call GameManager/newGamePanel/newGameSlots1 Button onClick");
+            Assert.Equal("Darjeeling Hills", run.Text("GameManager/newGamePanel/newGameSlots1/Name"));
             NameSlot(run, 3, "Assam");
             Assert.Equal(100, run.Int("GameData", "runtimeData", "gameProgress3"));
-            run.Do("call GameManager/loadGameSlots3 GameSlotButton loadGameSlotPressed", "wait 0.5");
+            run.Do("call GameManager/loadGamePanel/loadGameSlots3 Button onClick", "wait 0.5");
             Assert.Equal("level", EngineLoop.activeScene);
         }
 
@@ -82,26 +83,25 @@ namespace Game.Tests
         public void DeletingASlotAsksFirstThenEmptiesIt()
         {
             using var run = new GameRun("menu", Release);
-            run.Do("wait 2", "call GameManager Menu NewGamePanelOpen False");
-            NameSlot(NameSlot(run, 1, "Darjeeling"), 3, "Assam");
-            run.Do("call GameManager Menu LoadGamePanelClose", "call GameManager Menu NewGamePanelOpen False",
-                "call GameManager/newGameSlotsRecycle3 GameSlotButton RecycleSlot");
-            Assert.Equal("Delete all the game progress of Assam?", run.Text("GameManager/deleteWarningMessage"));
+            run.Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick");
+            NameSlot(run, 1, "Darjeeling").Do("call GameManager/menuPanel/newGameButton Button onClick")
+                .Refused("call GameManager/newGamePanel/newGameSlotsRecycle3 Button onClick");
+            NameSlot(run, 3, "Assam").Do("call GameManager/loadGamePanel/closeButton Button onClick", "call GameManager/menuPanel/newGameButton Button onClick",
+                "call GameManager/newGamePanel/newGameSlotsRecycle3 Button onClick");
+            Assert.Equal("Delete all the game progress of Assam?", run.Text("GameManager/DeleteSlotNameWarningPanel/deleteWarningMessage"));
             Assert.Equal(1, run.Get<CanvasGroup>("GameManager/DeleteSlotNameWarningPanel").alpha);
-            run.Do("call GameManager Menu DeleteWarningPanelClose");
-            Assert.Equal("Assam", run.Text("GameManager/newGameSlots3/Name"));
+            run.Do("call GameManager/DeleteSlotNameWarningPanel/noButton Button onClick");
+            Assert.Equal("Assam", run.Text("GameManager/newGamePanel/newGameSlots3/Name"));
 
-            run.Do("call GameManager/newGameSlotsRecycle3 GameSlotButton RecycleSlot", "call GameManager/DeleteWarningYesButton GameSlotButton DeleteWarningYes");
+            run.Do("call GameManager/newGamePanel/newGameSlotsRecycle3 Button onClick", "call GameManager/DeleteSlotNameWarningPanel/DeleteWarningYesButton Button onClick");
             Assert.Equal(0, run.Get<CanvasGroup>("GameManager/DeleteSlotNameWarningPanel").alpha);
-            Assert.Equal("Empty", run.Text("GameManager/newGameSlots3/Name"));
-            Assert.True(run.Get<Button>("GameManager/newGameSlots3").interactable);
-            Assert.False(run.Get<Button>("GameManager/newGameSlotsRecycle3").interactable);
-            Assert.False(run.Get<Button>("GameManager/loadGameSlots3").interactable);
-            run.Clean();
+            Assert.Equal("Empty", run.Text("GameManager/newGamePanel/newGameSlots3/Name"));
+            Assert.True(run.Get<Button>("GameManager/newGamePanel/newGameSlots3").interactable);
+            run.Refused("call GameManager/newGamePanel/newGameSlotsRecycle3 Button onClick").Clean();
 
             run.Restart(setup: Release).Do("wait 2");
-            Assert.Equal("Empty", run.Text("GameManager/loadGameSlots3/Name"));
-            Assert.Equal("Darjeeling", run.Text("GameManager/loadGameSlots1/Name"));
+            Assert.Equal("Empty", run.Text("GameManager/loadGamePanel/loadGameSlots3/Name"));
+            Assert.Equal("Darjeeling", run.Text("GameManager/loadGamePanel/loadGameSlots1/Name"));
         }
 
         [Fact]
@@ -114,17 +114,16 @@ namespace Game.Tests
             data.SetData("GameData", "runtimeData", "slot2Name", new StringType("Nilgiri"));
             data.SetData("GameData", "runtimeData", "gameProgress2", new IntType(6));
             data.SaveDatabase("GameData");
-            run.Restart(setup: Release).Do("wait 2", "call GameManager Menu LoadGameButtonPressed");
+            run.Restart(setup: Release).Do("wait 2", "call GameManager/menuPanel/loadGameButton Button onClick");
             Assert.True(run.Obj("GameManager/loadGamePanel").activeSelf);
-            Assert.Equal("Nilgiri", run.Text("GameManager/loadGameSlots2/Name"));
-            Assert.True(run.Get<Button>("GameManager/loadGameSlots2").interactable);
-            Assert.False(run.Get<Button>("GameManager/loadGameSlots0").interactable);
-            run.Do("call GameManager/loadGameSlots2 GameSlotButton loadGameSlotPressed");
+            Assert.Equal("Nilgiri", run.Text("GameManager/loadGamePanel/loadGameSlots2/Name"));
+            Assert.True(run.Get<Button>("GameManager/loadGamePanel/loadGameSlots2").interactable);
+            run.Refused("call GameManager/loadGamePanel/loadGameSlots0 Button onClick").Do("call GameManager/loadGamePanel/loadGameSlots2 Button onClick");
             Assert.Equal("Loading", run.Text("GameManager/feedbackText"));
             run.Do("wait 0.5");
             Assert.Equal("cutscene4", EngineLoop.activeScene);
             Assert.Equal(2, run.Int("GameData", "runtimeData", "currentSlot"));
-            run.Do("wait 1", "call GameManager CutScene ContinueToLevel");
+            run.Do("wait 1", "call GameManager/_buttons/skipButton Button onClick");
             Assert.Equal(7, run.Int("GameData", "runtimeData", "gameProgress2"));
             run.Clean();
         }
@@ -132,12 +131,14 @@ namespace Game.Tests
         [Fact]
         public void TheDemoLoadsSlotZeroStraightIntoTheSceneOfItsProgress()
         {
+            using var run = new GameRun().Do("wait 2").Refused("call GameManager/menuPanel/loadGameButton Button onClick");
             foreach (var (progress, scene) in new[] { (2, "cutscene2"), (4, "cutscene3"), (5, "level") })
             {
-                using var run = new GameRun();
-                run.Do("wait 2");
-                run.Db("GameData").SetData("GameData", "runtimeData", "gameProgress0", new IntType(progress));
-                run.Do("call GameManager Menu LoadGameButtonPressed", "wait 0.5");
+                var data = run.Db("GameData");
+                data.SetData("GameData", "runtimeData", "hasSlot0", new BoolType(true));
+                data.SetData("GameData", "runtimeData", "gameProgress0", new IntType(progress));
+                data.SaveDatabase("GameData");
+                run.Restart().Do("wait 2", "call GameManager/menuPanel/loadGameButton Button onClick", "wait 0.5");
                 Assert.Equal(scene, EngineLoop.activeScene);
             }
         }
@@ -146,22 +147,22 @@ namespace Game.Tests
         public void ChoosingALanguageChangesTheMenuAndTheStory()
         {
             using var run = new GameRun();
-            run.Do("wait 2", "call GameManager Menu LanguagePanelOpen");
+            run.Do("wait 2", "call GameManager/menuPanel/languageButton Button onClick");
             Assert.True(run.Obj("GameManager/languagePanel/LangButtons/Lang0/Tick").activeSelf);
-            run.Do("call GameManager Menu SetLanguage 1");
+            run.Do("call GameManager/languagePanel/LangButtons/Lang1 Button onClick");
             Assert.False(run.Obj("GameManager/languagePanel/LangButtons/Lang0/Tick").activeSelf);
             Assert.True(run.Obj("GameManager/languagePanel/LangButtons/Lang1/Tick").activeSelf);
-            Assert.Equal("Leer", run.Text("GameManager/newGameSlots0/Name"));
+            Assert.Equal("Leer", run.Text("GameManager/newGamePanel/newGameSlots0/Name"));
             Assert.Equal("Demo spielen", run.Text("GameManager/UITexts0"));
-            Assert.Equal("Sehr niedrig", run.Get<bl_SingleSettingsBinding>("GameManager/gameQuality").optionsNames[0]);
-            Assert.Equal("Aus", run.Get<bl_SingleSettingsBinding>("GameManager/audioEnable").optionsNames[0]);
-            run.Do("call GameManager Menu LanguagePanelClose", "wait 1");
+            Assert.Equal("Sehr niedrig", run.Get<bl_SingleSettingsBinding>("GameManager/menuPanel/settings/gameQuality").optionsNames[0]);
+            Assert.Equal("Aus", run.Get<bl_SingleSettingsBinding>("GameManager/menuPanel/settings/audioEnable").optionsNames[0]);
+            run.Do("call GameManager/languagePanel/closeButton Button onClick", "wait 1");
             Assert.False(run.Obj("GameManager/languagePanel").activeSelf);
 
             run.Restart().Do("wait 2");
             Assert.Equal("Spiel laden", run.Text("GameManager/UITexts2"));
-            run.Do("call GameManager Menu LanguagePanelOpen", "call GameManager Menu SetLanguage 2", "call GameManager Menu NewGamePanelOpen False", "wait 0.5",
-                "call GameManager CutScene NextFrame", "wait 3");
+            run.Do("call GameManager/menuPanel/languageButton Button onClick", "call GameManager/languagePanel/LangButtons/Lang2 Button onClick", "call GameManager/menuPanel/newGameButton Button onClick", "wait 0.5",
+                "call GameManager/_buttons/nextFrameButton Button onClick", "wait 3");
             Assert.Equal("Grand-père ! Je suis venue dès que j'ai reçu ta lettre.", run.Text("GameManager/body"));
             run.Clean();
         }
@@ -170,26 +171,26 @@ namespace Game.Tests
         public void TheMenuPanelsOpenAndClose()
         {
             using var run = new GameRun();
-            run.Do("wait 2", "call GameManager Menu CreditsPanelOpen");
+            run.Do("wait 2", "call GameManager/menuPanel/creditsButton Button onClick");
             Assert.True(run.Obj("GameManager/creditsPanel").activeSelf);
-            run.Do("call GameManager Menu CreditsPanelClose", "wait 0.5");
+            run.Do("call GameManager/creditsPanel/closeButton Button onClick", "wait 0.5");
             Assert.False(run.Obj("GameManager/creditsPanel").activeSelf);
 
-            run.Do("call GameManager Menu QuitPanelOpen");
+            run.Do("call GameManager/menuPanel/quitButton Button onClick");
             Assert.Equal(1, run.Get<CanvasGroup>("GameManager/QuitGamePanel").alpha);
-            Assert.False(run.Get<CanvasGroup>("GameManager/menuPanel").interactable);
-            run.Do("call GameManager Menu QuitPanelClose");
+            run.Refused("call GameManager/menuPanel/creditsButton Button onClick");
+            run.Do("call GameManager/QuitGamePanel/noButton Button onClick");
             Assert.Equal(0, run.Get<CanvasGroup>("GameManager/QuitGamePanel").alpha);
             Assert.True(run.Get<CanvasGroup>("GameManager/menuPanel").interactable);
 
-            run.Do("call GameManager Menu feedback 1", "wait 0.5", "call GameManager Menu feedback 2");
+            run.Do("call GameManager/menuPanel/settings/saveSettingsButton Button onClick", "wait 0.5", "call GameManager/menuPanel/settings/applyResolutionButton Button onClick");
             Assert.Equal("Resolution applied", run.Text("GameManager/feedbackText"));
             run.Do("wait 0.7");
             Assert.Equal("Resolution applied", run.Text("GameManager/feedbackText"));
             run.Do("wait 0.5");
             Assert.Equal("", run.Text("GameManager/feedbackText"));
 
-            run.Do("call GameManager Menu QuitPanelOpen", "call GameManager Menu GameQuit");
+            run.Do("call GameManager/menuPanel/quitButton Button onClick", "call GameManager/QuitGamePanel/yesButton Button onClick");
             Assert.Contains("Application.Quit", run.Log);
             Assert.Equal(0, run.Get<CanvasGroup>("GameManager/fullVersionPanel").alpha);
             run.Clean();

@@ -12,19 +12,18 @@ namespace Game.Tests
         const string GM = "GameManager/";
         /// <summary>A day from the morning: the farm's work, then the factory's, skipped and its leaves thrown away; the next
         /// morning begins with the check of the level's target.</summary>
-        internal static readonly string[] Day = { "call GameManager DayProgress ProgressDay", "wait 3", "call GameManager LeafLoop SkipFactory",
-            "call GameManager LeafLoop skiptrash", "wait 1" };
-        static readonly string[] Proceed = { "call GameManager/newLevelUnlocked/proceedButton Button onClick", "wait 1", "call GameManager CutScene ContinueToLevel", "wait 6" };
+        internal static readonly string[] Day = { "call GameManager/dayProgressButton Button onClick", "wait 3", "call GameManager/skipButton Button onClick", "wait 1" };
+        static readonly string[] Proceed = { "call GameManager/newLevelUnlocked/proceedButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 6" };
 
         /// <summary>A new game in the level (the demo's slot 0, or slot 1 of the full version), raised to the level by the
         /// game's own cheat codes (LevelLoader.skipL1..3), a day and the proceed button each.</summary>
         internal static GameRun Reach(int level, bool release = false)
         {
-            var run = new GameRun("menu", r => Assets.Settings.demo = !release).Do("wait 2", "call GameManager Menu NewGamePanelOpen False", "wait 1");
+            var run = new GameRun("menu", r => Assets.Settings.demo = !release).Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 1");
             if (release)
-                run.Do("call GameManager/newGameSlots1 GameSlotButton EnterNewSlot", "type GameManager/_nameInput Assam",
-                    "call GameManager/saveNameButton GameSlotButton EnterNewSlotNameSave", "call GameManager/loadGameSlots1 GameSlotButton loadGameSlotPressed", "wait 1");
-            run.Do("call GameManager CutScene ContinueToLevel", "wait 6");
+                run.Do("call GameManager/newGamePanel/newGameSlots1 Button onClick", "type GameManager/EnterSlotNamePanel/_nameInput Assam",
+                    "call GameManager/EnterSlotNamePanel/saveNameButton Button onClick", "call GameManager/loadGamePanel/loadGameSlots1 Button onClick", "wait 1");
+            run.Do("call GameManager/_buttons/skipButton Button onClick", "wait 6", "call GameManager/skipTutorialButton Button onClick");
             for (int n = 1; n <= level; n++) run.Do("call GameManager LevelLoader skipL" + n).Do(Day).Do(Proceed);
             return run;
         }
@@ -117,8 +116,8 @@ namespace Game.Tests
         public void TheFullVersionRecordsEachLevelAsAnAchievementThatTheListShowsAfterTheNextLoad()
         {
             using var run = Reach(3, release: true);
-            Assert.Equal(new[] { "level1", "level2", "level3" }, Steamworks.SteamUserStats.Achieved);
-            for (int n = 2; n <= 4; n++) Assert.True(run.Obj(GM + "achievementsPanel/ticks" + (n - 1)).activeSelf);
+            Assert.Equal(new[] { "tutorial", "level1", "level2", "level3" }, Steamworks.SteamUserStats.Achieved);
+            for (int n = 0; n < 4; n++) Assert.True(run.Obj(GM + "achievementsPanel/ticks" + n).activeSelf);
             Assert.Equal(7, run.Int("GameData", "runtimeData", "gameProgress1"));
             run.Clean();
         }

@@ -11,8 +11,8 @@ namespace Game.Tests
     {
         const string GM = SavedGame.GM, Area = SavedGame.Area, Drop = SavedGame.Drop, Orders = GM + "panelRoot/ordersPanel/",
             Sales = GM + "panelRoot/salesPanel/", Store = GM + "storePanel/";
-        static readonly string[] NextDay = { "call GameManager/dayProgressButton Button onClick", "wait 10", "call GameManager LeafLoop SkipFactory",
-            "call GameManager LeafLoop skiptrash", "wait 2" };
+        static readonly string[] NextDay = { "call GameManager/dayProgressButton Button onClick", "wait 10", "call GameManager/skipButton Button onClick",
+            "call GameManager/overtimePanel/_skipTrash Button onClick", "wait 2" };
         static string[] Drag(string from, string onto) { return SavedGame.Drag(from, onto); }
         static string OnOrder(int id) { return Orders + "orders/order" + id + " OrderButton DroppedOnOrderButton"; }
         static int Money(GameRun run) { return run.Int("GameState", "globals", "money"); }

@@ -27,17 +27,16 @@ namespace Game.Tests
         [Fact]
         public void TheFirstTutorialLeadsFromTheFieldToAShippedOrderStepByStepAndIsThenDone()
         {
-            using var run = new GameRun().Do("wait 2", "call GameManager Menu NewGamePanelOpen False", "wait 1", "call GameManager CutScene ContinueToLevel", "wait 10");
+            using var run = new GameRun().Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 10");
             run.Do(Next, Click("processButton"), Next, Next, Click("processPanel/processCloseButton"), "call GameManager/farmlandRoot/land1 LandSelectButton LandButton",
                 Click("ButtonBarRoot/buttonBars2"), "call GameManager/panelRoot/pluckingPanel/leafButton3/checkBox Toggle isOn True");
             Assert.Equal(8, Step(run));
             run.Do("call GameManager/panelRoot/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("dayProgressButton"), "wait 3");
             Assert.Equal("7 kg", run.Get<TMPro.TextMeshPro>(GM + "holdingAreaRoot/holdingArea0/kgs").text);
             run.Do(Next, Click("processButton"));
-            foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} ProcessButton OpenBottomPanel");
+            foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} Button onClick");
             run.Do(Click("processPanel/processCloseButton"), Area(10, "HoldingAreaButton"), Machine("buttonParents0/wither3"), Next);
-            Assert.False(run.Get<Button>(GM + "panelRoot/machinePanel/buttonParents0/wither3").interactable);
-            run.Do(Machine("buttonParents0/wither3"), Machine("installMachineButton"), Next, Timer(20));
+            run.Refused(Machine("buttonParents0/wither3")).Do(Machine("installMachineButton"), Next, Timer(20));
             Assert.Equal(21, Step(run));
             Assert.Equal(Said(run, 21), run.Text(GM + "speechText"));
 
@@ -101,7 +100,7 @@ namespace Game.Tests
             run.Clean();
 
             run.Do("call GameManager LevelLoader skipL2").Do(ProgressTests.Day).Do("call GameManager/newLevelUnlocked/proceedButton Button onClick",
-                "wait 1", "call GameManager CutScene ContinueToLevel", "wait 10");
+                "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 10");
             Assert.Equal((67, 1f), (Step(run), Alpha(run, "tutorialPanel")));
             Assert.False(run.Bool("GameData", "runtimeData", "tutDone0"));
             for (int i = 0; i < 23; i++) run.Do(Next);
