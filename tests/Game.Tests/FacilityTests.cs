@@ -17,6 +17,7 @@ namespace Game.Tests
         static string Site(int slot) { return $"{GM}facilitiesRoot/facilitySlot{slot}/"; }
         static bool Shows(GameRun run, int slot, string part) { return run.Obj(Site(slot) + "isoIconRoot/facility/" + part).activeSelf; }
         static void Repeat(GameRun run, int days) { for (int i = 0; i < days; i++) run.Do(ProgressTests.Day); }
+        static void Load(GameRun run) { run.Restart().Do("wait 2", "call GameManager Menu LoadGameButtonPressed", "wait 10"); }
 
         [Fact]
         public void WorkersQuartersAreBuiltOverTheirDaysAddWorkersAndCanBeTornDown()
@@ -38,7 +39,10 @@ namespace Game.Tests
             Assert.True(Shows(run, 2, "WIP"));
             Assert.False(Shows(run, 2, "Done"));
 
-            Repeat(run, 3);
+            Repeat(run, 1);
+            Load(run);
+            Assert.Equal(6, run.Int("GameState", "globals", "maxWorkers"));
+            Repeat(run, 2);
             Assert.Equal(12, run.Int("GameState", "globals", "maxWorkers"));
             run.Do(ProgressTests.Day);
             Assert.Equal("0/12", run.Text(GM + "workers"));
@@ -53,7 +57,7 @@ namespace Game.Tests
             Assert.Equal("Needs 2 workers", run.Text(Decon + "deconstructionworkerReqT"));
             run.Do(Deconstruct);
             Assert.Equal(money - 1000, run.Int("GameState", "globals", "money"));
-            Assert.Equal(income + 1000, tgs.todayIncome);
+            Assert.Equal(income + 1000, Assets.Settings.todayIncome);
             Assert.Equal("Demolishing: 3 days left", run.Text(Site(2) + "callout/calloutText"));
             Assert.True(Shows(run, 2, "DWIP"));
             Repeat(run, 4);
@@ -96,13 +100,16 @@ namespace Game.Tests
             run.Clean();
         }
 
-        /// <summary>A level-3 game with a blending facility finished on site 3 (storages 301, 302 and 303).</summary>
-        static GameRun Blender()
+        /// <summary>A level-3 game with a blending facility finished on site 3 (storages 301, 302 and 303), the game saved
+        /// and loaded again while it was being built if asked.</summary>
+        static GameRun Blender(bool load = false)
         {
             var run = ProgressTests.Reach(3);
             ProgressTests.Set(run, "GameState", "globals", "money", new IntType(20000));
             run.Do(Select(3), Pick(2), Buy);
-            Repeat(run, 5);
+            Repeat(run, 1);
+            if (load) Load(run);
+            Repeat(run, 4);
             Assert.True(Shows(run, 3, "Done"));
             return run;
         }
@@ -119,7 +126,7 @@ namespace Game.Tests
         [Fact]
         public void ABlendingFacilityBlendsTwoStoragesIntoTheThirdDuringTheFactoryDay()
         {
-            using var run = Blender();
+            using var run = Blender(load: true);
             run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/leafButton1 LeafTypeButton LeafButton",
                 "call GameManager DayProgress ProgressDay", "wait 3");
             float kgs = run.Float("LeafProperties", "leafCollection1", "kgs");

@@ -190,10 +190,11 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void APlantTreatmentTakesMoneyAndWorkersAndBusiesTheField()
+        public void APlantTreatmentTakesMoneyAndWorkersBusiesTheFieldAndActsOnThePlant()
         {
             using var run = Farm();
             Set(run, "GameState", "globals", "money", 150);
+            Set(run, "PlantProperties", "farm1", "pest", 30f);
             run.Do(Field(1), Click("GameManager/ButtonBarRoot/buttonBars3"), Click(Plant + "buttonParent/ptreatment2"));
             Assert.Equal(("Plant Care", "Pest Spray", "$200", "1 workers"), (run.Text("panelTitle"), run.Text(Plant + "header"), run.Text(Plant + "priceR"), run.Text(Plant + "workerReq")));
             run.Do(Click(Plant + "treatmentBuyButton"));
@@ -208,6 +209,36 @@ namespace Game.Tests
             Assert.True(run.Obj("GameManager/farmlandRoot/land1/TreatmentRoot/TreatmentAnim5").activeSelf);
             Assert.True(run.Obj(Plant + "busyPanel").activeSelf);
             Assert.True(run.Obj(Pluck + "busyPanel").activeSelf);
+            Assert.Equal((6f, 4f), (R(run.Float("PlantProperties", "farm1", "pest")), run.Float("PlantProperties", "farm1", "pestProtection")));
+            Assert.True(run.Obj("GameManager/farmlandRoot/land1/Protection").activeSelf);
+            run.Clean();
+        }
+
+        [Fact]
+        public void PestSprayHoldsPestsBackForItsDaysAndPruningRaisesLowersOrKeepsEachProperty()
+        {
+            using var run = Farm();
+            Set(run, "GameData", "runtimeData", "gameProgress0", 3);
+            Set(run, "PlantProperties", "farm1", "weed", 20f);
+            run.Do(Field(1), Click("GameManager/ButtonBarRoot/buttonBars3"), Click(Plant + "buttonParent/ptreatment2"), Click(Plant + "treatmentBuyButton"));
+            for (int days = 4; days > 0; days--)
+            {
+                Assert.Equal(days, run.Float("PlantProperties", "farm1", "pestProtection"));
+                run.Do(DayTests.Day);
+                Assert.Equal(0, run.Float("PlantProperties", "farm1", "pest"));
+            }
+            Assert.InRange(run.Float("PlantProperties", "farm1", "weed"), 5, 20);
+            Assert.False(run.Obj("GameManager/farmlandRoot/land1/Protection").activeSelf);
+            run.Do(DayTests.Day);
+            Assert.True(run.Float("PlantProperties", "farm1", "pest") > 0);
+
+            Set(run, "PlantProperties", "farm1", "growthFactor", 50f);
+            Set(run, "PlantProperties", "farm1", "height", 50f);
+            Set(run, "PlantProperties", "farm1", "pluckingTable", 60f);
+            var before = Bars(run.Do(Field(1), Click("GameManager/ButtonBarRoot/buttonBars1")), Clone + "plantPropertiesChart", 0);
+            run.Do(Click("GameManager/ButtonBarRoot/buttonBars3"), Click(Plant + "buttonParent/ptreatment1"), Click(Plant + "treatmentBuyButton"),
+                Click("GameManager/ButtonBarRoot/buttonBars1"));
+            Assert.Equal(new[] { 55f, before[1], 30, 80, before[4], before[5] }, Bars(run, Clone + "plantPropertiesChart", 0));
             run.Clean();
         }
 
@@ -233,6 +264,31 @@ namespace Game.Tests
             run.Do(Click(Pluck + "startStopPluckButton"));
             Assert.Equal((5000, 6), (Money(run), run.Int("GameState", "globals", "workers")));
             Assert.False(Active() || run.Bool("PlantProperties", "farm1", "3rdLeaf"));
+            run.Clean();
+        }
+
+        [Fact]
+        public void AFieldRestsItsRestDaysAfterAPluckingDayAndThenPlucksAgain()
+        {
+            using var run = Farm();
+            var plucked = new System.Collections.Generic.List<bool>();
+            void Day()
+            {
+                run.Do(DayTests.Next, "wait 3");
+                plucked.Add(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection1"));
+                run.Do(plucked[^1] ? DayTests.Skip : DayTests.Day[2..]);
+            }
+            run.Do(Field(1), "call " + Pluck + "restDaysSlider Slider value 2", Click(Pluck + "leafButton1"));
+            Day();
+            Assert.Equal("Resting: plucking in 3 days", run.Text("GameManager/farmlandRoot/land1/callout/calloutText"));
+            Assert.True(run.Bool("PlantProperties", "farm1", "rest"));
+            Day();
+            Day();
+            Assert.Equal("Plucking", run.Text("GameManager/farmlandRoot/land1/callout/calloutText"));
+            Day();
+            run.Do(Field(1), Click(Pluck + "startStopPluckButton"), Click(Pluck + "leafButton1"));
+            Day();
+            Assert.Equal(new[] { true, false, false, true, true }, plucked);
             run.Clean();
         }
 

@@ -624,9 +624,24 @@ namespace ChartUtil.Demo
 						{
 							//**plucking does not reset landTreatment and plantTreatment to 0, it's handled separately by _plucking.checkEndPlucking() since it has to animate
 							PlantProperties.SetData<IntType>(plantPropertiesTableName, farmID, "busy", new IntType(1)); //set plantbusy to 1 to make plucking do the transition
+							//rest days: after a plucking day the field rests restDays days (restDaysCounter 1..restDays), then plucks again
+							_valI = PlantProperties.GetData<IntType>(plantPropertiesTableName, farmID, "restDaysCounter");
+							_valI1 = PlantProperties.GetData<IntType>(plantPropertiesTableName, farmID, "restDays");
+							bool rest = _valI.Value > 0;
+							int restDaysCounter = rest ? _valI.Value + 1 : 1;
+							if (restDaysCounter > _valI1.Value)
+							{
+								restDaysCounter = 0;
+							}
+							PlantProperties.SetData<IntType>(plantPropertiesTableName, farmID, "restDaysCounter", new IntType(restDaysCounter));
+							PlantProperties.SetData<BoolType>(plantPropertiesTableName, farmID, "rest", new BoolType(restDaysCounter > 0));
 							_valI = PlantProperties.GetData<IntType>(plantPropertiesTableName, farmID, "leafCollectionID");
 							_entryName = "leafCollection" + _valI.Value;
-							if (LeafProperties.EntryExists(leafPropertiesTableName, _entryName))
+							if (rest)
+							{
+								//resting: no plucking today
+							}
+							else if (LeafProperties.EntryExists(leafPropertiesTableName, _entryName))
 							{
 								CalculateYieldAndSave(ID);
 								TransferChemicals(ID);
@@ -768,12 +783,12 @@ namespace ChartUtil.Demo
 					{
 						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "pest");
 						pest = _val.Value;
+						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "weed");
+						weed = _val.Value;
 						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "pestProtection");
 						if (_val.Value <= 0)
 						{
 							//increase pest
-							_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "weed");
-							weed = _val.Value;
 							_val = Seasons.GetData<FloatType>(seasonsTableName, "month" + month, "pestM1");
 							pestM1 = _val.Value;
 							_val = CloneProperties.GetData<FloatType>(clonePropertiesTableName, cloneID, "pestMax");

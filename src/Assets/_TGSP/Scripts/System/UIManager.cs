@@ -460,9 +460,8 @@ namespace ChartUtil.Demo {
 				_valB = FacilitySlots.GetData<BoolType>(facilitySlotsTableName,slot, "hasFacility");
 				if(_valB.Value){
 					 _valI = FacilitySlots.GetData<IntType>(facilitySlotsTableName, slot, "constructing"); 
-					 if(_valI.Value < 0){
 						_stringValue = FacilitySlots.GetData<StringType>(facilitySlotsTableName, slot, "facilityID"); 
-						if(_stringValue.Value == "facility1"){
+						if(_stringValue.Value == "facility1" && _valI.Value < 0){
 							_valI = GameState.GetData<IntType>(gameStateTableName,globals ,"maxWorkers"); 
 							int maxWorkk = _valI.Value;
 							maxWorkk = maxWorkk + workerinQuarter;
@@ -540,7 +539,6 @@ namespace ChartUtil.Demo {
 
 
 						}
-					 }
 				}
 			}
 			StatsRefresh();

@@ -20,6 +20,7 @@ namespace ChartUtil.Demo
         private string plantPropertiesTableName = "PlantProperties";
         private string plantManagementTableName = "PlantManagement";
         private string globals = "globals";
+        private string[] plantPropertyNames = new string[] { "growthFactor", "root", "height", "pluckingTable", "pest", "weed" };
         private int daysInAYear = 336;
         private int daysInAMonth = 28;
 
@@ -56,6 +57,9 @@ namespace ChartUtil.Demo
         IntType _valI;
         IntType _valI1;
         BoolType _valB;
+        FloatType _val;
+        FloatType _wt;
+        float value;
         string entryName;
         string buttonID;
         string landID;
@@ -202,6 +206,26 @@ namespace ChartUtil.Demo
                 PlantProperties.SetData<IntType>(plantPropertiesTableName, farmID, "treatmendID", new IntType(_currentlySelectedID));
                 _valI = PlantManagement.GetData<IntType>(plantManagementTableName, treatmentID, "dayReq");
                 PlantProperties.SetData<IntType>(plantPropertiesTableName, farmID, "busy", new IntType(_valI.Value));
+                //plant properties impact
+                for (int i = 0; i < plantPropertyNames.Length; i++)
+                {
+                    _val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, plantPropertyNames[i]);
+                    _wt = PlantManagement.GetData<FloatType>(plantManagementTableName, treatmentID, plantPropertyNames[i]);
+                    if (_wt.Value > 0f)
+                    {
+                        value = CalculatePositive(_val.Value, _wt.Value);
+                    }
+                    else
+                    {
+                        value = CalculateNegative(_val.Value, _wt.Value);
+                    }
+                    value = Mathf.Clamp(value, 0f, 100f);
+                    PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, plantPropertyNames[i], new FloatType(value));
+                }
+                //days without pest growth
+                _val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "pestProtection");
+                _wt = PlantManagement.GetData<FloatType>(plantManagementTableName, treatmentID, "pestProtection");
+                PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, "pestProtection", new FloatType(Mathf.Max(_val.Value, _wt.Value)));
 
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_349", tgsData.language);
                 _UIManager.simpleMessage(_stringValue.Value);
@@ -222,6 +246,19 @@ namespace ChartUtil.Demo
             _UIManager.UpdateLandPopup(currLandID);
             _UIManager.LandRefresh(currLandID);
             _UIManager.StatsRefresh();
+        }
+
+        private float CalculatePositive(float _start, float _diff)
+        {
+            _start = _start * 0.01f;
+            _diff = _diff * 0.01f;
+            return((_start + (_diff * (1 - _start))) * 100);
+        }
+        private float CalculateNegative(float _start, float _diff)
+        {
+            _start = _start * 0.01f;
+            _diff = _diff * 0.01f;
+            return ((_start + (_diff * _start)) * 100);
         }
 
         public void refreshLevels()
