@@ -8,17 +8,19 @@ namespace Play
 {
     public static partial class Scenes
     {
-        const string GM = "GameManager/", Bars = GM + "ButtonBarRoot/buttonBars", Areas = GM + "holdingAreaRoot/holdingArea";
+        const string GM = "GameManager/", TopBar = "_topBarMiddlePanel/", Bars = GM + "ButtonBarRoot/buttonBars", Areas = GM + "holdingAreaRoot/holdingArea";
 
-        /// <summary>The bottom bar's panels, in the order of its buttons (their names are UI_56..UI_65).</summary>
+        /// <summary>The bottom bar's panels, in the order of its buttons (their names are UI_56..UI_65). The orders themselves, with
+        /// the delivery button, are on the HUD's orders panel (UI_49, UI_50), which the tutorial locks and unlocks by its
+        /// raycasts and the tea house replaces at the last level.</summary>
         static readonly string[] barPanels = { "landPanel", "clonePanel", "pluckingPanel", "plantManagePanel", "seasonsPanel",
-            "machinePanel", "leafInspectorPanel", "salesPanel", "facilityPanel", "ordersPanel" };
+            "machinePanel", "leafInspectorPanel", "salesPanel", "facilityPanel", "ordersTabPanel" };
 
         /// <summary>The objects that start hidden until the code shows them: hovers, selections, a storage's or machine's
         /// contents, the tutorial's arrows, the save and level-up notices.</summary>
         static readonly string[] hidden = new[] { "Hover", "Select", "border", "Leaf", "full", "coin", "beacon", "beaconButton", "time",
             "saving", "lightSprite", "level1Unlocked", "level2Unlocked", "level3Unlocked", "tutRecommendMessage", "bankRuptPanel", "demoPanel",
-            "headStartPanel", "waterWarningPanel", "overtimePanel", "_backPanel", "cloudMask", "cloudMaskSmall", "oxidationHelper" }
+            "headStartPanel", "waterWarningPanel", "overtimePanel", "_backPanel", "cloudMask", "cloudMaskSmall", "oxidationHelper", "ShadeTree" }
             .Concat(Enumerable.Range(0, 52).Select(i => "arrows" + i)).Concat(Enumerable.Range(0, 27).Select(i => "ticks" + i)).ToArray();
 
         /// <summary>The compounds a cultivar is described by (CloneProperties' compound fields), one aroma chip each.</summary>
@@ -106,18 +108,21 @@ namespace Play
             b.Links["Tutorial.salesBarButton"] = Bars + 7;
             b.Links["Tutorial.seasonButton"] = b.Links["Tutorial._weatherButton"] = Bars + 4;
             foreach (var p in new[] { "landPanel", "pluckingPanel", "seasonsPanel" }) b.Links["Tutorial." + p] = GM + "panelRoot/" + p;
-            b.Links["Tutorial._orderPanel"] = GM + "panelRoot/ordersPanel";
+            b.Links["Tutorial._orderPanel"] = GM + "ordersPanel";
             b.Links["Tutorial.startPluckingButton"] = Pluck + "startStopPluckButton";
             b.Names["Plucking._startStopPluckButton"] = "startStopPluckButton";
             b.Names["Tutorial.checkBoxes"] = "panelRoot/pluckingPanel/leafButton{n}/checkBox";
             b.Links["Tutorial.checkBoxesButton"] = Pluck + "leafButton{i+1}";
             b.Lengths["Tutorial.checkBoxes"] = b.Lengths["Tutorial.checkBoxesButton"] = 6;
-            b.Names["DayProgress._dayprogress"] = "dayProgressButton";
-            b.Links["Tutorial.playButton"] = GM + "dayProgressButton";
-            b.Links["Tutorial.factoryPlayButton"] = GM + "playButton";
-            b.Links["Tutorial.factoryFastForwardButton"] = GM + "fastForwardButton";
-            b.Links["Tutorial.factoryFastForwardButton2"] = GM + "fastForwardButton2";
-            b.Links["Tutorial.factorySkipButton"] = GM + "skipButton";
+            // the day's and the factory's controls sit in the top bar's middle, which linking and a level-up lock
+            foreach (var f in new[] { "dayProgressButton", "playButton", "fastForwardButton", "fastForwardButton2", "SkipButton", "skipButton", "NextDayButton", "nextDayButton" })
+                b.Names[f] = TopBar + f;
+            b.Names["DayProgress._dayprogress"] = TopBar + "dayProgressButton";
+            b.Links["Tutorial.playButton"] = GM + TopBar + "dayProgressButton";
+            b.Links["Tutorial.factoryPlayButton"] = GM + TopBar + "playButton";
+            b.Links["Tutorial.factoryFastForwardButton"] = GM + TopBar + "fastForwardButton";
+            b.Links["Tutorial.factoryFastForwardButton2"] = GM + TopBar + "fastForwardButton2";
+            b.Links["Tutorial.factorySkipButton"] = GM + TopBar + "skipButton";
             const string Machines = GM + "panelRoot/machinePanel/";
             b.Links["Tutorial.machineTimerPanel"] = Machines + "clockPanel";
             b.Links["Tutorial.control1Panel"] = Machines + "controlPanel1";
@@ -164,13 +169,12 @@ namespace Play
             b.Children["_shed1"] = b.Children["shed0"] = b.Children["shed1"] = new[] { ":Shed0Viz" };
             b.Lengths["LevelLocalization.Precursorcharts"] = 2;
             b.Links["LevelLocalization.Precursorcharts"] = GM + "panelRoot/landPanel/compoundChart|" + GM + "panelRoot/seasonsPanel/compoundChart";
-            b.Names["OrderGenerator.orderButtonParent"] = b.Names["OrderGenerator.orderRoot"] = "panelRoot/ordersPanel/orders";
-            foreach (var f in new[] { "orderTotal", "deliveryButton", "_orderNo" }) b.Names[f] = "panelRoot/ordersPanel/" + f;
+            b.Names["OrderGenerator.orderButtonParent"] = b.Names["OrderGenerator.orderRoot"] = "ordersPanel/orders";
+            foreach (var f in new[] { "orderTotal", "deliveryButton", "_orderNo" }) b.Names[f] = "ordersPanel/" + f;
             b.Listeners["OrderGenerator.deliveryButton"] = "GameManager:OrderGenerator.deliveryButtonPressed";
             b.Lengths["LevelLocalization.UITexts"] = 13;
             b.Names["LevelLocalization.UITexts"] = "labels/UITexts";
             b.Values["LevelLocalization.localizationTextID"] = i => Enumerable.Range(43, 13).ToArray();
-            b.Names["ChallengeLoader.ordersPanel"] = "panelRoot/ordersPanel";
             b.Children["OrderGenerator.orderButtonPrefab"] = new[] { "Type", "kgs", "price", "tick", ":OrderButton" };
             b.Inactive.Add("tick");
             b.Values["OrderButton._buttonImage"] = i => null;
@@ -233,6 +237,7 @@ namespace Play
             b.Lengths["LeafInspector.flavorStars"] = 11;
             b.Lengths["LeafInspector._leafmat"] = 7;
             b.Lengths["LeafInspector.TeaTypeTexts"] = 4;
+            b.Names["LeafInspector.TeaTypeTexts"] = "teaTypeTab{n}";
             b.Children["LeafInspector._leafPropertiesCanvas"] = new[] { "hover[42,43,44,54]:LeafHover" };
             b.Values["LeafHover.ID"] = i => new[] { 42, 43, 44, 54 }[i];
             b.Lengths["_rapidText"] = b.Lengths["_rapidInc"] = 44;
@@ -301,7 +306,9 @@ namespace Play
                     .Concat(name == "facility2" ? new[] { "Done/progress:TextMeshPro", "Done/button:BlendingFacility,Animator" } : new string[0]).Append("WIP").Append("DWIP").ToArray());
                 if (name == "facility2")
                 {
-                    go.transform.Find("Done/button").GetComponent<BlendingFacility>().progressBar = go.transform.Find("Done/progress").GetComponent<TMPro.TextMeshPro>();
+                    var blend = go.transform.Find("Done/button").GetComponent<BlendingFacility>();
+                    blend.progressBar = go.transform.Find("Done/progress").GetComponent<TMPro.TextMeshPro>();
+                    blend.progressBar.text = blend.delay.ToString();
                     SceneListener.Add(go.transform.Find("Done/button").gameObject, "BlendingFacility.startBlendingButton");
                 }
             }

@@ -23,7 +23,8 @@ namespace Play
         /// farm (one open at a time, each opened by its button), the tooltips and the weight slider start hidden; the
         /// HUD's hovers (UILocalizedStatic hover1..12); a tick on each leaf-type row (the tutorial's checkBoxes) does what
         /// the row's button does; the tutorial's previous button; back to the menu from the HUD (asking first during the
-        /// factory day), from the demo's end and from bankruptcy; the dialogs that stop play until answered cover the screen.</summary>
+        /// factory day), from the demo's end and from bankruptcy; the leaf inspector's tea-type tabs; the dialogs that stop
+        /// play until answered cover the screen.</summary>
         static void Panels(GameObject gm)
         {
             var t = gm.transform;
@@ -45,8 +46,8 @@ namespace Play
             var ticks = gm.GetComponent<Tutorial>().checkBoxes;
             for (int i = 0; i < ticks.Length; i++)
                 SceneListener.Add(ticks[i].gameObject, GM + "panelRoot/pluckingPanel/leafButton" + (i + 1) + ":LeafTypeButton.LeafButton");
-            string[] hovers = { "money", "workers", "level", "rating", "dayProgressButton", "ButtonBarRoot/notesButton", "processButton", "todaysWeather",
-                "Recycle", "_weightSliderPanel/_weightInput", "fastForwardButton", "skipButton" };
+            string[] hovers = { "money", "workers", "level", "rating", TopBar + "dayProgressButton", "ButtonBarRoot/notesButton", "processButton", "todaysWeather",
+                "Recycle", "_weightSliderPanel/_weightInput", TopBar + "fastForwardButton", TopBar + "skipButton" };
             for (int i = 0; i < hovers.Length; i++)
             {
                 var h = t.Find(hovers[i]).gameObject.AddComponent<HoverButton>();
@@ -58,6 +59,13 @@ namespace Play
                 ("bankRuptPanel/menuButton", "LevelLoader.menuBack"), ("panelRoot/leafInspectorPanel/leafPropertiesButton", "LeafInspector.LeafPropertieOpen"),
                 ("panelRoot/leafInspectorPanel/_leafPropertiesCanvas/closeButton", "LeafInspector.LeafPropertieClose") })
                 Button(t, path, "GameManager:" + call);
+            var tabs = gm.GetComponent<LeafInspector>().TeaTypeTexts;
+            string[] teas = { "White", "Green", "Oolong", "Black" };
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                tabs[i].text = teas[i];
+                SceneListener.Add(tabs[i].gameObject, "GameManager:LeafInspector.teaTypeClickedFromLeafInspector " + (i + 1));
+            }
             foreach (var p in new[] { "demoPanel", "bankRuptPanel", "waterWarningPanel", "overtimePanel", "_backPanel" }) t.Find(p).gameObject.AddComponent<Cover>();
         }
     }

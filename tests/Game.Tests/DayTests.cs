@@ -9,13 +9,13 @@ namespace Game.Tests
 {
     public class DayTests
     {
-        internal const string GM = "GameManager/", Next = "call GameManager/dayProgressButton Button onClick";
+        internal const string GM = "GameManager/", Next = "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick";
         internal static readonly string[] Pluck = { "call GameManager/farmlandRoot/land1 LandSelectButton LandButton",
             "call GameManager/panelRoot/pluckingPanel/leafButton1 Button onClick", "call GameManager/panelRoot/pluckingPanel/leafButton2 Button onClick" };
         /// <summary>The factory day skipped, its unfinished leaves thrown away: the next morning.</summary>
-        internal static readonly string[] Skip = { "call GameManager/skipButton Button onClick", "call GameManager/overtimePanel/_skipTrash Button onClick", "wait 1" };
+        internal static readonly string[] Skip = { "call GameManager/_topBarMiddlePanel/skipButton Button onClick", "call GameManager/overtimePanel/_skipTrash Button onClick", "wait 1" };
         /// <summary>A day without leaves: the next morning at once.</summary>
-        internal static readonly string[] Day = { Next, "wait 3", "call GameManager/skipButton Button onClick", "wait 1" };
+        internal static readonly string[] Day = { Next, "wait 3", "call GameManager/_topBarMiddlePanel/skipButton Button onClick", "wait 1" };
 
         /// <summary>A new game in the level, the tutorial skipped: in the demo, or a story slot of the full version.</summary>
         internal static GameRun Level(bool release = false)
@@ -48,8 +48,8 @@ namespace Game.Tests
             Assert.Equal("anim", run.Get<Animator>(GM + "progressCycle").lastTrigger);
 
             run.Do("wait 3");
-            Assert.True(run.Get<Button>(GM + "playButton").interactable);
-            Assert.False(run.Get<Button>(GM + "dayProgressButton").interactable);
+            Assert.True(run.Get<Button>(GM + "_topBarMiddlePanel/playButton").interactable);
+            Assert.False(run.Get<Button>(GM + "_topBarMiddlePanel/dayProgressButton").interactable);
             Assert.True(run.Get<LeafLoop>("GameManager")._factTime);
             run.Do(Skip);
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
@@ -57,7 +57,7 @@ namespace Game.Tests
             Assert.Equal("94 days left in the demo", run.Text(GM + "demoText"));
             Assert.Equal("1.5 kg of unfinished leaves were recycled.", run.Text(GM + "warningBox/messageText"));
             Assert.False(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection1"));
-            Assert.True(run.Get<Button>(GM + "dayProgressButton").interactable);
+            Assert.True(run.Get<Button>(GM + "_topBarMiddlePanel/dayProgressButton").interactable);
             run.Clean();
 
             run.Restart().Do("wait 2", "call GameManager/menuPanel/loadGameButton Button onClick", "wait 10");
@@ -104,7 +104,7 @@ namespace Game.Tests
             Set(run, "GameState", "globals", "money", new IntType(60));
             run.Do(Next, "wait 3");
             Assert.True(run.Obj(GM + "bankRuptPanel").activeSelf);
-            Assert.False(run.Get<Button>(GM + "playButton").interactable);
+            Assert.False(run.Get<Button>(GM + "_topBarMiddlePanel/playButton").interactable);
             Assert.Equal(60, run.Int("GameState", "globals", "money"));
             run.Refused(Next).Do("call GameManager/bankRuptPanel/menuButton Button onClick", "wait 1");
             Assert.Equal("menu", EngineLoop.activeScene);

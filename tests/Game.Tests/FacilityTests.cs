@@ -128,14 +128,14 @@ namespace Game.Tests
         {
             using var run = Blender(load: true);
             run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/leafButton1 Button onClick",
-                "call GameManager/dayProgressButton Button onClick", "wait 3");
+                "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 3");
             float kgs = run.Float("LeafProperties", "leafCollection1", "kgs");
             run.Do(Move("StorageA", 50)).Do(Move("StorageB", 100));
             float a = run.Float("LeafProperties", "leafCollection301", "kgs"), b = run.Float("LeafProperties", "leafCollection302", "kgs");
             Assert.Equal(kgs, a + b, 3);
             Assert.True(a > 0 && b > 0);
 
-            run.Do("call GameManager/fastForwardButton2 Button onClick", Blend, "wait 0.5");
+            run.Do("call GameManager/_topBarMiddlePanel/fastForwardButton2 Button onClick", Blend, "wait 0.5");
             Assert.False(run.Get<HoldingAreaSelectButton>(Store + "StorageA")._enabled);
             Assert.NotEqual("10", run.Text(Store + "progress"));
             run.Do("wait 1");
@@ -165,7 +165,7 @@ namespace Game.Tests
                 ProgressTests.Set(run, "LeafProperties", "leafCollection" + id, "sweet", new FloatType(quality));
             }
             string Warning() => run.Text(GM + "warningBox/messageText");
-            run.Do("call GameManager/dayProgressButton Button onClick", "wait 3", "call GameManager/fastForwardButton2 Button onClick", Blend);
+            run.Do("call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 3", "call GameManager/_topBarMiddlePanel/fastForwardButton2 Button onClick", Blend);
             Assert.Equal("Fill the storages with leaves first.", Warning());
             Fill(301, 1, 1, 1, 2);
             Fill(302, 2, 1, 3, 4);
@@ -183,7 +183,7 @@ namespace Game.Tests
             Assert.Equal(3.5f, run.Float("LeafProperties", "leafCollection303", "sweet"));
             Assert.Equal(1, run.Int("LeafProperties", "leafCollection303", "leafType"));
 
-            run.Do("call GameManager/playButton Button onClick", Blend);
+            run.Do("call GameManager/_topBarMiddlePanel/playButton Button onClick", Blend);
             Assert.Equal("Blending works only during factory time.", Warning());
             run.Clean();
         }

@@ -41,7 +41,7 @@ namespace Game.Tests
             Assert.Equal("Stop", run.Text(Panel + "startStopButtonTitle"));
             Assert.Equal(workers - 1, run.Int("GameState", "globals", "workers"));
 
-            run.Do(Click(GM + "fastForwardButton2"), "wait 8");
+            run.Do(Click(GM + "_topBarMiddlePanel/fastForwardButton2"), "wait 8");
             Assert.True(run.Bool("LeafProperties", "leafCollection11", "ready"));
             float quality = run.Float("LeafProperties", "leafCollection11", "quality");
             Assert.True(quality > 0);
@@ -50,7 +50,7 @@ namespace Game.Tests
             Assert.Equal(workers, run.Int("GameState", "globals", "workers"));
             Assert.InRange(int.Parse(run.Text(GM + "statusTime")), 1, 99);
 
-            run.Do(Click(GM + "skipButton"), "wait 1");
+            run.Do(Click(GM + "_topBarMiddlePanel/skipButton"), "wait 1");
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
             Assert.True(run.Bool("LeafProperties", "leafCollection11", "ready"));
             Assert.True(run.Obj(Slot + "/coin").activeSelf);
@@ -71,19 +71,19 @@ namespace Game.Tests
             Assert.Equal(UI(run, "UI_338"), Warning(run));
             Assert.Equal("machine1", run.Str("FactorySlots", "slot1", "machineID"));
 
-            run.Do(Click(GM + "skipButton"));
+            run.Do(Click(GM + "_topBarMiddlePanel/skipButton"));
             Assert.Equal("There are still 1.5 kg of leaves in process. Work overtime?", run.Text(GM + "overtimeMessage"));
             run.Do(Click(GM + "overtimePanel/_cancelSkip"));
             Assert.False(run.Obj(GM + "overtimePanel").activeSelf);
             Assert.True(run.Get<LeafLoop>("GameManager").playing);
-            run.Do(Click(GM + "playButton"), "wait 2");
+            run.Do(Click(GM + "_topBarMiddlePanel/playButton"), "wait 2");
             string time = run.Text(GM + "statusTime");
             float moisture = run.Float("LeafProperties", "leafCollection11", "moisture");
             run.Do("wait 3");
             Assert.Equal(time, run.Text(GM + "statusTime"));
             Assert.Equal(moisture, run.Float("LeafProperties", "leafCollection11", "moisture"));
 
-            run.Do(Click(GM + "fastForwardButton2"), "wait 15");
+            run.Do(Click(GM + "_topBarMiddlePanel/fastForwardButton2"), "wait 15");
             Assert.True(run.Obj(GM + "overtimePanel/_overtime").activeSelf);
             Assert.False(run.Obj(GM + "overtimePanel/_skipTrash").activeSelf);
             Assert.Equal("Overtime costs $30 (half a day of wages)", run.Text(GM + "overtimeCost"));
@@ -93,7 +93,7 @@ namespace Game.Tests
             Assert.Equal(20, run.Int("GameState", "globals", "money"));
 
             DayTests.Set(run, "GameState", "globals", "money", new IntType(1000));
-            run.Do(Click(GM + "fastForwardButton2"), "wait 8", Click(GM + "overtimePanel/_overtime"));
+            run.Do(Click(GM + "_topBarMiddlePanel/fastForwardButton2"), "wait 8", Click(GM + "overtimePanel/_overtime"));
             Assert.Equal(970, run.Int("GameState", "globals", "money"));
             Assert.Equal(UI(run, "UI_336") + " 30/-", Warning(run));
             Assert.False(run.Get<Button>(GM + "overtimePanel/_overtime").interactable);

@@ -150,7 +150,7 @@ namespace Game.Tests
             run.Do($"call {Area}4 HoldingAreaSelectButton HoldingAreaButton");
             Assert.Equal(new[] { "Black", "20 kg", "4", "Ready", "Assamica" }, new[] { "_leafType", "_kgs", "_quality", "ready", "clone" }.Select(t => run.Text(LI + t)));
             Assert.Equal("White tea compounds", run.Text(LI + "_flavourComp"));
-            run.Do("call GameManager LeafInspector teaTypeClickedFromLeafInspector 3");
+            run.Do($"call {LI}teaTypeTab3 Button onClick");
             Assert.Equal("Oolong tea compounds", run.Text(LI + "_flavourComp"));
             Assert.True(run.Obj(LI + "oolongComps").activeSelf);
             Assert.False(run.Obj(LI + "whiteComps").activeSelf);
@@ -214,7 +214,7 @@ namespace Game.Tests
             Assert.False(run.Get<UIManager>("GameManager").linkMode);
             Assert.Equal(20, run.Float("LeafProperties", "leafCollection1", "kgs"));
 
-            run.Do("call GameManager/dayProgressButton Button onClick", "wait 10", $"call {Area}10/beaconButton Button onClick", "wait 20");
+            run.Do("call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 10", $"call {Area}10/beaconButton Button onClick", "wait 20");
             Assert.False(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection11"));
             Assert.Equal("leafCollection12", run.Str("FactorySlots", "slot2", "leafCollectionID"));
             Assert.InRange(run.Float("LeafProperties", "leafCollection12", "kgs"), 15, 20);

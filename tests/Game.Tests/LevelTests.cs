@@ -33,10 +33,10 @@ namespace Game.Tests
             Assert.Equal("Beginner", run.Text(GM + "level"));
             Assert.Equal("Plucking", run.Get<BarButton>(GM + "ButtonBarRoot/buttonBars2").panelName);
             Assert.Equal(1, Alpha(run, "tutorialPanel"));
-            Assert.Equal(0, Alpha(run, "levelProgressPanel"));
+            Assert.Equal(0, Alpha(run, "levelUpPanel"));
             Assert.Equal(run.Str("UILocalizedStatic", "tutorial1", "english"), run.Text(GM + "speechText"));
             Assert.True(run.Obj(GM + "skipTutorialButton").activeSelf);
-            Assert.False(run.Get<Button>(GM + "dayProgressButton").interactable);
+            Assert.False(run.Get<Button>(GM + "_topBarMiddlePanel/dayProgressButton").interactable);
             Assert.Equal(1, run.Int("GameData", "runtimeData", "gameProgress0"));
             run.Clean();
         }
@@ -157,8 +157,8 @@ namespace Game.Tests
             run.Do("wait 0.2");
             Assert.Equal(1, Alpha(run, "hover2"));
             Assert.Equal("Your money.", run.Text(GM + "hover2/hover2Text"));
-            run.Do("call GameManager/money HoverButton HoverOut", "call GameManager/dayProgressButton HoverButton HoverIn", "wait 0.5",
-                "call GameManager/dayProgressButton HoverButton HoverOut", "wait 1");
+            run.Do("call GameManager/money HoverButton HoverOut", "call GameManager/_topBarMiddlePanel/dayProgressButton HoverButton HoverIn", "wait 0.5",
+                "call GameManager/_topBarMiddlePanel/dayProgressButton HoverButton HoverOut", "wait 1");
             Assert.Equal(0, Alpha(run, "hover1"));
             Assert.Equal(0, Alpha(run, "hover2"));
 

@@ -12,7 +12,7 @@ namespace Game.Tests
         const string GM = "GameManager/";
         /// <summary>A day from the morning: the farm's work, then the factory's, skipped and its leaves thrown away; the next
         /// morning begins with the check of the level's target.</summary>
-        internal static readonly string[] Day = { "call GameManager/dayProgressButton Button onClick", "wait 3", "call GameManager/skipButton Button onClick", "wait 1" };
+        internal static readonly string[] Day = { "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 3", "call GameManager/_topBarMiddlePanel/skipButton Button onClick", "wait 1" };
         static readonly string[] Proceed = { "call GameManager/newLevelUnlocked/proceedButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 6" };
 
         /// <summary>A new game in the level (the demo's slot 0, or slot 1 of the full version), raised to the level by the
@@ -39,8 +39,8 @@ namespace Game.Tests
         public void FourOrdersReachTheNextLevelWhoseCutSceneAndUnlocksFollowTheProceedButton()
         {
             using var run = Reach(0);
-            Assert.Equal("Beginner", run.Text(GM + "_levelCurrentT"));
-            Assert.Equal("Order #1", run.Text(GM + "_levelBarT"));
+            Assert.Equal("Beginner", run.Text(GM + "levelUpPanel/_levelCurrentT"));
+            Assert.Equal("Order #1", run.Text(GM + "levelUpPanel/_levelBarT"));
             Assert.False(run.Get<Button>(GM + "cultivarButton").interactable);
             Assert.False(run.Get<Button>(GM + "panelRoot/facilityPanel/catalogue/buttonParent/facility1").interactable);
             run.Do("call GameManager LevelLoader skipL1").Do(Day);
@@ -55,10 +55,10 @@ namespace Game.Tests
             Assert.Equal(1, run.Int("GameState", "globals", "level"));
             run.Do(Proceed[2], Proceed[3]);
             Assert.Equal(3, run.Int("GameData", "runtimeData", "gameProgress0"));
-            Assert.Equal("Grower", run.Text(GM + "_levelCurrentT"));
-            Assert.Equal("Tea Maker", run.Text(GM + "_levelNextT"));
-            Assert.Equal("Earn $4000 to reach the next level.", run.Text(GM + "_levelCurrentDetailsT"));
-            Assert.Equal("$ 0", run.Text(GM + "_levelBarT"));
+            Assert.Equal("Grower", run.Text(GM + "levelUpPanel/_levelCurrentT"));
+            Assert.Equal("Tea Maker", run.Text(GM + "levelUpPanel/_levelNextT"));
+            Assert.Equal("Earn $4000 to reach the next level.", run.Text(GM + "levelUpPanel/_levelCurrentDetailsT"));
+            Assert.Equal("$ 0", run.Text(GM + "levelUpPanel/_levelBarT"));
             Assert.True(run.Get<Button>(GM + "cultivarButton").interactable);
             Assert.False(run.Get<Button>(GM + "chemicalsButton").interactable);
             Assert.True(run.Get<Button>(GM + "panelRoot/facilityPanel/catalogue/buttonParent/facility1").interactable);
@@ -80,8 +80,8 @@ namespace Game.Tests
             Set(run, "GameState", "globals", "targetMoney", new IntType(3999));
             run.Do(Day);
             Assert.False(Shown(run));
-            Assert.Equal("$ 3999", run.Text(GM + "_levelBarT"));
-            Assert.Equal(0.99975f, run.Get<Slider>(GM + "_levelProgressBar").value, 4);
+            Assert.Equal("$ 3999", run.Text(GM + "levelUpPanel/_levelBarT"));
+            Assert.Equal(0.99975f, run.Get<Slider>(GM + "levelUpPanel/_levelProgressBar").value, 4);
             Set(run, "GameState", "globals", "money", new IntType(9000));
             Set(run, "GameState", "globals", "targetMoney", new IntType(4000));
             run.Do(Day);
@@ -89,13 +89,13 @@ namespace Game.Tests
             Assert.Equal(9000 - 60 - 4000, run.Int("GameState", "globals", "money")); // a day's wages, then the level's target
             Assert.Equal(4, run.Int("GameData", "runtimeData", "gameProgress0"));
             run.Do(Proceed);
-            Assert.Equal("Tea Maker", run.Text(GM + "_levelCurrentT"));
+            Assert.Equal("Tea Maker", run.Text(GM + "levelUpPanel/_levelCurrentT"));
             Assert.True(run.Get<Button>(GM + "chemicalsButton").interactable);
 
             Set(run, "GameState", "globals", "avgRating", new FloatType(1.9f));
             run.Do(Day);
             Assert.False(Shown(run));
-            Assert.Equal("1.9 Stars", run.Text(GM + "_levelBarT"));
+            Assert.Equal("1.9 Stars", run.Text(GM + "levelUpPanel/_levelBarT"));
             Assert.False(run.Obj(GM + "holdingAreaRoot/holdingArea35").activeSelf);
             run.Do("call GameManager LevelLoader skipL3").Do(Day);
             Assert.True(Shown(run));
@@ -107,7 +107,7 @@ namespace Game.Tests
             Assert.True(run.Obj(GM + "holdingAreaRoot/holdingArea59").activeSelf);
             Assert.True(run.Obj(GM + "teaHouseOpened").activeSelf);
             Assert.False(run.Obj(GM + "teaHouseClosed").activeSelf);
-            Assert.False(run.Obj(GM + "panelRoot/ordersPanel").activeSelf);
+            Assert.False(run.Obj(GM + "ordersPanel").activeSelf);
             Assert.True(run.Get<Button>(GM + "fieldNotes").interactable);
             run.Clean();
         }
@@ -141,14 +141,14 @@ namespace Game.Tests
             Assert.Equal("L-Theanine", run.Text(P + "dominantChemicalsLabelParent/compound7/label"));
             run.Do("call GameManager/cultivarPanel/dominantChemicalsLabelParent/compound7 CultivarAromaButton LeafButtonHoverIn");
             Assert.Equal(run.Str("UILocalizedStatic", "compound7", "english"), run.Text(P + "chemicalsDetails"));
-            Color Flavour(int i) => run.Get<TMPro.TextMeshProUGUI>(P + "flavourText" + i).color;
+            Color Flavour(int i) => run.Get<TMPro.TextMeshProUGUI>(P + "flavourChartLabelParent/flavour" + (i + 1)).color;
             Assert.NotEqual(Flavour(0), Flavour(9));
             Assert.Equal(Flavour(9), Flavour(10));
             run.Do("call GameManager/cultivarPanel/dominantChemicalsLabelParent/compound7 CultivarAromaButton LeafButtonHoverOut");
             Assert.Equal("", run.Text(P + "chemicalsDetails"));
             Assert.Equal(Flavour(0), Flavour(9));
 
-            run.Do("call GameManager/chemicalsButton Button onClick", "call GameManager/chemicalsPanel/chemicalButtons/compound38 Button onClick");
+            run.Do("call GameManager/chemicalsButton Button onClick", "call GameManager/chemicalsPanel/chemicalButtonParent/compound38 Button onClick");
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "chemicalsPanel").alpha);
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "cultivarPanel").alpha);
             Assert.Equal("Theaflavin", run.Text(GM + "chemicalsPanel/chemicalsHeader"));

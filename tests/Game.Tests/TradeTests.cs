@@ -9,9 +9,9 @@ namespace Game.Tests
 {
     public class TradeTests
     {
-        const string GM = SavedGame.GM, Area = SavedGame.Area, Drop = SavedGame.Drop, Orders = GM + "panelRoot/ordersPanel/",
+        const string GM = SavedGame.GM, Area = SavedGame.Area, Drop = SavedGame.Drop, Orders = GM + "ordersPanel/",
             Sales = GM + "panelRoot/salesPanel/", Store = GM + "storePanel/";
-        static readonly string[] NextDay = { "call GameManager/dayProgressButton Button onClick", "wait 10", "call GameManager/skipButton Button onClick",
+        static readonly string[] NextDay = { "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 10", "call GameManager/_topBarMiddlePanel/skipButton Button onClick",
             "call GameManager/overtimePanel/_skipTrash Button onClick", "wait 2" };
         static string[] Drag(string from, string onto) { return SavedGame.Drag(from, onto); }
         static string OnOrder(int id) { return Orders + "orders/order" + id + " OrderButton DroppedOnOrderButton"; }

@@ -31,7 +31,7 @@ namespace Game.Tests
             run.Do(Next, Click("processButton"), Next, Next, Click("processPanel/processCloseButton"), "call GameManager/farmlandRoot/land1 LandSelectButton LandButton",
                 Click("ButtonBarRoot/buttonBars2"), "call GameManager/panelRoot/pluckingPanel/leafButton3/checkBox Toggle isOn True");
             Assert.Equal(8, Step(run));
-            run.Do("call GameManager/panelRoot/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("dayProgressButton"), "wait 3");
+            run.Do("call GameManager/panelRoot/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
             Assert.Equal("7 kg", run.Get<TMPro.TextMeshPro>(GM + "holdingAreaRoot/holdingArea0/kgs").text);
             run.Do(Next, Click("processButton"));
             foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} Button onClick");
@@ -41,16 +41,16 @@ namespace Game.Tests
             Assert.Equal(Said(run, 21), run.Text(GM + "speechText"));
 
             run.Do(Timer(10)).Do(Drop(0, Area(10, "HoldingAreaDrop")))
-                .Do(Machine("startStopMachineButton"), Click("ButtonBarRoot/buttonBars6"), Next, Click("fastForwardButton"), "wait 20");
+                .Do(Machine("startStopMachineButton"), Click("ButtonBarRoot/buttonBars6"), Next, Click("_topBarMiddlePanel/fastForwardButton"), "wait 20");
             run.Do(Area(11, "HoldingAreaButton"), Machine("buttonParents3/oxid1"), Next, Machine("installMachineButton"), Timer(150))
                 .Do(Drop(10, Area(11, "HoldingAreaDrop"))).Do(Machine("startStopMachineButton"), Click("ButtonBarRoot/buttonBars6"), "wait 75");
             run.Do(Area(12, "HoldingAreaButton"), Machine("buttonParents6/roast1"), Machine("installMachineButton"), Timer(50))
                 .Do(Drop(11, Area(12, "HoldingAreaDrop"))).Do(Next, Click("holdingAreaRoot/holdingArea12/beaconButton"), "wait 1",
                 Click("ButtonBarRoot/buttonBars6"), "wait 60", Next, Area(12, "HoldingAreaButton"));
-            run.Do(Drop(12, $"call \"{GM}panelRoot/ordersPanel/orders/Order 1\" OrderButton DroppedOnOrderButton"))
+            run.Do(Drop(12, $"call \"{GM}ordersPanel/orders/Order 1\" OrderButton DroppedOnOrderButton"))
                 .Do(Next, Area(13, "HoldingAreaButton"), Machine("buttonParents0/wither2"), Machine("installMachineButton")).Do(Drop(12, Area(13, "HoldingAreaDrop")));
             Assert.True(run.Bool("GameData", "runtimeData", "tutDone0"));
-            run.Do(Click("panelRoot/ordersPanel/deliveryButton"));
+            run.Do(Click("ordersPanel/deliveryButton"));
             Assert.Equal(Said(run, 49), run.Text(GM + "speechText"));
             run.Do(Next, "wait 2");
 
@@ -59,8 +59,8 @@ namespace Game.Tests
                 .Concat(Enumerable.Range(94, 5)).Concat(new[] { 48, 49 });
             Assert.Equal(order, reached);
             Assert.Equal(0, Alpha(run, "tutorialPanel"));
-            Assert.Equal(1, Alpha(run, "levelProgressPanel"));
-            Assert.True(run.Get<Button>(GM + "dayProgressButton").interactable);
+            Assert.Equal(1, Alpha(run, "levelUpPanel"));
+            Assert.True(run.Get<Button>(GM + "_topBarMiddlePanel/dayProgressButton").interactable);
             Assert.Equal(2, run.Int("GameState", "globals", "orderNo"));
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
             run.Clean();

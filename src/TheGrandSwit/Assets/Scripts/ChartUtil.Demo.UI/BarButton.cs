@@ -21,7 +21,7 @@ namespace ChartUtil.Demo
 
         Sprite _spriteNormal;
         Sprite _spriteSelected;
-        int _totalPanels = 9;
+        int _totalPanels = 10;
         public string panelName;
         TextMeshProUGUI panelTitle;
 

@@ -17,6 +17,7 @@ namespace ChartUtil.Demo
 
         public TextMeshProUGUI chemicalsHeader;
         public TextMeshProUGUI chemicalsDetails;
+        public GameObject chemicalButtonParent;
 
         StringType _stringValue;
 
@@ -27,6 +28,12 @@ namespace ChartUtil.Demo
             chemicalsHeader.text = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, name, tgsData.language);
             chemicalsDetails.text = _stringValue.Value;
+            //mark the picked chemical's button
+            foreach (Transform _child in chemicalButtonParent.transform)
+            {
+                ChemicalChartButton _button = _child.GetComponent<ChemicalChartButton>();
+                _button.border.SetActive("compound" + _button.ID == name);
+            }
         }
     }
 }
