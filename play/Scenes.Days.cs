@@ -5,8 +5,8 @@ namespace Play
 {
     public static partial class Scenes
     {
-        /// <summary>What the level scene wires into the day's, the factory's and the machine panel's buttons and sliders;
-        /// the overtime panel's buttons (trash, overtime, skip, cancel) sit in that panel.</summary>
+        /// <summary>What the level scene wires into the day's and the factory's buttons; the overtime panel's buttons (trash,
+        /// overtime, skip, cancel) sit in that panel.</summary>
         static void DayListeners(Builder b)
         {
             b.Listeners["DayProgress._dayprogress"] = "GameManager:DayProgress.ProgressDay";
@@ -20,6 +20,33 @@ namespace Play
                 b.Listeners["LeafLoop." + field] = "GameManager:LeafLoop." + method;
             }
             b.Names["LeafLoop.overTimeButton"] = "overtimePanel/_overtime";
+        }
+
+        /// <summary>The machine panel's views, as the code shows and locks them: for an empty slot machineInstallPanel, with
+        /// the catalogue, the chosen machine's details and price and the install button; for an installed machine
+        /// machineSettingsPanel, with its details, sell price, sell and start/stop buttons, the timer (slider, input,
+        /// MinUp/MinDn, clock) in clockPanel and each process slider in controlPanel1/2 inside settings1Panel/2Panel (the
+        /// code locks clockPanel and the controlPanels while the machine runs, and shows settings2Panel only for a machine
+        /// with two). The buttons, the timer and the sliders are wired to what they answer; the tutorial's links point at them.</summary>
+        static void Machines(Builder b)
+        {
+            const string Panel = "panelRoot/machinePanel/", Install = "machineInstallPanel/", Settings = "machineSettingsPanel/",
+                Clock = Settings + "clockPanel/", Set1 = Settings + "settings1Panel/", Set2 = Settings + "settings2Panel/";
+            foreach (var (view, fields) in new[] {
+                (Install, "buttonParents machineTitle machineDetails machineIcon priceR teaTypes capacityInstallT installIpactChart"),
+                (Settings, "machineTitle1 machineDetails1 machineIcon1 priceR1 teaTypes1 capacityT startStopButtonTitle impactChart clockPanel settings1Panel settings2Panel"),
+                (Clock, "_slider sliderInputField clock setTimerText clockD1 clockD2 clockD3 clockD4"),
+                (Set1, "controlPanel1 settings1Title settings1Min settings1Max settings1PeakSliderText peak1 settings1"), (Set1 + "controlPanel1/", "settings1Slider2"),
+                (Set2, "controlPanel2 settings2Title settings2Min settings2Max settings2PeakSliderText peak2 settings2"), (Set2 + "controlPanel2/", "settings2Slider2") })
+                foreach (var f in fields.Split(' ')) b.Names["MachineInstall." + f] = view + f;
+            foreach (var (view, fields) in new[] { (Install, "installMachineButton"), (Settings, "sellMachineButton startStopMachineButton"),
+                (Clock, "MinUp2 MinUp3 MinUp4 MinDn2 MinDn3 MinDn4") })
+                foreach (var f in fields.Split(' ')) b.Names["Tutorial." + f] = Panel + view + f;
+            b.Links["Tutorial.machineTimerPanel"] = GM + Panel + Settings + "clockPanel";
+            b.Links["Tutorial.control1Panel"] = GM + Panel + Set1 + "controlPanel1";
+            b.Links["Tutorial.control2Panel"] = GM + Panel + Set2 + "controlPanel2";
+            b.Links["Tutorial._timerSlider"] = GM + Panel + Clock + "_slider";
+            b.Links["Tutorial._timerInput"] = GM + Panel + Clock + "sliderInputField";
 
             b.Listeners["machineButtonPrefab"] = "machineButton.MachineButton";
             foreach (var (field, method) in new[] { ("installMachineButton", "MachineBuyButtonClicked"), ("sellMachineButton", "machineSellButtonPressed"),

@@ -118,14 +118,6 @@ namespace Play
             b.Links["Tutorial.factoryFastForwardButton"] = GM + "fastForwardButton";
             b.Links["Tutorial.factoryFastForwardButton2"] = GM + "fastForwardButton2";
             b.Links["Tutorial.factorySkipButton"] = GM + "skipButton";
-            const string Machines = GM + "panelRoot/machinePanel/";
-            b.Links["Tutorial.machineTimerPanel"] = Machines + "clockPanel";
-            b.Links["Tutorial.control1Panel"] = Machines + "controlPanel1";
-            b.Links["Tutorial.control2Panel"] = Machines + "controlPanel2";
-            b.Links["Tutorial._timerSlider"] = Machines + "_slider";
-            b.Links["Tutorial._timerInput"] = Machines + "sliderInputField";
-            foreach (var f in new[] { "installMachineButton", "sellMachineButton", "startStopMachineButton", "MinUp2", "MinUp3", "MinUp4", "MinDn2", "MinDn3", "MinDn4" })
-                b.Names["Tutorial." + f] = "panelRoot/machinePanel/" + f;
             b.Links["Tutorial.weatherChart"] = GM + "panelRoot/seasonsPanel/chart";
             foreach (var f in new[] { "_weightSlider", "_weightInput", "_showKgs", "_showPercentage" }) b.Names["UIManager." + f] = "_weightSliderPanel/" + f;
             b.Links["Tutorial._dropSlider"] = GM + "_weightSliderPanel/_weightSlider";
@@ -262,6 +254,7 @@ namespace Play
             PanelListeners(b);
             ProgressListeners(b);
             DayListeners(b);
+            Machines(b);
             FarmListeners(b);
             b.Root("Camera", typeof(Camera));
             b.Root("Cursor", typeof(SpriteRenderer));

@@ -8,7 +8,9 @@ namespace Game.Tests
 {
     public class FactoryTests
     {
-        const string GM = DayTests.GM, Slot = GM + "holdingAreaRoot/holdingArea10", Panel = GM + "panelRoot/machinePanel/";
+        const string GM = DayTests.GM, Slot = GM + "holdingAreaRoot/holdingArea10", Panel = GM + "panelRoot/machinePanel/",
+            Install = Panel + "machineInstallPanel/", Settings = Panel + "machineSettingsPanel/", Clock = Settings + "clockPanel/",
+            Slider1 = Settings + "settings1Panel/controlPanel1/settings1Slider2";
         /// <summary>Storage 1's leaves dragged whole into factory slot 1.</summary>
         static readonly string[] Move = { "call GameManager/holdingAreaRoot/holdingArea0 HoldingAreaSelectButton HoldingAreaBeginDrag",
             "call " + Slot + " HoldingAreaSelectButton HoldingAreaDrop", "call GameManager/holdingAreaRoot/holdingArea0 HoldingAreaSelectButton HoldingAreaEndDrag",
@@ -22,7 +24,7 @@ namespace Game.Tests
             return run.Do(DayTests.Next, "wait 3", "call " + Slot + " HoldingAreaSelectButton HoldingAreaButton");
         }
 
-        static string Buy(string machine) { return $"call {Panel}buttonParents{machine} Button onClick"; }
+        static string Buy(string machine) { return $"call {Install}buttonParents{machine} Button onClick"; }
         static string Click(string button) { return $"call {button} Button onClick"; }
         static string Warning(GameRun run) { return run.Text(GM + "warningBox/messageText"); }
         static string UI(GameRun run, string id) { return run.Str("UILocalizedStatic", id, "english"); }
@@ -31,14 +33,14 @@ namespace Game.Tests
         public void AMachineDriesTheLeavesIntoAReadyBatchThatOutlastsTheDay()
         {
             using var run = Factory(pluck: true);
-            run.Do(Buy("6/roast1"), Click(Panel + "installMachineButton")).Do(Move).Do(Click(Panel + "MinUp2"), Click(Panel + "MinUp2"));
+            run.Do(Buy("6/roast1"), Click(Install + "installMachineButton")).Do(Move).Do(Click(Clock + "MinUp2"), Click(Clock + "MinUp2"));
             Assert.Equal("4190", run.Text(GM + "money"));
             Assert.Equal(120, run.Int("FactorySlots", "slot1", "timerSettings"));
             Assert.Equal("1.5 kg", run.Text(Slot + "/kgs"));
             int workers = run.Int("GameState", "globals", "workers");
             run.Do(Click(Slot + "/beaconButton"));
             Assert.True(run.Bool("FactorySlots", "slot1", "machineOn"));
-            Assert.Equal("Stop", run.Text(Panel + "startStopButtonTitle"));
+            Assert.Equal("Stop", run.Text(Settings + "startStopButtonTitle"));
             Assert.Equal(workers - 1, run.Int("GameState", "globals", "workers"));
 
             run.Do(Click(GM + "fastForwardButton2"), "wait 8");
@@ -61,12 +63,13 @@ namespace Game.Tests
         public void PauseHoldsTheClockAndTheTimeOutOffersOvertimeOrTrash()
         {
             using var run = Factory(pluck: true);
-            run.Do(Buy("0/wither1"), Click(Panel + "installMachineButton")).Do(Move).Do($"call {Panel}_slider Slider value 3600");
+            run.Do(Buy("0/wither1"), Click(Install + "installMachineButton")).Do(Move).Do($"call {Clock}_slider Slider value 3600");
             DayTests.Set(run, "GameState", "globals", "workers", new IntType(0));
             run.Do(Click(Slot + "/beaconButton"));
             Assert.Equal(UI(run, "UI_330"), Warning(run));
             DayTests.Set(run, "GameState", "globals", "workers", new IntType(6));
-            run.Do(Click(Slot + "/beaconButton"), $"call {Panel}_slider Slider value 100", Click(Panel + "sellMachineButton"), "wait 3");
+            run.Do(Click(Slot + "/beaconButton")).Refused($"call {Clock}_slider Slider value 100").Refused($"call {Slider1} Slider value 0.5")
+                .Do(Click(Settings + "sellMachineButton"), "wait 3");
             Assert.Equal(3600, run.Int("FactorySlots", "slot1", "timerSettings"));
             Assert.Equal(UI(run, "UI_338"), Warning(run));
             Assert.Equal("machine1", run.Str("FactorySlots", "slot1", "machineID"));
@@ -115,40 +118,43 @@ namespace Game.Tests
             Assert.Equal("vanish", run.Get<Animator>(GM + "shed0").lastTrigger);
             run.Do("call GameManager/shed0 Shed0Viz shed0Appear", DayTests.Next, "wait 3", "call " + Slot + " HoldingAreaSelectButton HoldingAreaButton");
             Assert.False(run.Obj(GM + "shed0").activeSelf);
-            Assert.Equal("Level 2", run.Text(Panel + "buttonParents0/wither2/level/levelT"));
-            Assert.False(run.Get<Button>(Panel + "buttonParents0/wither2").interactable);
-            Assert.Equal("Full version", run.Text(Panel + "buttonParents5/dry2/level/levelT"));
-            Assert.True(run.Get<Button>(Panel + "buttonParents6/roast1").interactable);
+            Assert.Equal("Level 2", run.Text(Install + "buttonParents0/wither2/level/levelT"));
+            Assert.False(run.Get<Button>(Install + "buttonParents0/wither2").interactable);
+            Assert.Equal("Full version", run.Text(Install + "buttonParents5/dry2/level/levelT"));
+            Assert.True(run.Get<Button>(Install + "buttonParents6/roast1").interactable);
             run.Do(Click(GM + "processButton"), Click(GM + "processPanel/processButtonRoot/process6"));
             Assert.Equal(UI(run, "processB6"), run.Text(GM + "processPanel/processText"));
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "panelRoot/machinePanel").alpha);
 
             DayTests.Set(run, "GameState", "globals", "money", new IntType(700));
-            run.Do(Buy("6/roast1"), Click(Panel + "installMachineButton"));
+            run.Do(Buy("6/roast1"), Click(Install + "installMachineButton"));
             Assert.Equal(UI(run, "UI_329"), Warning(run));
             Assert.False(run.Bool("FactorySlots", "slot1", "hasMachine"));
             DayTests.Set(run, "GameState", "globals", "money", new IntType(5000));
-            run.Do(Click(Panel + "installMachineButton"));
+            run.Do(Click(Install + "installMachineButton"));
             Assert.Equal("machine14", run.Str("FactorySlots", "slot1", "machineID"));
             Assert.Equal(1, run.Get<CanvasGroup>(Panel + "machineSettingsPanel").alpha);
             Assert.NotNull(run.Obj(Slot + "/isoIconRoot/machine"));
-            run.Do(Click(Panel + "startStopMachineButton"));
+            run.Refused(Click(Install + "installMachineButton"));
+            Assert.Equal(4300, run.Int("GameState", "globals", "money"));
+
+            run.Do(Click(Clock + "MinUp3"), Click(Clock + "MinDn4"));
+            Assert.Equal("00:09", run.Text(Clock + "clock"));
+            run.Do($"call {Slider1} Slider value 150");
+            float loss = run.Float("FactorySlots", "slot1", "moistureLoss");
+            run.Do($"call {Slider1} Slider value 250");
+            Assert.Equal(250, run.Float("FactorySlots", "slot1", "slider1"));
+            Assert.True(run.Float("FactorySlots", "slot1", "moistureLoss") > loss);
+            run.Do(Click(Settings + "startStopMachineButton"));
             Assert.Equal(UI(run, "UI_337"), Warning(run));
             Assert.False(run.Bool("FactorySlots", "slot1", "machineOn"));
 
-            run.Do(Click(Panel + "MinUp3"), Click(Panel + "MinDn4"));
-            Assert.Equal("00:09", run.Text(Panel + "clock"));
-            run.Do($"call {Panel}settings1Slider2 Slider value 150");
-            float loss = run.Float("FactorySlots", "slot1", "moistureLoss");
-            run.Do($"call {Panel}settings1Slider2 Slider value 250");
-            Assert.Equal(250, run.Float("FactorySlots", "slot1", "slider1"));
-            Assert.True(run.Float("FactorySlots", "slot1", "moistureLoss") > loss);
-
-            run.Do(Click(Panel + "sellMachineButton"));
+            run.Do(Click(Settings + "sellMachineButton"));
             Assert.Equal(4650, run.Int("GameState", "globals", "money"));
             Assert.Equal("machine0", run.Str("FactorySlots", "slot1", "machineID"));
             Assert.Equal(1, run.Get<CanvasGroup>(Panel + "machineInstallPanel").alpha);
-            run.Do(Buy("3/oxid1"), Click(Panel + "installMachineButton"));
+            run.Refused(Click(Settings + "sellMachineButton"));
+            run.Do(Buy("3/oxid1"), Click(Install + "installMachineButton"));
             Assert.Equal("machine8", run.Str("FactorySlots", "slot1", "machineID"));
             Assert.Equal(4150, run.Int("GameState", "globals", "money"));
             run.Clean();

@@ -11,10 +11,11 @@ namespace Game.Tests
     public class TutorialTests
     {
         const string GM = "GameManager/", Next = "call GameManager/nextButton Button onClick";
+        const string StartMachine = "call " + GM + "panelRoot/machinePanel/machineSettingsPanel/startStopMachineButton Button onClick";
 
         static string Click(string path) { return "call " + GM + path + " Button onClick"; }
-        static string Machine(string path) { return Click("panelRoot/machinePanel/" + path); }
-        static string Timer(int minutes) { return "call " + GM + "panelRoot/machinePanel/_slider Slider value " + minutes; }
+        static string Machine(string path) { return Click("panelRoot/machinePanel/machineInstallPanel/" + path); }
+        static string Timer(int minutes) { return "call " + GM + "panelRoot/machinePanel/machineSettingsPanel/clockPanel/_slider Slider value " + minutes; }
         static string Area(int i, string method) { return $"call {GM}holdingAreaRoot/holdingArea{i} HoldingAreaSelectButton {method}"; }
         static string[] Drop(int from, string onto)
         {
@@ -41,9 +42,9 @@ namespace Game.Tests
             Assert.Equal(Said(run, 21), run.Text(GM + "speechText"));
 
             run.Do(Timer(10)).Do(Drop(0, Area(10, "HoldingAreaDrop")))
-                .Do(Machine("startStopMachineButton"), Click("ButtonBarRoot/buttonBars6"), Next, Click("fastForwardButton"), "wait 20");
+                .Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), Next, Click("fastForwardButton"), "wait 20");
             run.Do(Area(11, "HoldingAreaButton"), Machine("buttonParents3/oxid1"), Next, Machine("installMachineButton"), Timer(150))
-                .Do(Drop(10, Area(11, "HoldingAreaDrop"))).Do(Machine("startStopMachineButton"), Click("ButtonBarRoot/buttonBars6"), "wait 75");
+                .Do(Drop(10, Area(11, "HoldingAreaDrop"))).Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), "wait 75");
             run.Do(Area(12, "HoldingAreaButton"), Machine("buttonParents6/roast1"), Machine("installMachineButton"), Timer(50))
                 .Do(Drop(11, Area(12, "HoldingAreaDrop"))).Do(Next, Click("holdingAreaRoot/holdingArea12/beaconButton"), "wait 1",
                 Click("ButtonBarRoot/buttonBars6"), "wait 60", Next, Area(12, "HoldingAreaButton"));
