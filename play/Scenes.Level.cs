@@ -73,9 +73,9 @@ namespace Play
             b.Links["ProcessButton.panelButton"] = string.Join("|", processBars.Select(n => Bars + n));
             b.Values["ProcessButton.ID"] = i => i + 1;
             b.Groups["LandPropertiesLoader"] = "panelRoot/landPanel";
-            b.Groups["CloneLoader"] = "panelRoot/clonePanel";
+            b.Groups["CloneLoader"] = "panelRoot/clonePanel/clonePanel";
             b.Groups["Plucking"] = "panelRoot/pluckingPanel";
-            b.Groups["PlantManage"] = "panelRoot/plantManagePanel";
+            b.Groups["PlantManage"] = "panelRoot/plantManagePanel/plantManagePanel";
             b.Groups["SeasonsLoader"] = "panelRoot/seasonsPanel";
             b.Groups["MachineInstall"] = "panelRoot/machinePanel";
             b.Groups["LeafInspector"] = "panelRoot/leafInspectorPanel";

@@ -10,8 +10,10 @@ namespace Game.Tests
     /// <summary>The farm's jobs (L4-L8): select a field, buy, sell and treat land, buy a clone, treat plants, pluck.</summary>
     public class FarmTests
     {
-        const string Land = "GameManager/panelRoot/landPanel/", Clone = "GameManager/panelRoot/clonePanel/",
-            Plant = "GameManager/panelRoot/plantManagePanel/", Pluck = "GameManager/panelRoot/pluckingPanel/";
+        const string Land = "GameManager/panelRoot/landPanel/", Manage = Land + "landManagePanel/", Clone = "GameManager/panelRoot/clonePanel/clonePanel/",
+            Plant = "GameManager/panelRoot/plantManagePanel/plantManagePanel/", Pluck = "GameManager/panelRoot/pluckingPanel/";
+        const string Buy = "call " + Land + "landBuyPanel/landBuyButton Button onClick", Sell = "call " + Manage + "landSellButton Button onClick",
+            Treat = "call " + Manage + "treatmentBuyButton Button onClick", Planting = "call " + Clone + "subpanelA1/cloneBuyButton Button onClick";
 
         /// <summary>A new demo game in the level, its tutorial still on unless skipped.</summary>
         static GameRun Farm(bool skipTutorial = true)
@@ -87,20 +89,20 @@ namespace Game.Tests
         public void LandIsBoughtSoldAndTreated()
         {
             using var run = Farm();
-            run.Do(Field(2), "call GameManager LandPropertiesLoader landBuyButtonPressed");
+            run.Do(Field(2)).Refused(Treat).Refused(Sell).Do(Buy).Refused(Buy);
             Assert.Equal(2500, Money(run));
             Assert.True(run.Bool("LandProperties", "land2", "bought"));
             Assert.Equal(1, run.Get<CanvasGroup>(Land + "landManagePanel").alpha);
             Assert.Equal(new[] { 20f, 55, 5, 40, 60, 0 }, Bars(run, Land + "LandPropertieschart2", 0));
-            run.Do("call GameManager LandPropertiesLoader landSellButtonPressed");
+            run.Do(Sell);
             Assert.Equal(5000, Money(run));
             Assert.False(run.Bool("LandProperties", "land2", "bought"));
             Assert.Equal(1, run.Get<CanvasGroup>(Land + "landBuyPanel").alpha);
 
-            run.Do("call GameManager LandPropertiesLoader landBuyButtonPressed", Click(Land + "buttonParent/treatment2"));
+            run.Do(Buy, Click(Manage + "buttonParent/treatment2"));
             Assert.Equal(("Irrigation", "$200", "1 workers"), (run.Text(Land + "header2"), run.Text(Land + "priceR1"), run.Text(Land + "workerReq")));
             Assert.Equal(80, Bars(run, Land + "LandPropertieschart2", 1)[4]);
-            run.Do(Click(Land + "treatmentBuyButton"));
+            run.Do(Treat).Refused(Click(Manage + "buttonParent/treatment3")).Refused(Treat).Refused(Sell);
             Assert.Equal(2300, Money(run));
             Assert.Equal("1/6", run.Text("GameManager/workers"));
             Assert.Equal("Treatment booked.", run.Text("GameManager/messageBox/messageText"));
@@ -118,29 +120,29 @@ namespace Game.Tests
         {
             using var run = Farm();
             Set(run, "GameState", "globals", "money", 2499);
-            run.Do(Field(2), "call GameManager LandPropertiesLoader landBuyButtonPressed");
+            run.Do(Field(2), Buy);
             Assert.Equal("Not enough money.", Warning(run));
             Assert.Equal(2499, Money(run));
             Assert.False(run.Bool("LandProperties", "land2", "bought"));
 
             Set(run, "GameState", "globals", "money", 5000);
-            run.Do("call GameManager LandPropertiesLoader landBuyButtonPressed", Click(Land + "buttonParent/treatment10"));
+            run.Do(Buy, Click(Manage + "buttonParent/treatment10"));
             Assert.Equal("There are no plants on this land.", Warning(run));
-            Assert.False(run.Get<Button>(Land + "treatmentBuyButton").interactable);
+            Assert.False(run.Get<Button>(Manage + "treatmentBuyButton").interactable);
             Set(run, "GameState", "globals", "workers", 1);
-            run.Do(Click(Land + "buttonParent/treatment1"), Click(Land + "treatmentBuyButton"));
+            run.Do(Click(Manage + "buttonParent/treatment1"), Treat);
             Assert.Equal("Not enough workers.", Warning(run));
             Assert.Equal((2500, 0), (Money(run), run.Int("LandProperties", "land2", "busy")));
             run.Clean();
 
             using var sandbox = Sandbox();
-            sandbox.Do(Field(2), Click(Land + "buttonParent/treatment9"));
-            Assert.False(sandbox.Get<Button>(Land + "treatmentBuyButton").interactable);
-            sandbox.Do(Click(Land + "buttonParent/treatment8"), Click(Land + "treatmentBuyButton"));
+            sandbox.Do(Field(2), Click(Manage + "buttonParent/treatment9"));
+            Assert.False(sandbox.Get<Button>(Manage + "treatmentBuyButton").interactable);
+            sandbox.Do(Click(Manage + "buttonParent/treatment8"), Treat);
             Assert.Equal((19200, 1, 60f), (Money(sandbox), sandbox.Int("LandProperties", "land2", "shadeTreePlanted"), R(sandbox.Float("LandProperties", "land2", "shade"))));
             Set(sandbox, "LandProperties", "land2", "busy", 0);
-            sandbox.Do(Field(2), Click(Land + "buttonParent/treatment8"));
-            Assert.False(sandbox.Get<Button>(Land + "treatmentBuyButton").interactable);
+            sandbox.Do(Field(2), Click(Manage + "buttonParent/treatment8"));
+            Assert.False(sandbox.Get<Button>(Manage + "treatmentBuyButton").interactable);
             sandbox.Clean();
         }
 
@@ -148,8 +150,8 @@ namespace Game.Tests
         public void ACloneIsChosenByItsPropertiesAndPlantedForItsPriceByArea()
         {
             using var run = Farm();
-            run.Do(Field(2), "call GameManager LandPropertiesLoader landBuyButtonPressed", Click("GameManager/ButtonBarRoot/buttonBars1"),
-                Click(Clone + "cloneButtonParent/treatment1"));
+            run.Do(Field(2), Click("GameManager/ButtonBarRoot/buttonBars1")).Refused(Planting);
+            run.Do(Click("GameManager/ButtonBarRoot/buttonBars0"), Buy, Click("GameManager/ButtonBarRoot/buttonBars1"), Click(Clone + "subpanelA1/cloneButtonParent/treatment1"));
             Assert.Equal(("Assamica", "Origin- India", "$1200"), (run.Text(Clone + "cloneName"), run.Text(Clone + "cloneOrigin"), run.Text(Clone + "priceR")));
             Assert.Equal("The altitude suits this cultivar well.", run.Text(Clone + "altitudeWarning"));
             Assert.Equal(new[] { 85f, 75, 80, 60, 70, 40 }, Bars(run, Clone + "clonePropertieschart", 0));
@@ -158,13 +160,13 @@ namespace Game.Tests
             Assert.StartsWith("Linalool:", run.Text(Clone + "chemicalsDetails"));
             Assert.Equal(run.Str("UILocalizedStatic", "clonePropertiesDetails6", "english"), run.Text(Clone + "propDetails"));
 
-            run.Do("call GameManager CloneLoader cloneBuyButtonPressed");
+            run.Do(Planting).Refused(Planting);
             Assert.Equal((1300, 5), (Money(run), run.Int("GameState", "globals", "workers")));
             Assert.True(run.Bool("LandProperties", "land2", "hasFarm"));
             Assert.Equal((1, 1, 1f, 10f), (run.Int("PlantProperties", "farm2", "cloneID"), run.Int("PlantProperties", "farm2", "busy"),
                 run.Float("PlantProperties", "farm2", "plantAge"), run.Float("PlantProperties", "farm2", "theanine")));
             Assert.True(run.Obj("GameManager/farmlandRoot/land2/ClonePlantRoot/ClonePlanting").activeSelf);
-            Assert.True(run.Obj(Clone + "busyPanel").activeSelf);
+            Assert.True(run.Obj("GameManager/panelRoot/clonePanel/busyPanel").activeSelf);
             Assert.Equal("Assamica", run.Text(Clone + "cultivar"));
             run.Clean();
         }
@@ -173,7 +175,7 @@ namespace Game.Tests
         public void ACloneIsRefusedOnDryLandOrWithoutMoneyOrWorkers()
         {
             using var run = Farm();
-            run.Do(Field(2), "call GameManager LandPropertiesLoader landBuyButtonPressed");
+            run.Do(Field(2), Buy, Click("GameManager/ButtonBarRoot/buttonBars1"));
             foreach (var (field, value, message) in new (string, object, string)[] { ("water", 10f, "This land needs more water before planting."),
                 ("money", 1199, "Not enough money."), ("workers", 0, "Not enough workers.") })
             {
@@ -181,7 +183,7 @@ namespace Game.Tests
                 Set(run, "GameState", "globals", "money", 2500);
                 Set(run, "GameState", "globals", "workers", 6);
                 Set(run, field == "water" ? "LandProperties" : "GameState", field == "water" ? "land2" : "globals", field, value);
-                run.Do("call GameManager CloneLoader cloneBuyButtonPressed");
+                run.Do(Planting);
                 Assert.Equal(message, Warning(run));
                 Assert.False(run.Bool("LandProperties", "land2", "hasFarm"));
             }
@@ -194,6 +196,7 @@ namespace Game.Tests
         {
             using var run = Farm();
             Set(run, "GameState", "globals", "money", 150);
+            run.Do(Field(2), Click("GameManager/ButtonBarRoot/buttonBars3")).Refused(Click(Plant + "treatmentBuyButton"));
             run.Do(Field(1), Click("GameManager/ButtonBarRoot/buttonBars3"), Click(Plant + "buttonParent/ptreatment2"));
             Assert.Equal(("Plant Care", "Pest Spray", "$200", "1 workers"), (run.Text("panelTitle"), run.Text(Plant + "header"), run.Text(Plant + "priceR"), run.Text(Plant + "workerReq")));
             run.Do(Click(Plant + "treatmentBuyButton"));
@@ -208,6 +211,7 @@ namespace Game.Tests
             Assert.True(run.Obj("GameManager/farmlandRoot/land1/TreatmentRoot/TreatmentAnim5").activeSelf);
             Assert.True(run.Obj(Plant + "busyPanel").activeSelf);
             Assert.True(run.Obj(Pluck + "busyPanel").activeSelf);
+            run.Do(Click("GameManager/ButtonBarRoot/buttonBars3")).Refused(Click(Plant + "treatmentBuyButton"));
             run.Clean();
         }
 
@@ -278,8 +282,8 @@ namespace Game.Tests
         [Fact]
         public void TheLevelAndTheDemoLockWhatTheyDoNotAllow()
         {
-            string[] locked = { Land + "buttonParent/treatment4", Land + "buttonParent/treatment8", Clone + "cloneButtonParent/treatment2",
-                Clone + "cloneButtonParent/treatment4", Plant + "buttonParent/ptreatment3", Pluck + "pluckingButtonsParent/pluckInstrument3" };
+            string[] locked = { Manage + "buttonParent/treatment4", Manage + "buttonParent/treatment8", Clone + "subpanelA1/cloneButtonParent/treatment2",
+                Clone + "subpanelA1/cloneButtonParent/treatment4", Plant + "buttonParent/ptreatment3", Pluck + "pluckingButtonsParent/pluckInstrument3" };
             using var run = Farm();
             Assert.All(locked, b => Assert.False(run.Get<Button>(b).interactable));
             Assert.Equal(new[] { "Level 1", "Level 1", "Level 1", "Full version", "Level 1", "Level 2" }, locked.Select(b => run.Text(b + "/level/levelT")));

@@ -80,7 +80,7 @@ namespace Game.Tests
         public void ADaysEndSavesTheSlotAndItsLoadGivesTheGameBackWhileWhatFollowsIsLost()
         {
             using var run = DayTests.Level();
-            run.Do("call GameManager/farmlandRoot/land2 LandSelectButton LandButton", "call GameManager LandPropertiesLoader landBuyButtonPressed");
+            run.Do("call GameManager/farmlandRoot/land2 LandSelectButton LandButton", Click("panelRoot/landPanel/landBuyPanel/landBuyButton"));
             var leaves = run.Db("LeafProperties");
             leaves.RegisterToDatabase(leaves, "LeafProperties", "leafCollection0", "leafCollection3");
             leaves.SetData("LeafProperties", "leafCollection3", "kgs", new FloatType(12.5f));
@@ -164,7 +164,7 @@ namespace Game.Tests
 
             DayTests.Set(run, "GameState", "globals", "money", new IntType(1000));
             run.Do("call GameManager/farmlandRoot/land2 LandSelectButton LandButton");
-            for (int i = 0; i < 6; i++) run.Do("call GameManager LandPropertiesLoader landBuyButtonPressed");
+            for (int i = 0; i < 6; i++) run.Do(Click("panelRoot/landPanel/landBuyPanel/landBuyButton"));
             Assert.Equal(1, Alpha(run, "warningBox"));
             Assert.Equal("Not enough money.", run.Text(GM + "warningBox/messageText"));
             Assert.True(run.Obj(GM + "warningTitle").activeSelf);
