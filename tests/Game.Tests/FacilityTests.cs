@@ -130,6 +130,7 @@ namespace Game.Tests
             run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/leafButton1 Button onClick",
                 "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 3");
             float kgs = run.Float("LeafProperties", "leafCollection1", "kgs");
+            Assert.Equal("10", run.Text(Store + "progress"));
             run.Do(Move("StorageA", 50)).Do(Move("StorageB", 100));
             float a = run.Float("LeafProperties", "leafCollection301", "kgs"), b = run.Float("LeafProperties", "leafCollection302", "kgs");
             Assert.Equal(kgs, a + b, 3);

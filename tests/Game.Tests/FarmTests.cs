@@ -58,6 +58,7 @@ namespace Game.Tests
             run.Do("call GameManager/farmlandRoot/land2 LandSelectButton landHoverOut", Field(2));
             Assert.False(run.Obj("GameManager/farmlandRoot/land2/Hover").activeSelf);
             Assert.True(run.Obj("GameManager/farmlandRoot/land2/Select").activeSelf);
+            Assert.False(run.Obj("GameManager/farmlandRoot/land2/ShadeTree").activeSelf);
             Assert.Equal("Land", run.Text("panelTitle"));
             Assert.Equal(1, run.Get<CanvasGroup>(Land + "landBuyPanel").alpha);
             Assert.Equal(0, run.Get<CanvasGroup>(Land + "landManagePanel").alpha);

@@ -150,6 +150,7 @@ namespace Game.Tests
             run.Do($"call {Area}4 HoldingAreaSelectButton HoldingAreaButton");
             Assert.Equal(new[] { "Black", "20 kg", "4", "Ready", "Assamica" }, new[] { "_leafType", "_kgs", "_quality", "ready", "clone" }.Select(t => run.Text(LI + t)));
             Assert.Equal("White tea compounds", run.Text(LI + "_flavourComp"));
+            Assert.Equal("Oolong", run.Text(LI + "teaTypeTab3"));
             run.Do($"call {LI}teaTypeTab3 Button onClick");
             Assert.Equal("Oolong tea compounds", run.Text(LI + "_flavourComp"));
             Assert.True(run.Obj(LI + "oolongComps").activeSelf);

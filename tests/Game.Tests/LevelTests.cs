@@ -143,9 +143,10 @@ namespace Game.Tests
         [Fact]
         public void PanelsOpenOneAtATimeWhileWarningsMessagesAndTooltipsFade()
         {
-            using var run = DayTests.Level().Do(Click("ButtonBarRoot/buttonBars3"));
+            using var run = DayTests.Level().Do(Click("ButtonBarRoot/buttonBars9"), Click("ButtonBarRoot/buttonBars3"));
             Assert.Equal(1, Alpha(run, "panelRoot/plantManagePanel"));
             Assert.Equal(0, Alpha(run, "panelRoot/landPanel"));
+            Assert.Equal(0, Alpha(run, "panelRoot/ordersTabPanel"));
             Assert.Equal("Plant Care", run.Text("panelTitle"));
             run.Do(Click("processButton"));
             Assert.Equal(1, Alpha(run, "processPanel"));

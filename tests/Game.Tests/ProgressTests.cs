@@ -42,9 +42,11 @@ namespace Game.Tests
             Assert.Equal("Beginner", run.Text(GM + "levelUpPanel/_levelCurrentT"));
             Assert.Equal("Order #1", run.Text(GM + "levelUpPanel/_levelBarT"));
             Assert.False(run.Get<Button>(GM + "cultivarButton").interactable);
+            Assert.True(run.Obj(GM + "cultivarButton/lock").activeSelf);
             Assert.False(run.Get<Button>(GM + "panelRoot/facilityPanel/catalogue/buttonParent/facility1").interactable);
             run.Do("call GameManager LevelLoader skipL1").Do(Day);
             Assert.True(Shown(run));
+            run.Refused(DayTests.Next).Refused("call GameManager/ButtonBarRoot/buttonBars8 Button onClick");
             Assert.True(run.Obj(GM + "level1Unlocked").activeSelf);
             Assert.False(run.Get<Button>(GM + "fieldNotes").interactable);
             Assert.Equal(2, run.Int("GameData", "runtimeData", "gameProgress0"));
@@ -60,7 +62,9 @@ namespace Game.Tests
             Assert.Equal("Earn $4000 to reach the next level.", run.Text(GM + "levelUpPanel/_levelCurrentDetailsT"));
             Assert.Equal("$ 0", run.Text(GM + "levelUpPanel/_levelBarT"));
             Assert.True(run.Get<Button>(GM + "cultivarButton").interactable);
+            Assert.False(run.Obj(GM + "cultivarButton/lock").activeSelf);
             Assert.False(run.Get<Button>(GM + "chemicalsButton").interactable);
+            Assert.True(run.Obj(GM + "chemicalsButton/lock").activeSelf);
             Assert.True(run.Get<Button>(GM + "panelRoot/facilityPanel/catalogue/buttonParent/facility1").interactable);
             Assert.False(Shown(run));
             Assert.False(run.Obj(GM + "achievementsPanel/ticks1").activeSelf);
@@ -91,6 +95,7 @@ namespace Game.Tests
             run.Do(Proceed);
             Assert.Equal("Tea Maker", run.Text(GM + "levelUpPanel/_levelCurrentT"));
             Assert.True(run.Get<Button>(GM + "chemicalsButton").interactable);
+            Assert.False(run.Obj(GM + "chemicalsButton/lock").activeSelf);
 
             Set(run, "GameState", "globals", "avgRating", new FloatType(1.9f));
             run.Do(Day);
@@ -106,6 +111,7 @@ namespace Game.Tests
             Assert.Equal(3, run.Int("GameState", "globals", "level"));
             Assert.True(run.Obj(GM + "holdingAreaRoot/holdingArea59").activeSelf);
             Assert.True(run.Obj(GM + "teaHouseOpened").activeSelf);
+            Assert.False(run.Obj(GM + "levelUpPanel").activeSelf);
             Assert.False(run.Obj(GM + "teaHouseClosed").activeSelf);
             Assert.False(run.Obj(GM + "ordersPanel").activeSelf);
             Assert.True(run.Get<Button>(GM + "fieldNotes").interactable);
@@ -142,6 +148,7 @@ namespace Game.Tests
             run.Do("call GameManager/cultivarPanel/dominantChemicalsLabelParent/compound7 CultivarAromaButton LeafButtonHoverIn");
             Assert.Equal(run.Str("UILocalizedStatic", "compound7", "english"), run.Text(P + "chemicalsDetails"));
             Color Flavour(int i) => run.Get<TMPro.TextMeshProUGUI>(P + "flavourChartLabelParent/flavour" + (i + 1)).color;
+            Assert.Equal("Green", run.Text(P + "flavourChartLabelParent/flavour1"));
             Assert.NotEqual(Flavour(0), Flavour(9));
             Assert.Equal(Flavour(9), Flavour(10));
             run.Do("call GameManager/cultivarPanel/dominantChemicalsLabelParent/compound7 CultivarAromaButton LeafButtonHoverOut");
@@ -152,6 +159,8 @@ namespace Game.Tests
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "chemicalsPanel").alpha);
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "cultivarPanel").alpha);
             Assert.Equal("Theaflavin", run.Text(GM + "chemicalsPanel/chemicalsHeader"));
+            Assert.True(run.Obj(GM + "chemicalsPanel/chemicalButtonParent/compound38/border").activeSelf);
+            Assert.False(run.Obj(GM + "chemicalsPanel/chemicalButtonParent/compound7/border").activeSelf);
             Assert.Equal("Theaflavin: gives black tea its bright, brisk bite.", run.Text(GM + "chemicalsPanel/chemicalsDetails"));
             run.Clean();
         }
