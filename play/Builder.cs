@@ -31,7 +31,8 @@ namespace Play
         /// or "path0|path1|..." one an element; a path of ".." steps goes up from the holder.</summary>
         public Dictionary<string, string> Links = new Dictionary<string, string>();
         /// <summary>The name of the object made for a field, where it differs from the field's name: "a/name" makes it
-        /// under the child a of the holder; array elements get their index appended, or put where "{n}" (index+1) is.</summary>
+        /// under the child a of the holder; array elements get their index appended, or put where "{n}" (index+1) or "{i}"
+        /// (index) is; "name0|name1|..." gives one an element (the last for the rest).</summary>
         public Dictionary<string, string> Names = new Dictionary<string, string>();
         /// <summary>Where the objects made for a game component's fields go, by its type: a path under the holder (a panel);
         /// the field named like the path's last step is that object itself.</summary>
@@ -160,7 +161,9 @@ namespace Play
         {
             if (blankAssets.Contains(type)) return (UnityEngine.Object)Activator.CreateInstance(type);
             var objName = Find(Names, holder, field, out bool renamed);
-            if (renamed) name = objName.Contains("{n}") ? objName.Replace("{n}", (index + 1).ToString()) : index < 0 ? objName : objName + index;
+            if (renamed) objName = objName.Split('|')[Math.Min(Math.Max(index, 0), objName.Split('|').Length - 1)];
+            if (renamed) name = objName.Contains("{n}") || objName.Contains("{i}") ? objName.Replace("{n}", (index + 1).ToString()).Replace("{i}", index.ToString())
+                : index < 0 ? objName : objName + index;
             var children = Find(Children, holder, field, out _);
             var host = holder.transform;
             if (Groups.TryGetValue(holder.GetType().Name, out var group))

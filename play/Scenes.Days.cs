@@ -5,6 +5,10 @@ namespace Play
 {
     public static partial class Scenes
     {
+        /// <summary>The automation's buttons (link machines, show or hide the links) on its canvas, which the factory's start
+        /// opens and the day's start locks, in its panel, shown from level 1.</summary>
+        const string Automation = "automationPanel/automationCanvas/";
+
         /// <summary>What the level scene wires into the day's and the factory's buttons; the overtime panel's buttons (trash,
         /// overtime, skip, cancel) sit in that panel.</summary>
         static void DayListeners(Builder b)
@@ -20,6 +24,10 @@ namespace Play
                 b.Listeners["LeafLoop." + field] = "GameManager:LeafLoop." + method;
             }
             b.Names["LeafLoop.overTimeButton"] = "overtimePanel/_overtime";
+            b.Names["DayProgress.automationCanvas"] = Automation.TrimEnd('/');
+            foreach (var (field, button) in new[] { ("_buttonText", "automationButton"), ("_linkIcon", "automationButton"), ("_buttonText1", "viewButton"),
+                ("_hideIcon", "viewButton"), ("_showIcon", "viewButton") })
+                b.Names["Automation." + field] = Automation + button + "/" + field;
         }
 
         /// <summary>The machine panel's views, as the code shows and locks them: for an empty slot machineInstallPanel, with
@@ -27,10 +35,11 @@ namespace Play
         /// machineSettingsPanel, with its details, sell price, sell and start/stop buttons, the timer (slider, input,
         /// MinUp/MinDn, clock) in clockPanel and each process slider in controlPanel1/2 inside settings1Panel/2Panel (the
         /// code locks clockPanel and the controlPanels while the machine runs, and shows settings2Panel only for a machine
-        /// with two). The buttons, the timer and the sliders are wired to what they answer; the tutorial's links point at them.</summary>
+        /// with two). Both views sit in machinePanelCanvas, which the factory's start opens and the day's start locks. The
+        /// buttons, the timer and the sliders are wired to what they answer; the tutorial's links point at them.</summary>
         static void Machines(Builder b)
         {
-            const string Panel = "panelRoot/machinePanel/", Install = "machineInstallPanel/", Settings = "machineSettingsPanel/",
+            const string Panel = "panelRoot/machinePanel/", Install = "machinePanelCanvas/machineInstallPanel/", Settings = "machinePanelCanvas/machineSettingsPanel/",
                 Clock = Settings + "clockPanel/", Set1 = Settings + "settings1Panel/", Set2 = Settings + "settings2Panel/";
             foreach (var (view, fields) in new[] {
                 (Install, "buttonParents machineTitle machineDetails machineIcon priceR teaTypes capacityInstallT installIpactChart"),
@@ -39,6 +48,9 @@ namespace Play
                 (Set1, "controlPanel1 settings1Title settings1Min settings1Max settings1PeakSliderText peak1 settings1"), (Set1 + "controlPanel1/", "settings1Slider2"),
                 (Set2, "controlPanel2 settings2Title settings2Min settings2Max settings2PeakSliderText peak2 settings2"), (Set2 + "controlPanel2/", "settings2Slider2") })
                 foreach (var f in fields.Split(' ')) b.Names["MachineInstall." + f] = view + f;
+            b.Names["MachineInstall.machineInstallPanel"] = Install.TrimEnd('/');
+            b.Names["MachineInstall.machineSettingsPanel"] = Settings.TrimEnd('/');
+            b.Links["DayProgress.machinePanelCanvas"] = GM + Panel + "machinePanelCanvas";
             foreach (var (view, fields) in new[] { (Install, "installMachineButton"), (Settings, "sellMachineButton startStopMachineButton"),
                 (Clock, "MinUp2 MinUp3 MinUp4 MinDn2 MinDn3 MinDn4") })
                 foreach (var f in fields.Split(' ')) b.Names["Tutorial." + f] = Panel + view + f;
@@ -70,9 +82,11 @@ namespace Play
                 go.transform.SetParent(gm.transform.Find("waterWarningPanel"), false);
                 SceneListener.Add(go, "GameManager:DayProgress." + call);
             }
+            Button(gm.transform, Automation + "automationButton", "GameManager:Automation.AutomationButtonClicked");
+            Button(gm.transform, Automation + "viewButton", "GameManager:Automation.AutomationViewButtonClicked");
             var areas = gm.GetComponent<UIManager>().holdingArea;
             for (int i = 10; i < areas.Length; i++)
-                SceneListener.Add(areas[i].transform.Find("beaconButton").gameObject, Areas + i + ":HoldingAreaSelectButton.BeaconButtonClicked");
+                SceneListener.Add(areas[i].transform.Find("beaconButton").gameObject, Factory + i + ":HoldingAreaSelectButton.BeaconButtonClicked");
             foreach (Transform step in gm.transform.Find("processPanel/processButtonRoot")) SceneListener.Add(step.gameObject, "ProcessButton.OpenBottomPanel");
             gm.GetComponent<MachineInstall>()._slider.maxValue = 3600;
             gm.transform.Find("shed0").GetComponent<Shed0Viz>()._enabled = true;

@@ -8,7 +8,8 @@ namespace Play
 {
     public static partial class Scenes
     {
-        const string GM = "GameManager/", TopBar = "_topBarMiddlePanel/", Bars = GM + "ButtonBarRoot/buttonBars", Areas = GM + "holdingAreaRoot/holdingArea";
+        const string GM = "GameManager/", TopBar = "_topBarMiddlePanel/", Bars = GM + "ButtonBarRoot/buttonBars", Areas = GM + "holdingAreaRoot/holdingArea",
+            Factory = GM + "factoryRoot/holdingArea";
 
         /// <summary>The bottom bar's panels, in the order of its buttons (their names are UI_56..UI_65). The orders themselves, with
         /// the delivery button, are on the HUD's orders panel (UI_49, UI_50), which the tutorial locks and unlocks by its
@@ -32,7 +33,8 @@ namespace Play
         {
             b.Inactive.UnionWith(hidden);
 
-            // the farm: fields, storages 1..10 then factory slots 1..50 (holdingArea[n+9] is slot n), facility sites
+            // the farm: fields, storages 1..10 then factory slots 1..50 (holdingArea[n+9] is slot n, under the factory's root),
+            // facility sites; the day's start opens the fields and the sites and locks the factory, the factory's start the reverse
             b.Lengths["UIManager.farmland"] = 6;
             b.Names["UIManager.farmland"] = "farmlandRoot/land{n}";
             b.Children["UIManager.farmland"] = new[] { "FieldA", "FieldB", "FieldC", "FieldP", "ShadeTree", "Protection", "WaterWarning", "Select",
@@ -43,7 +45,7 @@ namespace Play
             b.Links["LandSelectButton.panelButton"] = Bars + 0;
 
             b.Lengths["UIManager.holdingArea"] = 60;
-            b.Names["UIManager.holdingArea"] = "holdingAreaRoot/holdingArea";
+            b.Names["UIManager.holdingArea"] = string.Concat(Enumerable.Repeat("holdingAreaRoot/holdingArea{i}|", 10)) + "factoryRoot/holdingArea{i}";
             b.Children["UIManager.holdingArea"] = new[] { "empty", "full", "Leaf", "kgs", "Select", "Hover", "coin/rating", "beacon", "beaconButton",
                 "time", "isoIconRoot", "Line", ":HoldingAreaSelectButton" };
             HoldingAreas(b);
@@ -51,7 +53,9 @@ namespace Play
             b.Links["leafPropPanelButton"] = Bars + 6;
             b.Links["salePanelButton"] = Bars + 7;
             b.Lengths["MachineInstall._factorySlots"] = 50;
-            b.Links["MachineInstall._factorySlots"] = Areas + "{i+10}";
+            b.Links["MachineInstall._factorySlots"] = Factory + "{i+10}";
+            b.Links["DayProgress.farmlandCanvas"] = GM + "farmlandRoot";
+            b.Links["DayProgress.factoryCanvas"] = GM + "factoryRoot";
 
             b.Lengths["UIManager.facilityArea"] = 4;
             b.Names["UIManager.facilityArea"] = "facilitiesRoot/facilitySlot{n}";
@@ -96,13 +100,14 @@ namespace Play
             b.Links["LeafTypeButton._toggle3"] = Pluck + "groupAllCheckBox";
 
             // the tutorial's pointers to the objects it locks and unlocks
-            b.Links["Tutorial.storageRoot"] = b.Links["Tutorial.factoryRoot"] = GM + "holdingAreaRoot";
+            b.Links["Tutorial.storageRoot"] = GM + "holdingAreaRoot";
+            b.Links["Tutorial.factoryRoot"] = GM + "factoryRoot";
             b.Links["Tutorial.farmland"] = GM + "farmlandRoot/land1";
             b.Links["Tutorial._land2Select"] = GM + "farmlandRoot/land2";
             b.Links["Tutorial._land3Select"] = GM + "farmlandRoot/land3";
             b.Links["Tutorial._facility"] = GM + "facilitiesRoot/facilitySlot1";
             b.Links["Tutorial.storageArea1"] = Areas + 0;
-            for (int n = 1; n <= 4; n++) b.Links["Tutorial.factoryArea" + n] = Areas + (9 + n);
+            for (int n = 1; n <= 4; n++) b.Links["Tutorial.factoryArea" + n] = Factory + (9 + n);
             b.Links["Tutorial.pluckingBarButton"] = Bars + 2;
             b.Links["Tutorial.leafInspectorBarButton"] = Bars + 6;
             b.Links["Tutorial.salesBarButton"] = Bars + 7;

@@ -39,6 +39,7 @@ namespace Game.Tests
             float water = run.Float("LandProperties", "land1", "water"), height = run.Float("PlantProperties", "farm1", "height");
             Assert.Equal("Jan, Week 1, 2022", run.Text(GM + "_currentDate"));
             Assert.Equal("95 days left in the demo", run.Text(GM + "demoText"));
+            run.Refused("call GameManager/factoryRoot/holdingArea10 HoldingAreaSelectButton HoldingAreaButton");
             run.Do(Pluck).Do(Next);
             Assert.Equal("4890", run.Text(GM + "money"));
             Assert.Equal(11, run.Float("PlantProperties", "farm1", "plantAge"));
@@ -51,7 +52,7 @@ namespace Game.Tests
             Assert.True(run.Get<Button>(GM + "_topBarMiddlePanel/playButton").interactable);
             Assert.False(run.Get<Button>(GM + "_topBarMiddlePanel/dayProgressButton").interactable);
             Assert.True(run.Get<LeafLoop>("GameManager")._factTime);
-            run.Do(Skip);
+            run.Refused(Pluck[0]).Do("call GameManager/factoryRoot/holdingArea10 HoldingAreaSelectButton HoldingAreaButton").Do(Skip);
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
             Assert.Equal("18.5 °C", run.Text(GM + "panelRoot/seasonsPanel/_tempH"));
             Assert.Equal("94 days left in the demo", run.Text(GM + "demoText"));

@@ -8,8 +8,8 @@ namespace Game.Tests
 {
     public class FactoryTests
     {
-        const string GM = DayTests.GM, Slot = GM + "holdingAreaRoot/holdingArea10", Panel = GM + "panelRoot/machinePanel/",
-            Install = Panel + "machineInstallPanel/", Settings = Panel + "machineSettingsPanel/", Clock = Settings + "clockPanel/",
+        const string GM = DayTests.GM, Slot = GM + "factoryRoot/holdingArea10", Panel = GM + "panelRoot/machinePanel/",
+            Install = Panel + "machinePanelCanvas/machineInstallPanel/", Settings = Panel + "machinePanelCanvas/machineSettingsPanel/", Clock = Settings + "clockPanel/",
             Slider1 = Settings + "settings1Panel/controlPanel1/settings1Slider2";
         /// <summary>Storage 1's leaves dragged whole into factory slot 1.</summary>
         static readonly string[] Move = { "call GameManager/holdingAreaRoot/holdingArea0 HoldingAreaSelectButton HoldingAreaBeginDrag",
@@ -133,7 +133,7 @@ namespace Game.Tests
             DayTests.Set(run, "GameState", "globals", "money", new IntType(5000));
             run.Do(Click(Install + "installMachineButton"));
             Assert.Equal("machine14", run.Str("FactorySlots", "slot1", "machineID"));
-            Assert.Equal(1, run.Get<CanvasGroup>(Panel + "machineSettingsPanel").alpha);
+            Assert.Equal(1, run.Get<CanvasGroup>(Settings.TrimEnd('/')).alpha);
             Assert.NotNull(run.Obj(Slot + "/isoIconRoot/machine"));
             run.Refused(Click(Install + "installMachineButton"));
             Assert.Equal(4300, run.Int("GameState", "globals", "money"));
@@ -152,7 +152,7 @@ namespace Game.Tests
             run.Do(Click(Settings + "sellMachineButton"));
             Assert.Equal(4650, run.Int("GameState", "globals", "money"));
             Assert.Equal("machine0", run.Str("FactorySlots", "slot1", "machineID"));
-            Assert.Equal(1, run.Get<CanvasGroup>(Panel + "machineInstallPanel").alpha);
+            Assert.Equal(1, run.Get<CanvasGroup>(Install.TrimEnd('/')).alpha);
             run.Refused(Click(Settings + "sellMachineButton"));
             run.Do(Buy("3/oxid1"), Click(Install + "installMachineButton"));
             Assert.Equal("machine8", run.Str("FactorySlots", "slot1", "machineID"));

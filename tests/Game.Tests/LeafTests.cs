@@ -14,12 +14,14 @@ namespace Game.Tests
     /// 3 (machine1, the sun withering mat), and a storage facility (four storages) on facility site 2.</summary>
     static class SavedGame
     {
-        public const string GM = "GameManager/", Area = GM + "holdingAreaRoot/holdingArea", Weight = GM + "_weightSliderPanel/",
+        public const string GM = "GameManager/", Area = GM + "holdingAreaRoot/holdingArea", Factory = GM + "factoryRoot/holdingArea", Weight = GM + "_weightSliderPanel/",
             Drop = "call " + Weight + "_dropButton Button onClick", Storage = GM + "facilitiesRoot/facilitySlot2/isoIconRoot/facility/Done/Storage";
 
-        public static GameRun Load(int level, int month = 1)
+        /// <summary>The saved game loaded, in the morning or, as the factory slots ask, once the day's factory has started.</summary>
+        public static GameRun Load(int level, int month = 1, bool factory = false)
         {
-            return new GameRun("menu", r => Write(r.Folder, level, month)).Do("call GameManager/menuPanel/loadGameButton Button onClick", "wait 8");
+            var run = new GameRun("menu", r => Write(r.Folder, level, month)).Do("call GameManager/menuPanel/loadGameButton Button onClick", "wait 8");
+            return factory ? run.Do(DayTests.Next, "wait 3") : run;
         }
 
         /// <summary>A drag from a storage, factory slot or facility storage (a path) dropped on a target ("path Component Method").</summary>
@@ -77,7 +79,7 @@ namespace Game.Tests
 
     public class LeafTests
     {
-        const string GM = SavedGame.GM, Area = SavedGame.Area, Weight = SavedGame.Weight, Drop = SavedGame.Drop, Storage = SavedGame.Storage;
+        const string GM = SavedGame.GM, Area = SavedGame.Area, Factory = SavedGame.Factory, Weight = SavedGame.Weight, Drop = SavedGame.Drop, Storage = SavedGame.Storage;
         static string[] Drag(string from, string onto) { return SavedGame.Drag(from, onto); }
         static string On(string area) { return SavedGame.On(area); }
         static string Kgs(GameRun run, string area) { return SavedGame.Kgs(run, area); }
@@ -85,14 +87,14 @@ namespace Game.Tests
         [Fact]
         public void LeavesMoveBetweenStoragesFactoriesAndFacilityStoragesWholeOrInPart()
         {
-            using var run = SavedGame.Load(1);
-            run.Do(Drag(Area + 0, On(Area + 10)));
+            using var run = SavedGame.Load(1, factory: true);
+            run.Do(Drag(Area + 0, On(Factory + 10)));
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "_weightSliderPanel").alpha);
             Assert.Equal("40/40 kg", run.Text(Weight + "_showKgs"));
             run.Do($"call {Weight}_weightSlider Slider value 25", Drop);
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "_weightSliderPanel").alpha);
             Assert.Equal("30 kg", Kgs(run, Area + 0));
-            Assert.Equal("10 kg", Kgs(run, Area + 10));
+            Assert.Equal("10 kg", Kgs(run, Factory + 10));
             Assert.Equal(30, run.Float("LeafProperties", "leafCollection1", "kgs"));
             Assert.Equal(10, run.Float("LeafProperties", "leafCollection11", "kgs"));
             Assert.Equal(new[] { 5f, 15f }, new[] { 11, 1 }.Select(n => run.Float("LeafProperties", "leafCollection" + n, "bud")));
@@ -103,15 +105,15 @@ namespace Game.Tests
             Assert.Equal("12.5 kg", Kgs(run, Storage + "A"));
             Assert.Equal(12.5f, run.Float("LeafProperties", "leafCollection201", "kgs"));
 
-            run.Do(Drag(Storage + "A", On(Area + 11)));
+            run.Do(Drag(Storage + "A", On(Factory + 11)));
             Assert.Equal("0/12.5 kg", run.Text(Weight + "_showKgs"));
             run.Do($"call {Weight}_weightSlider Slider value 100", Drop);
-            Assert.Equal("12.5 kg", Kgs(run, Area + 11));
+            Assert.Equal("12.5 kg", Kgs(run, Factory + 11));
             Assert.Equal("0 kg", Kgs(run, Storage + "A"));
             Assert.False(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection201"));
             Assert.True(run.Bool("LeafProperties", "leafCollection12", "factory"));
 
-            run.Do(Drag(Area + 10, On(Storage + "B"))).Do(Drop);
+            run.Do(Drag(Factory + 10, On(Storage + "B"))).Do(Drop);
             Assert.Equal("10 kg", Kgs(run, Storage + "B"));
             Assert.Equal("leafCollection0", run.Str("FactorySlots", "slot1", "leafCollectionID"));
             Assert.False(run.Bool("LeafProperties", "leafCollection202", "factory"));
@@ -121,21 +123,21 @@ namespace Game.Tests
         [Fact]
         public void AMoveTheMachineCannotTakeIsRefusedAndNothingMoves()
         {
-            using var run = SavedGame.Load(1, 5);
-            run.Do(Drag(Area + 0, On(Area + 11)));
+            using var run = SavedGame.Load(1, 5, factory: true);
+            run.Do(Drag(Area + 0, On(Factory + 11)));
             Assert.Equal("30/40 kg", run.Text(Weight + "_showKgs"));
             run.Do($"call {Weight}_weightSlider Slider value 100", Drop);
             Assert.Equal(SavedGame.UI(run, "UI_344"), SavedGame.Warning(run));
             Assert.Equal(40, run.Float("LeafProperties", "leafCollection1", "kgs"));
             Assert.Equal("leafCollection0", run.Str("FactorySlots", "slot2", "leafCollectionID"));
 
-            run.Do(Drag(Area + 0, On(Area + 12)));
+            run.Do(Drag(Area + 0, On(Factory + 12)));
             Assert.Equal(SavedGame.UI(run, "UI_343"), SavedGame.Warning(run));
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "_weightSliderPanel").alpha);
 
-            run.Do(Drag(Area + 0, On(Area + 13)));
+            run.Do(Drag(Area + 0, On(Factory + 13)));
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "_weightSliderPanel").alpha);
-            run.Do(Drag(Area + 0, On(Area + 10))).Do($"call {Weight}_weightSlider Slider value 50", Drop).Do(Drag(Area + 1, On(Area + 10)));
+            run.Do(Drag(Area + 0, On(Factory + 10))).Do($"call {Weight}_weightSlider Slider value 50", Drop).Do(Drag(Area + 1, On(Factory + 10)));
             Assert.Equal(0, run.Get<CanvasGroup>(GM + "_weightSliderPanel").alpha);
             Assert.Equal(20, run.Float("LeafProperties", "leafCollection11", "kgs"));
             Assert.Equal(20, run.Float("LeafProperties", "leafCollection2", "kgs"));
@@ -181,11 +183,11 @@ namespace Game.Tests
         [Fact]
         public void ARecycledBatchLeavesItsPlaceEmpty()
         {
-            using var run = SavedGame.Load(1);
-            run.Do(Drag(Area + 0, On(Area + 10))).Do($"call {Weight}_weightSlider Slider value 50", Drop);
+            using var run = SavedGame.Load(1, factory: true);
+            run.Do(Drag(Area + 0, On(Factory + 10))).Do($"call {Weight}_weightSlider Slider value 50", Drop);
             const string Bin = "GameManager/Recycle RecycleButton recycleClicked";
-            run.Do(Drag(Area + 10, Bin)).Do(Drag(Area + 1, Bin));
-            Assert.Equal("0 kg", Kgs(run, Area + 10));
+            run.Do(Drag(Factory + 10, Bin)).Do(Drag(Area + 1, Bin));
+            Assert.Equal("0 kg", Kgs(run, Factory + 10));
             Assert.Equal("leafCollection0", run.Str("FactorySlots", "slot1", "leafCollectionID"));
             Assert.Equal("0 kg", Kgs(run, Area + 1));
             Assert.True(run.Obj(Area + "1/empty").activeSelf);
@@ -202,24 +204,24 @@ namespace Game.Tests
         [Fact]
         public void ALinkedMachinePassesItsBatchOnWhenItFinishes()
         {
-            using var run = SavedGame.Load(1);
-            run.Do(Drag(Area + 0, On(Area + 10))).Do($"call {Weight}_weightSlider Slider value 50", Drop);
-            run.Do("call GameManager Automation AutomationButtonClicked");
+            using var run = SavedGame.Load(1, factory: true);
+            run.Do(Drag(Area + 0, On(Factory + 10))).Do($"call {Weight}_weightSlider Slider value 50", Drop);
+            run.Do("call GameManager/automationPanel/automationCanvas/automationButton Button onClick");
             Assert.True(run.Get<UIManager>("GameManager").linkMode);
-            Assert.Equal("Linking Active", run.Get<TMPro.TMP_Text>(GM + "_buttonText").text);
-            run.Do(Drag(Area + 10, On(Area + 11)));
+            Assert.Equal("Linking Active", run.Get<TMPro.TMP_Text>(GM + "automationPanel/automationCanvas/automationButton/_buttonText").text);
+            run.Do(Drag(Factory + 10, On(Factory + 11)));
             Assert.Equal(2, run.Int("FactorySlots", "slot1", "deliverToSlotID"));
-            run.Do($"call {Area}10 HoldingAreaSelectButton HoldingAreaBeginDrag", $"call {Area}10 HoldingAreaSelectButton HoldingAreaEndDrag");
+            run.Do($"call {Factory}10 HoldingAreaSelectButton HoldingAreaBeginDrag", $"call {Factory}10 HoldingAreaSelectButton HoldingAreaEndDrag");
             Assert.Equal(0, run.Int("FactorySlots", "slot1", "deliverToSlotID"));
-            run.Do(Drag(Area + 10, On(Area + 11))).Do("call GameManager Automation AutomationButtonClicked");
+            run.Do(Drag(Factory + 10, On(Factory + 11))).Do("call GameManager/automationPanel/automationCanvas/automationButton Button onClick");
             Assert.False(run.Get<UIManager>("GameManager").linkMode);
             Assert.Equal(20, run.Float("LeafProperties", "leafCollection1", "kgs"));
 
-            run.Do("call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 10", $"call {Area}10/beaconButton Button onClick", "wait 20");
+            run.Do($"call {Factory}10/beaconButton Button onClick", "wait 20");
             Assert.False(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection11"));
             Assert.Equal("leafCollection12", run.Str("FactorySlots", "slot2", "leafCollectionID"));
             Assert.InRange(run.Float("LeafProperties", "leafCollection12", "kgs"), 15, 20);
-            Assert.Equal("0 kg", Kgs(run, Area + 10));
+            Assert.Equal("0 kg", Kgs(run, Factory + 10));
             run.Clean();
         }
     }

@@ -101,7 +101,7 @@ namespace Game.Tests
             run.Do(Day);
             Assert.False(Shown(run));
             Assert.Equal("1.9 Stars", run.Text(GM + "levelUpPanel/_levelBarT"));
-            Assert.False(run.Obj(GM + "holdingAreaRoot/holdingArea35").activeSelf);
+            Assert.False(run.Obj(GM + "factoryRoot/holdingArea35").activeSelf);
             run.Do("call GameManager LevelLoader skipL3").Do(Day);
             Assert.True(Shown(run));
             Assert.True(run.Obj(GM + "level3Unlocked").activeSelf);
@@ -109,7 +109,7 @@ namespace Game.Tests
             Assert.Equal("cutscene4", EngineLoop.activeScene);
             run.Do(Proceed[2], Proceed[3]);
             Assert.Equal(3, run.Int("GameState", "globals", "level"));
-            Assert.True(run.Obj(GM + "holdingAreaRoot/holdingArea59").activeSelf);
+            Assert.True(run.Obj(GM + "factoryRoot/holdingArea59").activeSelf);
             Assert.True(run.Obj(GM + "teaHouseOpened").activeSelf);
             Assert.False(run.Obj(GM + "levelUpPanel").activeSelf);
             Assert.False(run.Obj(GM + "teaHouseClosed").activeSelf);

@@ -11,12 +11,12 @@ namespace Game.Tests
     public class TutorialTests
     {
         const string GM = "GameManager/", Next = "call GameManager/nextButton Button onClick";
-        const string StartMachine = "call " + GM + "panelRoot/machinePanel/machineSettingsPanel/startStopMachineButton Button onClick";
+        const string StartMachine = "call " + GM + "panelRoot/machinePanel/machinePanelCanvas/machineSettingsPanel/startStopMachineButton Button onClick";
 
         static string Click(string path) { return "call " + GM + path + " Button onClick"; }
-        static string Machine(string path) { return Click("panelRoot/machinePanel/machineInstallPanel/" + path); }
-        static string Timer(int minutes) { return "call " + GM + "panelRoot/machinePanel/machineSettingsPanel/clockPanel/_slider Slider value " + minutes; }
-        static string Area(int i, string method) { return $"call {GM}holdingAreaRoot/holdingArea{i} HoldingAreaSelectButton {method}"; }
+        static string Machine(string path) { return Click("panelRoot/machinePanel/machinePanelCanvas/machineInstallPanel/" + path); }
+        static string Timer(int minutes) { return "call " + GM + "panelRoot/machinePanel/machinePanelCanvas/machineSettingsPanel/clockPanel/_slider Slider value " + minutes; }
+        static string Area(int i, string method) { return $"call {GM}{(i < 10 ? "holdingAreaRoot" : "factoryRoot")}/holdingArea{i} HoldingAreaSelectButton {method}"; }
         static string[] Drop(int from, string onto)
         {
             return new[] { Area(from, "HoldingAreaBeginDrag"), onto, Area(from, "HoldingAreaEndDrag"), Click("_weightSliderPanel/_dropButton") };
@@ -46,7 +46,7 @@ namespace Game.Tests
             run.Do(Area(11, "HoldingAreaButton"), Machine("buttonParents3/oxid1"), Next, Machine("installMachineButton"), Timer(150))
                 .Do(Drop(10, Area(11, "HoldingAreaDrop"))).Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), "wait 75");
             run.Do(Area(12, "HoldingAreaButton"), Machine("buttonParents6/roast1"), Machine("installMachineButton"), Timer(50))
-                .Do(Drop(11, Area(12, "HoldingAreaDrop"))).Do(Next, Click("holdingAreaRoot/holdingArea12/beaconButton"), "wait 1",
+                .Do(Drop(11, Area(12, "HoldingAreaDrop"))).Do(Next, Click("factoryRoot/holdingArea12/beaconButton"), "wait 1",
                 Click("ButtonBarRoot/buttonBars6"), "wait 60", Next, Area(12, "HoldingAreaButton"));
             run.Do(Drop(12, $"call \"{GM}ordersPanel/orders/Order 1\" OrderButton DroppedOnOrderButton"))
                 .Do(Next, Area(13, "HoldingAreaButton"), Machine("buttonParents0/wither2"), Machine("installMachineButton")).Do(Drop(12, Area(13, "HoldingAreaDrop")));
