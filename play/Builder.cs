@@ -161,9 +161,13 @@ namespace Play
         {
             if (blankAssets.Contains(type)) return (UnityEngine.Object)Activator.CreateInstance(type);
             var objName = Find(Names, holder, field, out bool renamed);
-            if (renamed) objName = objName.Split('|')[Math.Min(Math.Max(index, 0), objName.Split('|').Length - 1)];
-            if (renamed) name = objName.Contains("{n}") || objName.Contains("{i}") ? objName.Replace("{n}", (index + 1).ToString()).Replace("{i}", index.ToString())
-                : index < 0 ? objName : objName + index;
+            if (renamed)
+            {
+                var names = objName.Split('|');
+                objName = names[Math.Min(Math.Max(index, 0), names.Length - 1)];
+                name = objName.Contains("{n}") || objName.Contains("{i}") ? objName.Replace("{n}", (index + 1).ToString()).Replace("{i}", index.ToString())
+                    : index < 0 ? objName : objName + index;
+            }
             var children = Find(Children, holder, field, out _);
             var host = holder.transform;
             if (Groups.TryGetValue(holder.GetType().Name, out var group))

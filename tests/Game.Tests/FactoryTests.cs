@@ -63,6 +63,7 @@ namespace Game.Tests
         public void PauseHoldsTheClockAndTheTimeOutOffersOvertimeOrTrash()
         {
             using var run = Factory(pluck: true);
+            run.Refused(Click("GameManager/overtimePanel/_trash"));
             run.Do(Buy("0/wither1"), Click(Install + "installMachineButton")).Do(Move).Do($"call {Clock}_slider Slider value 3600");
             DayTests.Set(run, "GameState", "globals", "workers", new IntType(0));
             run.Do(Click(Slot + "/beaconButton"));

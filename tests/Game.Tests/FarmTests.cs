@@ -79,10 +79,8 @@ namespace Game.Tests
             Assert.Equal("$2000", run.Text(Land + "sellPriceR"));
 
             Assert.Equal("Level 1", run.Text("GameManager/farmlandRoot/land3/level/levelT"));
-            Assert.False(run.Get<Image>("GameManager/farmlandRoot/land3").raycastTarget);
             Assert.Equal("Full version", run.Text("GameManager/farmlandRoot/land6/level/levelT"));
-            Assert.False(run.Get<Image>("GameManager/farmlandRoot/land6").raycastTarget);
-            Assert.True(run.Get<Image>("GameManager/farmlandRoot/land2").raycastTarget);
+            run.Refused(Field(3)).Refused(Field(6));
             run.Clean();
         }
 
