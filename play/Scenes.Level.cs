@@ -83,7 +83,6 @@ namespace Play
             b.Groups["LeafInspector"] = "panelRoot/leafInspectorPanel";
             b.Groups["SalesManager"] = "panelRoot/salesPanel";
             b.Groups["FacilityManage"] = "panelRoot/facilityPanel";
-            b.Groups["StoreLoader"] = "storePanel";
             b.Groups["CultivarPanel"] = "cultivarPanel";
             b.Groups["TeaChemicalsChart"] = "chemicalsPanel";
             b.Children["Tutorial.panelRoot"] = barPanels.Concat(new[] { "pluckingPanel/leafButton[6]/Title", "pluckingPanel/leafButton[6]:LeafTypeButton" }).ToArray();
@@ -245,22 +244,13 @@ namespace Play
                 b.Children["LeafLoop." + tea + "Compounds"] = new[] { ":LeafCompoundRow" };
             }
             b.Lengths["SalesManager.stars"] = b.Lengths["wprice"] = b.Lengths["gprice"] = b.Lengths["oprice"] = b.Lengths["bprice"] = 5;
-            foreach (var f in new[] { "_createStartBranding_stars", "_final_stars", "_editPanelSelector_stars", "_editPanelAdd_stars",
-                "_editPanelCompareProduct_stars", "_editPanelCompareSelected_stars", "StoreLoader.stars" })
-                b.Lengths[f] = 5;
-            b.Lengths["_packImages"] = 5;
-            b.Lengths["StoreLoader.store"] = 4;
-            b.Children["StoreLoader.store"] = new[] { "name", "kgs", "paused/text", "bottle[5]", "stars/star1 ([5])", "outOfStock/text", "price/priceValue", ":storeButton" };
-            b.Values["storeButton.ID"] = i => i + 1;
-            b.Listeners["StoreLoader._createFinalizeButton"] = "GameManager:StoreLoader.CreateFinalize";
-            b.Listeners["StoreLoader._editPanelCompareButton"] = "GameManager:StoreLoader.AddToStockFinalize";
-            b.Listeners["StoreLoader._productNameT"] = "GameManager:StoreLoader.teaNameChanged";
 
             PanelListeners(b);
             ProgressListeners(b);
             DayListeners(b);
             Machines(b);
             FarmListeners(b);
+            Store(b);
             b.Root("Camera", typeof(Camera));
             b.Root("Cursor", typeof(SpriteRenderer));
             b.Root("linkCursor", typeof(SpriteRenderer));
@@ -280,6 +270,7 @@ namespace Play
             Panels(gm);
             ProgressButtons(gm);
             DayButtons(gm);
+            StoreButtons(gm);
         }
 
         /// <summary>The blank placeholder prefabs that the data's ResourceType fields name (Machine machine1..14 and

@@ -10,13 +10,14 @@ namespace Game.Tests
     public class TradeTests
     {
         const string GM = SavedGame.GM, Area = SavedGame.Area, Drop = SavedGame.Drop, Orders = GM + "ordersPanel/",
-            Sales = GM + "panelRoot/salesPanel/", Store = GM + "storePanel/";
+            Sales = GM + "panelRoot/salesPanel/", Store = GM + "storePanel/", Make = Store + "createPanel/", Edit = Store + "editPanel/",
+            Details = Make + "createSaveDetails/", Selector = Edit + "editSelector/", Add = Edit + "editCompare/_editPanelCompareButton";
         static readonly string[] NextDay = { "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 10", "call GameManager/_topBarMiddlePanel/skipButton Button onClick",
             "call GameManager/overtimePanel/_skipTrash Button onClick", "wait 2" };
         static string[] Drag(string from, string onto) { return SavedGame.Drag(from, onto); }
         static string OnOrder(int id) { return Orders + "orders/order" + id + " OrderButton DroppedOnOrderButton"; }
         static int Money(GameRun run) { return run.Int("GameState", "globals", "money"); }
-        static string Call(string method) { return "call GameManager StoreLoader " + method; }
+        static string Click(string path) { return "call " + path + " Button onClick"; }
 
         [Fact]
         public void OrdersFilledFromTheStoragesArePaidAtMarketPricesWhenShipped()
@@ -90,11 +91,13 @@ namespace Game.Tests
         public void AStoreProductIsMadeFromABatchAndSellsEachDayAtItsPrice()
         {
             using var run = SavedGame.Load(3);
-            run.Do(Call("StoreOpenClicked"), $"call {Area}4 HoldingAreaSelectButton HoldingAreaButton");
-            Assert.Equal("Black Tea", run.Text(Store + "_createStartBranding_leafType"));
-            run.Do(Call("StartBranding"), $"type {Store}_productNameT Assam Gold", Call("priceUp"), Call("priceUp"), Call("nextPack"));
-            Assert.Equal(new[] { "Assam Gold", "132", "10 %" }, new[] { "_teaName", "_productPriceT", "priceMultiplierText" }.Select(t => run.Text(Store + t)));
-            run.Do($"call {Store}_createFinalizeButton Button onClick", Call("AddProduct"), Call("CloseStore"));
+            run.Refused(Click(Make + "createSelect/backButton")).Do(Click(GM + "teaHouseOpened"), $"call {Area}4 HoldingAreaSelectButton HoldingAreaButton");
+            run.Refused(NextDay[0]).Refused(Click(Details + "_createFinalizeButton"));
+            Assert.Equal("Black Tea", run.Text(Make + "createStartBranding/_createStartBranding_leafType"));
+            run.Do(Click(Make + "createStartBranding/brandButton"), $"type {Details}_productNameT Assam Gold");
+            run.Do(Click(Details + "priceUpButton"), Click(Details + "priceUpButton"), Click(Details + "nextPackButton"));
+            Assert.Equal(new[] { "Assam Gold", "132", "10 %" }, new[] { "_teaName", "_productPriceT", "priceMultiplierText" }.Select(t => run.Text(Details + t)));
+            run.Refused(Click(Make + "createFinalize/addButton")).Do(Click(Details + "_createFinalizeButton"), Click(Make + "createFinalize/addButton"), Click(Store + "closeButton"));
             Assert.Equal(new[] { "Assam Gold", "20 kg", "$132" }, new[] { "name", "kgs", "price/priceValue" }.Select(t => run.Text(Store + "store0/" + t)));
             Assert.Equal(1, run.Get<CanvasGroup>(Store + "store0/bottle2").alpha);
             Assert.Equal((1, 20f, 2), (run.Int("StoreBank", "store1", "status"), run.Float("StoreBank", "store1", "kgs"), run.Int("StoreBank", "store1", "packing")));
@@ -117,32 +120,29 @@ namespace Game.Tests
         public void AStoreProductTakesOnlyMatchingStockAndCanBeEditedPausedAndRemoved()
         {
             using var run = SavedGame.Load(3);
-            run.Do(Call("StoreOpenClicked"), $"call {Area}0 HoldingAreaSelectButton HoldingAreaButton");
-            Assert.Equal(1, run.Get<CanvasGroup>(Store + "createSelect").alpha);
-            Assert.Equal(0, run.Get<CanvasGroup>(Store + "createStartBranding").alpha);
-            run.Do($"call {Area}4 HoldingAreaSelectButton HoldingAreaButton", Call("StartBranding"), $"type {Store}_productNameT Assam Gold");
-            run.Do(Enumerable.Repeat(Call("priceDn"), 21).ToArray());
-            Assert.False(run.Get<Button>(Store + "_createFinalizeButton").interactable);
-            run.Do(Enumerable.Repeat(Call("priceUp"), 21).ToArray()).Do($"call {Store}_createFinalizeButton Button onClick", Call("AddProduct"));
+            run.Do(Click(GM + "teaHouseOpened"), $"call {Area}0 HoldingAreaSelectButton HoldingAreaButton").Refused(Click(Make + "createStartBranding/brandButton"));
+            run.Do($"call {Area}4 HoldingAreaSelectButton HoldingAreaButton", Click(Make + "createStartBranding/brandButton"), $"type {Details}_productNameT Assam Gold");
+            run.Do(Enumerable.Repeat(Click(Details + "priceDnButton"), 21).ToArray()).Refused(Click(Details + "_createFinalizeButton"));
+            run.Do(Enumerable.Repeat(Click(Details + "priceUpButton"), 21).ToArray()).Do(Click(Details + "_createFinalizeButton"), Click(Make + "createFinalize/addButton"));
 
-            run.Do($"call {Store}store0 storeButton StoreButton", Call("AddToSTock"), $"call {Area}2 HoldingAreaSelectButton HoldingAreaButton");
-            Assert.Equal(SavedGame.UI(run, "UI_422"), run.Text(Store + "_editPanelCompareWarning"));
-            Assert.False(run.Get<Button>(Store + "_editPanelCompareButton").interactable);
-            run.Do($"call {Area}5 HoldingAreaSelectButton HoldingAreaButton", $"call {Store}store1 storeButton StoreHoverIn");
-            Assert.True(run.Get<Button>(Store + "_editPanelCompareButton").interactable);
-            run.Do($"call {Store}_editPanelCompareButton Button onClick");
+            run.Do(Click(Store + "store0"), Click(Selector + "addStockButton")).Refused(Click(Add)).Refused(Click(Selector + "editButton"));
+            run.Do($"call {Area}2 HoldingAreaSelectButton HoldingAreaButton").Refused(Click(Add));
+            Assert.Equal(SavedGame.UI(run, "UI_422"), run.Text(Edit + "editCompare/_editPanelCompareWarning"));
+            run.Do($"call {Area}5 HoldingAreaSelectButton HoldingAreaButton", $"call {Store}store1 storeButton StoreHoverIn", Click(Add));
             Assert.Equal(26, run.Float("StoreBank", "store1", "kgs"));
             Assert.Equal("26 kg", run.Text(Store + "store0/kgs"));
             Assert.Equal(0, run.Float("StoreBank", "store2", "kgs"));
             Assert.False(run.Db("LeafProperties").EntryExists("LeafProperties", "leafCollection6"));
 
-            run.Do(Call("editBranding"), $"type {Store}_changeName Nilgiri Dusk", Call("saveChanges"), Call("PauseResume"), Call("CloseStore"));
+            run.Do(Click(Selector + "editButton"), $"type {Edit}editSaveChanges/_changeName Nilgiri Dusk").Refused(Click(Selector + "pauseResumeButton"));
+            run.Do(Click(Edit + "editSaveChanges/saveButton"), Click(Selector + "pauseResumeButton"), Click(Store + "closeButton"));
             Assert.Equal("Nilgiri Dusk", run.Text(Store + "store0/name"));
             Assert.Equal(1, run.Get<CanvasGroup>(Store + "store0/paused").alpha);
             run.Do(NextDay);
             Assert.Equal(0, run.Float("StoreBank", "store1", "kgsSold"));
             Assert.Equal(26, run.Float("StoreBank", "store1", "kgs"));
-            run.Do(Call("StoreOpenClicked"), Call("Warning"), Call("Remove"));
+            run.Do(Click(GM + "teaHouseOpened"), Click(Selector + "removeButton")).Refused(Click(Selector + "addStockButton"));
+            run.Do(Click(Edit + "editWarning/keepButton"), Click(Selector + "removeButton"), Click(Edit + "editWarning/removeButton"));
             Assert.Equal(0, run.Int("StoreBank", "store1", "status"));
             Assert.Equal("", run.Text(Store + "store0/name"));
             run.Clean();
