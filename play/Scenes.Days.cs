@@ -71,19 +71,18 @@ namespace Play
             b.Listeners["MachineInstall.settings2Slider2"] = "GameManager:MachineInstall.settings2PeakSlider";
         }
 
-        /// <summary>The water warning's yes and no, each factory slot's beacon button (start / stop its machine), the process
-        /// chart's steps (each opens its panel and tells the step), the machine timer's range (0..3600 s); the first shed
-        /// turns see-through on hover (the second from level 3 on).</summary>
+        /// <summary>The water warning's yes and no, the automation's buttons, the machine timer's reset, the market chart's
+        /// zoom, the leaf inspector's tab (which also shows the selected batch), each factory slot's beacon button (start /
+        /// stop its machine), the process chart's steps (each opens its panel and tells the step), the machine timer's range
+        /// (0..3600 s); the first shed turns see-through on hover (the second from level 3 on).</summary>
         static void DayButtons(GameObject gm)
         {
-            foreach (var (name, call) in new[] { ("yesButton", "waterWarningYes"), ("noButton", "waterWarningNo") })
-            {
-                var go = new GameObject(name);
-                go.transform.SetParent(gm.transform.Find("waterWarningPanel"), false);
-                SceneListener.Add(go, "GameManager:DayProgress." + call);
-            }
-            Button(gm.transform, Automation + "automationButton", "GameManager:Automation.AutomationButtonClicked");
-            Button(gm.transform, Automation + "viewButton", "GameManager:Automation.AutomationViewButtonClicked");
+            foreach (var (path, call) in new[] { ("waterWarningPanel/yesButton", "DayProgress.waterWarningYes"), ("waterWarningPanel/noButton", "DayProgress.waterWarningNo"),
+                (Automation + "automationButton", "Automation.AutomationButtonClicked"), (Automation + "viewButton", "Automation.AutomationViewButtonClicked"),
+                ("panelRoot/machinePanel/machinePanelCanvas/machineSettingsPanel/clockPanel/resetButton", "MachineInstall.timerReset"),
+                ("panelRoot/salesPanel/zoomInButton", "SalesManager.chartZoomIn"), ("panelRoot/salesPanel/zoomOutButton", "SalesManager.chartZoomOut"),
+                ("ButtonBarRoot/buttonBars6", "LeafInspector.LeafInspectorButtonPressed") })
+                Button(gm.transform, path, "GameManager:" + call);
             var areas = gm.GetComponent<UIManager>().holdingArea;
             for (int i = 10; i < areas.Length; i++)
                 SceneListener.Add(areas[i].transform.Find("beaconButton").gameObject, Factory + i + ":HoldingAreaSelectButton.BeaconButtonClicked");
