@@ -705,13 +705,13 @@ namespace ChartUtil.Demo
             LandPropertieschart2.UpdateChart();
         }
 
-        private float CalculatePositive(float _start, float _diff)
+        public float CalculatePositive(float _start, float _diff)
         {
             _start = _start * 0.01f;
             _diff = _diff * 0.01f;
             return((_start + (_diff * (1 - _start))) * 100);
         }
-        private float CalculateNegative(float _start, float _diff)
+        public float CalculateNegative(float _start, float _diff)
         {
             _start = _start * 0.01f;
             _diff = _diff * 0.01f;

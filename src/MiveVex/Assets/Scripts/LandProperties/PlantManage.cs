@@ -67,12 +67,14 @@ namespace ChartUtil.Demo
         int level;
         bool dataready;
         UIManager _UIManager;
+        LandPropertiesLoader _landPropertiesLoader;
         sfxPlay _sfxPlay;
 
         bool flag = false;
         void Start()
         {
             _UIManager = GetComponent<UIManager>();
+            _landPropertiesLoader = GetComponent<LandPropertiesLoader>();
             _sfxPlay = GetComponent<sfxPlay>();
         }
         private void OnEnable()
@@ -213,11 +215,11 @@ namespace ChartUtil.Demo
                     _wt = PlantManagement.GetData<FloatType>(plantManagementTableName, treatmentID, plantPropertyNames[i]);
                     if (_wt.Value > 0f)
                     {
-                        value = CalculatePositive(_val.Value, _wt.Value);
+                        value = _landPropertiesLoader.CalculatePositive(_val.Value, _wt.Value);
                     }
                     else
                     {
-                        value = CalculateNegative(_val.Value, _wt.Value);
+                        value = _landPropertiesLoader.CalculateNegative(_val.Value, _wt.Value);
                     }
                     value = Mathf.Clamp(value, 0f, 100f);
                     PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, plantPropertyNames[i], new FloatType(value));
@@ -246,19 +248,6 @@ namespace ChartUtil.Demo
             _UIManager.UpdateLandPopup(currLandID);
             _UIManager.LandRefresh(currLandID);
             _UIManager.StatsRefresh();
-        }
-
-        private float CalculatePositive(float _start, float _diff)
-        {
-            _start = _start * 0.01f;
-            _diff = _diff * 0.01f;
-            return((_start + (_diff * (1 - _start))) * 100);
-        }
-        private float CalculateNegative(float _start, float _diff)
-        {
-            _start = _start * 0.01f;
-            _diff = _diff * 0.01f;
-            return ((_start + (_diff * _start)) * 100);
         }
 
         public void refreshLevels()
