@@ -37,12 +37,7 @@ namespace Play
                 (open.panel, open.closeThisPanel, open.closeThisPanel2, open.closeThisPanel3) = (t.Find(panel).gameObject, others[0], others[1], others[2]);
                 SceneListener.Add(open.gameObject, "OpenButton.OpenPanel");
             }
-            foreach (var p in overlays.Concat(new[] { "_weightSliderPanel", "hover1", "hover2", "hover3" }))
-            {
-                var g = t.Find(p).GetComponent<CanvasGroup>();
-                g.alpha = 0;
-                g.interactable = g.blocksRaycasts = false;
-            }
+            foreach (var p in overlays.Concat(new[] { "_weightSliderPanel", "hover1", "hover2", "hover3" })) Hide(t.Find(p).GetComponent<CanvasGroup>());
             var ticks = gm.GetComponent<Tutorial>().checkBoxes;
             for (int i = 0; i < ticks.Length; i++)
                 SceneListener.Add(ticks[i].gameObject, GM + "panelRoot/pluckingPanel/leafButton" + (i + 1) + ":LeafTypeButton.LeafButton");

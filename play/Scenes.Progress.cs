@@ -35,12 +35,8 @@ namespace Play
         static void ProgressButtons(GameObject gm)
         {
             var notice = gm.transform.Find("newLevelUnlocked");
-            var group = notice.GetComponent<CanvasGroup>();
-            group.alpha = 0;
-            group.interactable = group.blocksRaycasts = false;
-            var proceed = new GameObject("proceedButton");
-            proceed.transform.SetParent(notice, false);
-            SceneListener.Add(proceed, "GameManager:ChallengeLoader.proceedButtonPressed");
+            Hide(notice.GetComponent<CanvasGroup>());
+            Button(notice, "proceedButton", "GameManager:ChallengeLoader.proceedButtonPressed");
             var challenge = gm.GetComponent<ChallengeLoader>();
             challenge.level1UnLockables = new[] { Builder.Path(gm.transform, "cultivarButton/lock").gameObject };
             challenge.teaCompoundUnlockables = new[] { Builder.Path(gm.transform, "chemicalsButton/lock").gameObject };

@@ -52,8 +52,7 @@ namespace Play
         static void StoreButtons(GameObject gm)
         {
             var store = gm.GetComponent<StoreLoader>().storePanel;
-            store.alpha = 0;
-            store.interactable = store.blocksRaycasts = false;
+            Hide(store);
             foreach (var (view, buttons) in new[] { ("", "closeButton=CloseStore"), (StoreCreate + "createSelect/", "backButton=CreateSelectBackButton"),
                 (StoreCreate + "createStartBranding/", "brandButton=StartBranding"),
                 (StoreCreate + "createSaveDetails/", "priceUpButton=priceUp priceDnButton=priceDn prevPackButton=prevPack nextPackButton=nextPack backButton=StartBrandingBackButton"),

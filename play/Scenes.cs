@@ -50,9 +50,7 @@ namespace Play
             b.Values["MenuLocalization.localizationTextID"] = i => textIDs;
             b.Lengths["sfxPlay.clips"] = 5;
             var gm = b.Root("GameManager", typeof(Menu), typeof(MenuLocalization), typeof(sfxPlay)).transform;
-            var quit = gm.Find("QuitGamePanel").GetComponent<CanvasGroup>();
-            quit.alpha = 0;
-            quit.interactable = quit.blocksRaycasts = false;
+            Hide(gm.Find("QuitGamePanel").GetComponent<CanvasGroup>());
             foreach (var (path, call) in new[] { ("menuPanel/newGameButton", "NewGamePanelOpen False"), ("menuPanel/languageButton", "LanguagePanelOpen"),
                 ("menuPanel/creditsButton", "CreditsPanelOpen"), ("menuPanel/quitButton", "QuitPanelOpen"), ("menuPanel/discordButton", "Discord"),
                 ("menuPanel/settings/saveSettingsButton", "feedback 1"), ("menuPanel/settings/applyResolutionButton", "feedback 2"),
@@ -62,6 +60,13 @@ namespace Play
                 ("QuitGamePanel/yesButton", "GameQuit"), ("QuitGamePanel/noButton", "QuitPanelClose") }
                 .Concat(Enumerable.Range(0, 5).Select(i => ("languagePanel/LangButtons/Lang" + i, "SetLanguage " + i))))
                 Button(gm, path, "GameManager:Menu." + call);
+        }
+
+        /// <summary>A panel that starts hidden: see-through, locked and letting clicks through.</summary>
+        static void Hide(CanvasGroup g)
+        {
+            g.alpha = 0;
+            g.interactable = g.blocksRaycasts = false;
         }
 
         /// <summary>A button at the path under t (made if missing) whose click the scene wires to the call.</summary>
