@@ -7,7 +7,8 @@ namespace Play
 {
     /// <summary>What a scene file wires into the UI event of its object (Unity's persistent listener): the Button's
     /// click, or the value change of a Slider, Toggle or input field, calls a method of a component on this object or
-    /// on a scene object, before the listeners the code adds.</summary>
+    /// on a scene object, before the listeners the code adds; a chart's item click calls it with the item's category and
+    /// series.</summary>
     public class SceneListener : MonoBehaviour
     {
         string target, component, method;
@@ -32,7 +33,8 @@ namespace Play
             if (ui.OfType<Slider>().FirstOrDefault() is Slider slider) slider.onValueChanged.AddPersistentListener(v => Call());
             else if (ui.OfType<Toggle>().FirstOrDefault() is Toggle toggle) toggle.onValueChanged.AddPersistentListener(v => Call());
             else if (ui.OfType<TMP_InputField>().FirstOrDefault() is TMP_InputField input) input.onValueChanged.AddPersistentListener(v => Call());
-            else GetComponent<Button>().onClick.AddPersistentListener(Call);
+            else if (ui.OfType<ChartUtil.Chart>().FirstOrDefault() is ChartUtil.Chart chart) chart.onItemClick.AddPersistentListener((c, s) => Call(c, s));
+            else GetComponent<Button>().onClick.AddPersistentListener(() => Call());
         }
 
         /// <summary>Whether this event calls that method of the object's component.</summary>
@@ -41,9 +43,9 @@ namespace Play
             return component == typeName && method == name && (target == null ? gameObject : Session.Find(target)) == go;
         }
 
-        void Call()
+        void Call(params int[] item)
         {
-            Session.Call(target == null ? gameObject : Session.Find(target), component, method, args);
+            Session.Call(target == null ? gameObject : Session.Find(target), component, method, args.Concat(item.Select(i => i.ToString())).ToArray());
         }
     }
 }

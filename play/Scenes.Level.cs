@@ -80,7 +80,7 @@ namespace Play
             b.Values["ProcessButton.ID"] = i => i + 1;
             b.Groups["LandPropertiesLoader"] = "panelRoot/landPanel";
             b.Groups["CloneLoader"] = "panelRoot/clonePanel/clonePanel";
-            b.Groups["Plucking"] = "panelRoot/pluckingPanel";
+            b.Groups["Plucking"] = "panelRoot/pluckingPanel/pluckingPanel";
             b.Groups["PlantManage"] = "panelRoot/plantManagePanel/plantManagePanel";
             b.Groups["SeasonsLoader"] = "panelRoot/seasonsPanel";
             b.Groups["MachineInstall"] = "panelRoot/machinePanel";
@@ -89,11 +89,11 @@ namespace Play
             b.Groups["FacilityManage"] = "panelRoot/facilityPanel";
             b.Groups["CultivarPanel"] = "cultivarPanel";
             b.Groups["TeaChemicalsChart"] = "chemicalsPanel";
-            b.Children["Tutorial.panelRoot"] = barPanels.Concat(new[] { "pluckingPanel/leafButton[6]/Title", "pluckingPanel/leafButton[6]:LeafTypeButton" }).ToArray();
+            b.Children["Tutorial.panelRoot"] = barPanels.Concat(new[] { "pluckingPanel/pluckingPanel/leafButton[6]/Title", "pluckingPanel/pluckingPanel/leafButton[6]:LeafTypeButton" }).ToArray();
             b.Values["LeafTypeButton.ID"] = i => i + 1;
             var leafToggles = new[] { "budsCheckBox", "firstleafCheckBox", "secondleafCheckBox", "thirdleafCheckBox", "fishleafCheckBox", "motherleafCheckBox" };
             foreach (var t in leafToggles) b.Names["Plucking." + t] = "leafCheckBoxes/" + t;
-            const string Pluck = GM + "panelRoot/pluckingPanel/";
+            const string Pluck = GM + "panelRoot/pluckingPanel/pluckingPanel/";
             b.Links["LeafTypeButton._toggle"] = string.Join("|", leafToggles.Select(t => Pluck + "leafCheckBoxes/" + t));
             b.Links["LeafTypeButton._toggle2"] = string.Join("|", new[] { 1, 1, 1, 2, 2, 2 }.Select(n => Pluck + "group" + n + "CheckBox"));
             b.Links["LeafTypeButton._toggle3"] = Pluck + "groupAllCheckBox";
@@ -115,7 +115,7 @@ namespace Play
             b.Links["Tutorial._orderPanel"] = GM + "ordersPanel";
             b.Links["Tutorial.startPluckingButton"] = Pluck + "startStopPluckButton";
             b.Names["Plucking._startStopPluckButton"] = "startStopPluckButton";
-            b.Names["Tutorial.checkBoxes"] = "panelRoot/pluckingPanel/leafButton{n}/checkBox";
+            b.Names["Tutorial.checkBoxes"] = "panelRoot/pluckingPanel/pluckingPanel/leafButton{n}/checkBox";
             b.Links["Tutorial.checkBoxesButton"] = Pluck + "leafButton{i+1}";
             b.Lengths["Tutorial.checkBoxes"] = b.Lengths["Tutorial.checkBoxesButton"] = 6;
             // the day's and the factory's controls sit in the top bar's middle, which linking and a level-up lock
@@ -209,6 +209,17 @@ namespace Play
                 ("_editPanelCompareSelectedChart", new[] { 11, 1, 0 }), ("_editSelectChart", new[] { 11, 1, 0 }) })
                 b.Charts[key] = shape;
             foreach (var tea in new[] { "White", "Green", "Oolong", "Black" }) b.Charts["teaPrices" + tea] = new[] { 0, 5, 0 };
+            // a click on a chart's item calls its panel's handler with the item's category and series
+            foreach (var (chart, call) in new[] { ("LandPropertiesLoader.LandPropertieschart1", "LandPropertiesLoader.OnItemLandPropertiesChart1Click"),
+                ("LandPropertiesLoader.compoundChart", "LandPropertiesLoader.OnItemLandPropertiesChart2Click"),
+                ("LandPropertiesLoader.LandPropertieschart2", "LandPropertiesLoader.OnItemLandManageChart1Click"),
+                ("LandPropertiesLoader.compoundChart2", "LandPropertiesLoader.OnItemCompoundsChart2Click"), ("SeasonsLoader.chart", "SeasonsLoader.OnItemClickChart1"),
+                ("SeasonsLoader.compoundChart", "SeasonsLoader.OnItemClickChart2"), ("MachineInstall.impactChart", "MachineInstall.OnItemImpactChart1Click"),
+                ("MachineInstall.installIpactChart", "MachineInstall.OnItemImpactChart1Click"), ("CloneLoader.clonePropertieschart", "CloneLoader.OnItemClonePropertiesClick"),
+                ("CloneLoader.plantPropertiesChart", "CloneLoader.OnItemPlantPropertiesClick"), ("CloneLoader.chemicalsChart", "CloneLoader.OnItemChemicalsClick"),
+                ("CultivarPanel.clonePropertieschart", "CultivarPanel.OnItemClonePropertiesClick"), ("Plucking.chemicalsChart", "Plucking.OnItemChemicalsOnLeafClick"),
+                ("LeafInspector.chemicalsChart", "LeafInspector.OnItemChemicalsClick") })
+                b.Listeners[chart] = "GameManager:" + call;
 
             string[] buttonParts = { "icon", "Title", "Price", "level/levelT", "border" };
             b.Children["Plucking.buttonPrefab"] = buttonParts.Append(":PluckingInstrumentButton").ToArray();
@@ -268,6 +279,8 @@ namespace Play
             gm.GetComponent<SeasonsLoader>().icon.texture = new Texture2D { name = "month1Icon" };
             FarmButtons(gm);
             gm.GetComponent<UIManager>()._weightSlider.maxValue = 100;
+            // the field storages take no drop: the code handles one only on a factory slot, an order or a facility storage
+            foreach (var area in gm.GetComponent<UIManager>().holdingArea.Take(10)) area.AddComponent<Unwired>().method = "HoldingAreaDrop";
             var leafLoop = gm.GetComponent<LeafLoop>();
             foreach (var (rows, ids) in new[] { (leafLoop.whiteCompounds, leafLoop.whiteA), (leafLoop.greenCompounds, leafLoop.greenA),
                 (leafLoop.oolongCompounds, leafLoop.oolongA), (leafLoop.blackCompounds, leafLoop.blackA) })

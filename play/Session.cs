@@ -13,6 +13,10 @@ namespace Play
     /// <summary>Marks a panel that covers the screen while it is shown: only the controls under it can be used.</summary>
     public class Cover : MonoBehaviour { }
 
+    /// <summary>Marks a method of the object's component that the scene's event trigger on it doesn't call (a field storage
+    /// takes no drop): it can't be used there.</summary>
+    public class Unwired : MonoBehaviour { public string method; }
+
     /// <summary>One run of the game: a fresh engine with the menu scene loaded, driven by typed commands
     /// (call, type, wait, show, quit) that do what a player's click, hover, drop or typing does.</summary>
     public class Session
@@ -50,7 +54,7 @@ namespace Play
                     case "call":
                         var button = ButtonFor(Find(words[1]), words[2], words[3]);
                         if (button != null) Print(string.Join(" ", words.Skip(1).Take(3)) + " is done by clicking " + button);
-                        else Use(words[1], go => Prepare(go, words[2], words[3], words.Skip(4).ToArray()));
+                        else Use(words[1], go => Prepare(go, words[2], words[3], words.Skip(4).ToArray()), words[3]);
                         break;
                     default: Print("unknown command: " + words[0]); break;
                 }
@@ -62,11 +66,11 @@ namespace Play
         static void Print(string text) { Debug.Sink(text); }
 
         /// <summary>Does what the player does to the object, then runs a frame; a control that is hidden, switched off,
-        /// under a locked panel or covered can't be used.</summary>
-        static void Use(string path, Func<GameObject, Action> prepare)
+        /// under a locked panel or covered can't be used, nor a method the scene doesn't wire there.</summary>
+        static void Use(string path, Func<GameObject, Action> prepare, string member = null)
         {
             var go = Find(path);
-            if (Reachable(go)) EngineLoop.Guard(prepare(go));
+            if (Reachable(go) && go.GetComponents<Unwired>().All(u => u.method != member)) EngineLoop.Guard(prepare(go));
             else Print(path + " can't be used now");
             EngineLoop.Frame(FrameTime);
         }

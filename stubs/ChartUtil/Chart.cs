@@ -9,6 +9,8 @@ namespace ChartUtil
     {
         public ChartData chartData = new ChartData();
         public ChartOptions chartOptions = new ChartOptions();
+        /// <summary>A click on an item: its category and series index, as the scene wires it to the game's handler.</summary>
+        public UnityEngine.Events.UnityEvent<int, int> onItemClick = new UnityEngine.Events.UnityEvent<int, int>();
 
         public void UpdateChart() { }
     }

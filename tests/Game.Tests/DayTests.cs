@@ -11,7 +11,7 @@ namespace Game.Tests
     {
         internal const string GM = "GameManager/", Next = "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick";
         internal static readonly string[] Pluck = { "call GameManager/farmlandRoot/land1 LandSelectButton LandButton",
-            "call GameManager/panelRoot/pluckingPanel/leafButton1 Button onClick", "call GameManager/panelRoot/pluckingPanel/leafButton2 Button onClick" };
+            "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton1 Button onClick", "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton2 Button onClick" };
         /// <summary>The factory day skipped, its unfinished leaves thrown away: the next morning.</summary>
         internal static readonly string[] Skip = { "call GameManager/_topBarMiddlePanel/skipButton Button onClick", "call GameManager/overtimePanel/_skipTrash Button onClick", "wait 1" };
         /// <summary>A day without leaves: the next morning at once.</summary>
@@ -72,7 +72,7 @@ namespace Game.Tests
             using var run = Level();
             Set(run, "PlantProperties", "farm1", "height", new FloatType(1));
             Set(run, "PlantProperties", "farm1", "growthFactor", new FloatType(10));
-            run.Do("call GameManager SeasonsLoader OnItemClickChart1 5 0", "call GameManager SeasonsLoader changeMonth");
+            run.Do("call GameManager/panelRoot/seasonsPanel/chart Chart onItemClick 5 0", "call GameManager SeasonsLoader changeMonth");
             Assert.Equal("40 mm", run.Text(GM + "panelRoot/seasonsPanel/_rain"));
             run.Do(Day);
             Assert.Equal("Jun, Week 4, 2022", run.Text(GM + "_currentDate"));
@@ -148,7 +148,8 @@ namespace Game.Tests
             const string P = GM + "panelRoot/seasonsPanel/";
             Assert.Equal("January", run.Text(P + "header"));
             Assert.Equal("0 mm", run.Text(P + "rain"));
-            run.Do("call GameManager SeasonsLoader OnItemClickChart1 6 0", "call GameManager SeasonsLoader OnItemClickChart2 2 0");
+            run.Do("call GameManager/ButtonBarRoot/buttonBars1 Button onClick").Refused($"call {P}chart Chart onItemClick 6 0").Refused("call GameManager SeasonsLoader OnItemClickChart1 6 0");
+            run.Do("call GameManager/ButtonBarRoot/buttonBars4 Button onClick", $"call {P}chart Chart onItemClick 6 0", $"call {P}compoundChart Chart onItemClick 2 0");
             Assert.Equal("July", run.Text(P + "header"));
             Assert.Equal("45 mm", run.Text(P + "rain"));
             Assert.Equal("0 mm", run.Text(P + "_rain"));

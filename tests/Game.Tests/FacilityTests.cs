@@ -41,6 +41,7 @@ namespace Game.Tests
 
             Repeat(run, 1);
             Load(run);
+            Assert.True(Shows(run, 2, "WIP") && !Shows(run, 2, "Done"));
             Assert.Equal(6, run.Int("GameState", "globals", "maxWorkers"));
             Repeat(run, 2);
             Assert.Equal(12, run.Int("GameState", "globals", "maxWorkers"));
@@ -60,7 +61,10 @@ namespace Game.Tests
             Assert.Equal(income + 1000, Assets.Settings.todayIncome);
             Assert.Equal("Demolishing: 3 days left", run.Text(Site(2) + "callout/calloutText"));
             Assert.True(Shows(run, 2, "DWIP"));
-            Repeat(run, 4);
+            Repeat(run, 1);
+            Load(run);
+            Assert.True(Shows(run, 2, "DWIP") && !Shows(run, 2, "Done"));
+            Repeat(run, 3);
             Assert.Null(run.Obj(Site(2) + "isoIconRoot").transform.Find("facility"));
             Assert.False(run.Bool("FacilitySlots", "facilitySlot2", "hasFacility"));
             Assert.Equal(500, run.Int("FacilitySlots", "facilitySlot2", "deconstructing"));
@@ -108,7 +112,11 @@ namespace Game.Tests
             ProgressTests.Set(run, "GameState", "globals", "money", new IntType(20000));
             run.Do(Select(3), Pick(2), Buy);
             Repeat(run, 1);
-            if (load) Load(run);
+            if (load)
+            {
+                Load(run);
+                run.Refused(Blend);
+            }
             Repeat(run, 4);
             Assert.True(Shows(run, 3, "Done"));
             return run;
@@ -127,7 +135,7 @@ namespace Game.Tests
         public void ABlendingFacilityBlendsTwoStoragesIntoTheThirdDuringTheFactoryDay()
         {
             using var run = Blender(load: true);
-            run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/leafButton1 Button onClick",
+            run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton1 Button onClick",
                 "call GameManager/_topBarMiddlePanel/dayProgressButton Button onClick", "wait 3");
             float kgs = run.Float("LeafProperties", "leafCollection1", "kgs");
             Assert.Equal("10", run.Text(Store + "progress"));

@@ -11,7 +11,7 @@ namespace Game.Tests
     public class FarmTests
     {
         const string Land = "GameManager/panelRoot/landPanel/", Manage = Land + "landManagePanel/", Clone = "GameManager/panelRoot/clonePanel/clonePanel/",
-            Plant = "GameManager/panelRoot/plantManagePanel/plantManagePanel/", Pluck = "GameManager/panelRoot/pluckingPanel/";
+            Plant = "GameManager/panelRoot/plantManagePanel/plantManagePanel/", Pluck = "GameManager/panelRoot/pluckingPanel/pluckingPanel/";
         const string Buy = "call " + Land + "landBuyPanel/landBuyButton Button onClick", Sell = "call " + Manage + "landSellButton Button onClick",
             Treat = "call " + Manage + "treatmentBuyButton Button onClick", Planting = "call " + Clone + "subpanelA1/cloneBuyButton Button onClick";
 
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.Equal(("Assamica", "10 Days"), (run.Text(Pluck + "cultivar"), run.Text(Pluck + "age")));
             run.Do(Click("GameManager/ButtonBarRoot/buttonBars1"));
             Assert.Equal("Cultivars", run.Text("panelTitle"));
-            Assert.Equal(0, run.Get<CanvasGroup>(Pluck.TrimEnd('/')).alpha);
+            Assert.Equal(0, run.Get<CanvasGroup>("GameManager/panelRoot/pluckingPanel").alpha);
             Assert.Equal("Assamica", run.Text(Clone + "cultivar"));
             run.Do(Click("GameManager/ButtonBarRoot/buttonBars0"));
             Assert.Equal(1, run.Get<CanvasGroup>(Land + "landManagePanel").alpha);
@@ -155,7 +155,7 @@ namespace Game.Tests
             Assert.Equal("The altitude suits this cultivar well.", run.Text(Clone + "altitudeWarning"));
             Assert.Equal(new[] { 85f, 75, 80, 60, 70, 40 }, Bars(run, Clone + "clonePropertieschart", 0));
             Assert.False(run.Get<Button>(Clone + "dominantChemicalsLabelParent/compound17").interactable);
-            run.Do(Click(Clone + "dominantChemicalsLabelParent/compound9"), "call GameManager CloneLoader OnItemClonePropertiesClick 5 0");
+            run.Do(Click(Clone + "dominantChemicalsLabelParent/compound9"), $"call {Clone}clonePropertieschart Chart onItemClick 5 0");
             Assert.StartsWith("Linalool:", run.Text(Clone + "chemicalsDetails"));
             Assert.Equal(run.Str("UILocalizedStatic", "clonePropertiesDetails6", "english"), run.Text(Clone + "propDetails"));
 
@@ -257,8 +257,9 @@ namespace Game.Tests
             Assert.Equal(("Stop Plucking", "0.5"), (run.Text(Pluck + "startStopPluck"), run.Text(Pluck + "kgsR")));
             Assert.Equal("Plucking", run.Text("GameManager/farmlandRoot/land1/callout/calloutText"));
             Assert.True(run.Obj("GameManager/farmlandRoot/land1/PluckerRoot/PluckingAnim1").activeSelf);
+            run.Do(Field(2), Click("GameManager/ButtonBarRoot/buttonBars2")).Refused(Click(Pluck + "startStopPluckButton"));
 
-            run.Do(Click(Pluck + "leafButton1"));
+            run.Do(Field(1), Click(Pluck + "leafButton1"));
             Assert.Equal((5000, 6, "Start Plucking"), (Money(run), run.Int("GameState", "globals", "workers"), run.Text(Pluck + "startStopPluck")));
             Assert.False(Active());
             run.Do(Click(Pluck + "leafButton4"));

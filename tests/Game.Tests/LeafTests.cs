@@ -100,6 +100,9 @@ namespace Game.Tests
             Assert.Equal(new[] { 5f, 15f }, new[] { 11, 1 }.Select(n => run.Float("LeafProperties", "leafCollection" + n, "bud")));
             Assert.Equal("leafCollection11", run.Str("FactorySlots", "slot1", "leafCollectionID"));
 
+            var ontoField = Drag(Area + 0, On(Area + 7));
+            run.Do(ontoField[0]).Refused(ontoField[1]).Do(ontoField[2]);
+            Assert.Equal(0, run.Get<CanvasGroup>(GM + "_weightSliderPanel").alpha);
             run.Do(Drag(Area + 0, On(Storage + "A"))).Do($"type {Weight}_weightInput 12.5", Drop);
             Assert.Equal("17.5 kg", Kgs(run, Area + 0));
             Assert.Equal("12.5 kg", Kgs(run, Storage + "A"));

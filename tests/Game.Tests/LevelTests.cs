@@ -91,7 +91,7 @@ namespace Game.Tests
             Assert.False(run.Obj(GM + "saving").activeSelf);
             int money = Money(run);
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
-            run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/leafButton1 Button onClick");
+            run.Do("call GameManager/farmlandRoot/land1 LandSelectButton LandButton", "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton1 Button onClick");
             Assert.NotEqual(money, Money(run));
 
             Reload(run).Clean();
@@ -128,16 +128,16 @@ namespace Game.Tests
             run.Do(Notes);
             Assert.Equal(1, Alpha(run, "_notesPanel"));
             Assert.Equal(0, Alpha(run, "processPanel"));
-            run.Do("type GameManager/_input Buy field 2 before the rains", Click("_saveAndClose"));
+            run.Do("type GameManager/_notesPanel/_input Buy field 2 before the rains", Click("_notesPanel/_saveAndClose"));
             Assert.Equal(0, Alpha(run, "_notesPanel"));
             Assert.Equal("Buy field 2 before the rains", run.Str("GameData", "runtimeData", "notes"));
 
-            run.Do(Notes, "type GameManager/_input Sell it all", Click("processButton"));
+            run.Do(Notes, "type GameManager/_notesPanel/_input Sell it all", Click("processButton"));
             Assert.Equal(0, Alpha(run, "_notesPanel"));
             run.Do(Notes);
-            Assert.Equal("Buy field 2 before the rains", run.Get<TMPro.TMP_InputField>(GM + "_input").text);
+            Assert.Equal("Buy field 2 before the rains", run.Get<TMPro.TMP_InputField>(GM + "_notesPanel/_input").text);
             Reload(run).Do(Notes).Clean();
-            Assert.Equal("Buy field 2 before the rains", run.Get<TMPro.TMP_InputField>(GM + "_input").text);
+            Assert.Equal("Buy field 2 before the rains", run.Get<TMPro.TMP_InputField>(GM + "_notesPanel/_input").text);
         }
 
         [Fact]

@@ -30,9 +30,9 @@ namespace Game.Tests
         {
             using var run = new GameRun().Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 10");
             run.Do(Next, Click("processButton"), Next, Next, Click("processPanel/processCloseButton"), "call GameManager/farmlandRoot/land1 LandSelectButton LandButton",
-                Click("ButtonBarRoot/buttonBars2"), "call GameManager/panelRoot/pluckingPanel/leafButton3/checkBox Toggle isOn True");
+                Click("ButtonBarRoot/buttonBars2"), "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton3/checkBox Toggle isOn True");
             Assert.Equal(8, Step(run));
-            run.Do("call GameManager/panelRoot/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
+            run.Do("call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
             Assert.Equal("7 kg", run.Get<TMPro.TextMeshPro>(GM + "holdingAreaRoot/holdingArea0/kgs").text);
             run.Do(Next, Click("processButton"));
             foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} Button onClick");

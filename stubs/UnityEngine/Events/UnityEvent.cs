@@ -7,6 +7,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
@@ -30,5 +31,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (var l in persistent.ToArray()) l(arg0); foreach (var l in listeners.ToArray()) l(arg0); }
+    }
+
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        readonly List<UnityAction<T0, T1>> persistent = new List<UnityAction<T0, T1>>();
+        public void AddPersistentListener(UnityAction<T0, T1> call) { persistent.Add(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (var l in persistent.ToArray()) l(arg0, arg1); }
     }
 }

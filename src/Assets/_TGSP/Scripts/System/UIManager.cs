@@ -452,6 +452,10 @@ namespace ChartUtil.Demo {
 					 UnityEngine.Rendering.SortingGroup _factorySG = _createdFacility.GetComponent<UnityEngine.Rendering.SortingGroup>();
 					 int _factorySGInt = _facilitySelectButton.layerSort;
 					 _factorySG.sortingOrder = _factorySGInt;
+					 _valI = FacilitySlots.GetData<IntType>(facilitySlotsTableName, slot, "constructing");
+					 if(_valI.Value >= 0 && _valI.Value < 500) _facilitySelectButton.facilityWIP = createdFacility;
+					 _valI = FacilitySlots.GetData<IntType>(facilitySlotsTableName, slot, "deconstructing");
+					 if(_valI.Value >= 0 && _valI.Value < 500) _facilitySelectButton.facilityDWIP = createdFacility;
 				}
 				UpdateFacilityPopup(i);
 			}
