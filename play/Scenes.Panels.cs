@@ -23,11 +23,11 @@ namespace Play
         }
 
         /// <summary>The notes button sits in the bottom bar (which the tutorial locks and unlocks); the panels over the
-        /// farm (one open at a time, each opened by its button; the achievements list closes by its own), the tooltips and the weight slider start hidden; the
-        /// HUD's hovers (UILocalizedStatic hover1..12); a tick on each leaf-type row (the tutorial's checkBoxes) does what
-        /// the row's button does; the tutorial's previous button; back to the menu from the HUD (asking first during the
-        /// factory day), from the demo's end and from bankruptcy; the leaf inspector's tea-type tabs; the dialogs that stop
-        /// play until answered cover the screen.</summary>
+        /// farm (one open at a time, each opened by its button; the achievements list closes by its own), the tooltips and
+        /// the weight slider start hidden; the HUD's hovers (UILocalizedStatic hover1..12); a tick on each leaf-type row
+        /// (the tutorial's checkBoxes) does what the row's button does; the tutorial's previous button; back to the menu
+        /// from the HUD (asking first during the factory day), from the demo's end and from bankruptcy; the leaf
+        /// inspector's tea-type tabs; the dialogs that stop play until answered cover the screen.</summary>
         static void Panels(GameObject gm)
         {
             var t = gm.transform;
