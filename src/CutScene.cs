@@ -65,6 +65,11 @@ public class CutScene : MonoBehaviour {
 		UILocalizedStatic.LoadDatabase ("UILocalizedStatic");
 	}
 
+	void OnDisable(){
+		UILocalizedStatic.OnDatabaseLoaded -= DatabaseLoaded;
+		GameState.OnDatabaseLoaded -= DatabaseLoaded1;
+	}
+
 	void Start(){
 		_sfxPlay = GetComponent<sfxPlay> ();
 	}

@@ -67,6 +67,10 @@ public class DataBoxLoader : MonoBehaviour {
 		GameData.LoadDatabase("GameData");
 	}
 
+	void OnDisable(){
+		GameData.OnDatabaseLoaded -= DatabaseLoaded;
+	}
+
 	void DatabaseLoaded(){
 		dataready = true;
 		tryInit ();

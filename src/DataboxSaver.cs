@@ -42,6 +42,10 @@ public class DataboxSaver : MonoBehaviour {
 		GameData.OnDatabaseLoaded += DatabaseLoaded;
 	}
 
+	void OnDisable(){
+		GameData.OnDatabaseLoaded -= DatabaseLoaded;
+	}
+
 	void DatabaseLoaded(){
 		dataready = true;
 		tryInit ();

@@ -199,6 +199,12 @@ namespace ChartUtil.Demo
                 (GameState.OnDatabaseLoaded, new DataboxObject.DataboxEvents(DatabaseLoaded));
         }
 
+        private void OnDisable()
+        {
+            GameState.OnDatabaseLoaded = (DataboxObject.DataboxEvents)System.Delegate.Remove
+                (GameState.OnDatabaseLoaded, new DataboxObject.DataboxEvents(DatabaseLoaded));
+        }
+
         void DatabaseLoaded()
         {
             dataready = true;

@@ -176,6 +176,11 @@ namespace ChartUtil.Demo
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
 
+        void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
         private void DatabaseLoaded()
         {
             dataready = true;

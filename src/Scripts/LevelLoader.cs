@@ -71,6 +71,11 @@ public class LevelLoader : MonoBehaviour
 		}
     }
 
+    void OnDisable()
+    {
+        GameState.OnDatabaseLoaded -= DatabaseLoaded;
+    }
+
     private void DatabaseLoaded()
     {
         dataready = true;

@@ -39,6 +39,11 @@ public class LevelLocalization : MonoBehaviour
         GameState.OnDatabaseLoaded += DatabaseLoaded;
     }
 
+    void OnDisable()
+    {
+        GameState.OnDatabaseLoaded -= DatabaseLoaded;
+    }
+
     void DatabaseLoaded()
     {
         dataready = true;

@@ -66,10 +66,13 @@ namespace Game.Tests
         public bool Bool(string db, string entry, string field) { return Db(db).GetData<BoolType>(db, entry, field).Value; }
         public string Str(string db, string entry, string field) { return Db(db).GetData<StringType>(db, entry, field).Value; }
 
-        /// <summary>No exception was thrown by the game and no data it read was missing (a write to a missing entry is only logged).</summary>
+        /// <summary>No exception was thrown by the game, no data it read was missing (a write to a missing entry is only logged)
+        /// and no database's load event still calls a component of a scene that is gone.</summary>
         public void Clean()
         {
             Assert.Empty(EngineLoop.Exceptions.Select(e => e.ToString()));
+            Assert.DoesNotContain(Assets.Databases.Values.SelectMany(d => d.OnDatabaseLoaded?.GetInvocationList() ?? new Delegate[0]),
+                h => !(h.Target as UnityEngine.Object));
             Assert.DoesNotContain(Log, l => l.StartsWith("Databox") && !l.Contains(" to set "));
         }
 

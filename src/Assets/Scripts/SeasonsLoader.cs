@@ -136,6 +136,11 @@ namespace ChartUtil.Demo
             GameState.OnDatabaseLoaded += DatabaseLoaded1;
         }
 
+        private void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded1;
+        }
+
         private void DatabaseLoaded1()
         {
             dataready1 = true;

@@ -107,6 +107,11 @@ namespace ChartUtil.Demo
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
 
+        void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
         void DatabaseLoaded()
         {
             dataready = true;

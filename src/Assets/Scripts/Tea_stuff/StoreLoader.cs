@@ -88,6 +88,11 @@ namespace ChartUtil.Demo
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
 
+		private void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
 		private void DatabaseLoaded()
         {
 			dataready = true;

@@ -34,6 +34,11 @@ namespace ChartUtil.Demo
 	    GameData.OnDatabaseLoaded += DatabaseLoaded;
 	}
 
+	void OnDisable()
+	{
+	    GameData.OnDatabaseLoaded -= DatabaseLoaded;
+	}
+
 	void Start(){
 	    _CameraMovement = GetComponent<CameraMovement>();
 	}

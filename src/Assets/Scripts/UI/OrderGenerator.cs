@@ -113,6 +113,11 @@ namespace ChartUtil.Demo
 		GameState.OnDatabaseLoaded += DatabaseLoaded;
 	}
 
+	void OnDisable()
+	{
+		GameState.OnDatabaseLoaded -= DatabaseLoaded;
+	}
+
 	void DatabaseLoaded()
 	{
 		dataready = true;

@@ -140,6 +140,11 @@ namespace ChartUtil.Demo
         {
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
+
+        void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
         private void DatabaseLoaded()
         {
             dataready = true;

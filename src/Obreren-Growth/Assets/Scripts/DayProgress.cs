@@ -196,6 +196,11 @@ namespace ChartUtil.Demo
 			factoryWorkBG.sprite = darkGreyBox;
 			demoText.SetActive(false);
 		}
+
+		private void OnDisable()
+		{
+			GameState.OnDatabaseLoaded -= DatabaseLoaded;
+		}
 		private void DatabaseLoaded()
 		{
 			dataready = true;

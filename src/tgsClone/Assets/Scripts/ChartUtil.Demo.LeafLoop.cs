@@ -137,6 +137,10 @@ namespace ChartUtil.Demo {
 
     }
 
+    void OnDisable(){
+      GameState.OnDatabaseLoaded -= DatabaseLoaded;
+    }
+
     void DatabaseLoaded() {
       dataready = true;
       tryInit();

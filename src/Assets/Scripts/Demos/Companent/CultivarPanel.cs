@@ -116,6 +116,11 @@ public class CultivarPanel : MonoBehaviour
     {
         GameState.OnDatabaseLoaded += DatabaseLoaded;
     }
+
+    void OnDisable()
+    {
+        GameState.OnDatabaseLoaded -= DatabaseLoaded;
+    }
     
     void DatabaseLoaded()
     {

@@ -228,6 +228,10 @@ namespace ChartUtil.Demo {
 			GameState.OnDatabaseLoaded += DatabaseLoaded;
 		}
 
+        void OnDisable(){
+			GameState.OnDatabaseLoaded -= DatabaseLoaded;
+		}
+
 		void DatabaseLoaded(){
 			dataready = true;
 			tryInit();

@@ -88,6 +88,11 @@ namespace ChartUtil.Demo
             GameData.LoadDatabase("GameData");
         }
 
+        private void OnDisable()
+        {
+            GameData.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
         private void DatabaseLoaded()
         {
             dataready = true;
@@ -798,6 +803,11 @@ namespace ChartUtil.Demo
             UILocalizedStatic.OnDatabaseLoaded += DatabaseLoaded;
             
             UILocalizedStatic.LoadDatabase("UILocalizedStatic");
+        }
+
+        private void OnDisable()
+        {
+            UILocalizedStatic.OnDatabaseLoaded -= DatabaseLoaded;
         }
 
         private void DatabaseLoaded()

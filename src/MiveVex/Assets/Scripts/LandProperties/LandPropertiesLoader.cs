@@ -131,6 +131,11 @@ namespace ChartUtil.Demo
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
 
+        private void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
         void DatabaseLoaded()
         {
             dataready = true;

@@ -82,6 +82,11 @@ namespace ChartUtil.Demo
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
 
+        private void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
         void DatabaseLoaded()
         {
             dataready = true;

@@ -62,6 +62,11 @@ public class Automation : MonoBehaviour
         GameState.OnDatabaseLoaded += DatabaseLoaded;
     }
 
+    void OnDisable()
+    {
+        GameState.OnDatabaseLoaded -= DatabaseLoaded;
+    }
+
     void Start()    //use this to find and store all elements on game loop
     {
         gameManager = GameObject.Find("GameManager");

@@ -124,6 +124,11 @@ namespace ChartUtil.Demo
             automationPanel.blocksRaycasts = false;
         }
 
+        void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
+
         void DatabaseLoaded()
         {
             dataready = true;

@@ -160,6 +160,11 @@ namespace ChartUtil.Demo
         {
             GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
+
+        void OnDisable()
+        {
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
+        }
         private void DatabaseLoaded()
         {
             // initialize whatever depends on the data having been loaded
