@@ -64,6 +64,11 @@ namespace Game.Tests
             run.Restart().Do("wait 2", "call GameManager/menuPanel/loadGameButton Button onClick", "wait 10");
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
             Assert.Equal(4890, run.Int("GameState", "globals", "money"));
+
+            using var stored = SavedGame.Load(1);
+            stored.Do(Pluck).Do(Next);
+            Assert.Equal((41.5f, "41.5 kg"), (stored.Float("LeafProperties", "leafCollection1", "kgs"), stored.Text(GM + "holdingAreaRoot/holdingArea0/kgs")));
+            stored.Clean();
         }
 
         [Fact]
@@ -85,6 +90,13 @@ namespace Game.Tests
             run.Do(Day);
             Assert.True(run.Float("PlantProperties", "farm1", "pest") > 0);
             run.Clean();
+
+            using var drained = Level();
+            Set(drained, "PlantProperties", "farm1", "weed", new FloatType(20));
+            Set(drained, "LandProperties", "land1", "drainage", new FloatType(100));
+            drained.Do(Day);
+            Assert.True(drained.Float("PlantProperties", "farm1", "weed") > 20);
+            drained.Clean();
         }
 
         [Fact]

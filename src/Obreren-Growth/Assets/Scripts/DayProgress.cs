@@ -777,14 +777,14 @@ namespace ChartUtil.Demo
 					int gameProgress = _valI.Value;
 					_val = GameState.GetData<FloatType>(gameStateTableName, globals, "pluckableDays");
 					float pluckableDays = _val.Value;
+					_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "pest");
+					pest = _val.Value;
+					_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "weed");
+					weed = _val.Value;
 
 					_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "plantAge");
 					if (_val.Value > pluckableDays && gameProgress > 1)
 					{
-						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "pest");
-						pest = _val.Value;
-						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "weed");
-						weed = _val.Value;
 						_val = PlantProperties.GetData<FloatType>(plantPropertiesTableName, farmID, "pestProtection");
 						if (_val.Value <= 0)
 						{
@@ -796,7 +796,7 @@ namespace ChartUtil.Demo
 							effect = pestM1 / 100f * weed;
 
 							float text_effect = 1f + .2f * (texture / 100f);
-							float drain_effect = 1f + .3f * (float)Mathf.Pow(drainage / 100f, 2);
+							float drain_effect = 1f + .3f * (float)Mathf.Pow(drainage, 2);
 							float water_effect = 0.6f + 0.4f * (float)Mathf.Pow(water / 100f, 0.5f);
 							float pest_factor = text_effect * drain_effect * water_effect;
 							pest = Mathf.Clamp(pest + effect * pest_factor, 0, pestMax);
@@ -816,7 +816,7 @@ namespace ChartUtil.Demo
 					PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, "pestProtection", new FloatType(pestProtection));
 					//==weed
 					float text_effect2 = 1f + .25f * (texture / 100f);
-					float drain_effect2 = 1f + .5f * (float)Mathf.Pow(drainage / 100f, 2);
+					float drain_effect2 = 1f + .5f * (float)Mathf.Pow(drainage, 2);
 					float water_effect2 = .3f + .7f * (float)Mathf.Pow(water / 100f, 0.5f);
 					float weed_factor = text_effect2 * drain_effect2 * water_effect2;
 					effect = rain / 1000f;
@@ -1323,7 +1323,8 @@ namespace ChartUtil.Demo
 			LeafProperties.SetData<FloatType>(leafPropertiesTableName, leafCollectionID, entryName, new FloatType(valueToSave));
 
 			entryName = "kgs";
-			kgs = (float)System.Math.Round(kgs, 1);
+			_val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, leafCollectionID, entryName);
+			kgs = (float)System.Math.Round(kgs + _val.Value, 1);
 			LeafProperties.SetData<FloatType>(leafPropertiesTableName, leafCollectionID, entryName, new FloatType(kgs));
 		}
 		void TransferChemicals(int ID)
