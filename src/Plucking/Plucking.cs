@@ -364,6 +364,7 @@ namespace ChartUtil.Demo
                 float _buttonAltitude = 0f;
                 _level = GameState.GetData<IntType>(gameStateTableName, globals, "level").Value;
                 level = _level;
+                refreshLevels();
                 for (int i = 0; i < buttoncache.Count; i++)
                 {
                     buttonID = "pluckInstrument" + (i + 1);
@@ -371,7 +372,7 @@ namespace ChartUtil.Demo
                     _val = PluckingManagement.GetData<FloatType>(pluckingTableName, buttonID, "altitudeCapping");
                     _buttonAltitude = _val.Value;
                     _valI = PluckingManagement.GetData<IntType>(pluckingTableName, buttonID, "level");
-                    if (_landAltitude > _buttonAltitude && level < _valI.Value)
+                    if (_landAltitude > _buttonAltitude || !button.interactable)
                     {
                         button.interactable = false;
                     }
@@ -380,7 +381,6 @@ namespace ChartUtil.Demo
                         button.interactable = true;
                     }
                 }
-                refreshLevels();
                 busyPanel.gameObject.SetActive(false);
                 _canvasGroup.alpha = 1;
                 _canvasGroup.interactable = true;
@@ -441,7 +441,7 @@ namespace ChartUtil.Demo
                     val = _valI.Value;
                     _valI = PluckingManagement.GetData<IntType>(pluckingTableName, "pluckInstrument" + val, "grouping");
                     val = _valI.Value;
-                    _valI = PluckingManagement.GetData<IntType>(pluckingTableName, "pluckInstrument" + val, "workerReq");
+                    _valI = PluckingManagement.GetData<IntType>(pluckingTableName, "pluckInstrument" + ID, "workerReq");
                     workers.text = _valI.Value + "";
                     _currentlySelectedPluckingID = ID;
                     if (val == 1)

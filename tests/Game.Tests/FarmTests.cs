@@ -349,6 +349,8 @@ namespace Game.Tests
             Assert.All(locked, b => Assert.True(sandbox.Get<Button>(b).interactable));
             Assert.All(locked, b => Assert.False(sandbox.Obj(b + "/level").activeSelf));
             Assert.True(sandbox.Get<Image>("GameManager/farmlandRoot/land6").raycastTarget);
+            Set(sandbox, "LandProperties", "land1", "altitude", 1500f);
+            sandbox.Do(Field(1)).Refused(Click(Pluck + "pluckingButtonsParent/pluckInstrument3")).Do(Click(Pluck + "pluckingButtonsParent/pluckInstrument2"));
             sandbox.Clean();
         }
     }
