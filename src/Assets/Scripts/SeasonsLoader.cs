@@ -332,7 +332,7 @@ namespace ChartUtil.Demo
         {
             Texture2D _tex = Seasons.GetData<ResourceType>(seasonsTableName, month, "icon").Load() as Texture2D;
 
-            if (icon.texture != null && _tex != null)
+            if (icon != null && _tex != null)
             {
                 icon.texture = _tex;
             }

@@ -354,7 +354,7 @@ namespace ChartUtil.Demo
             int _money = _valI.Value;
             landID = "land" + currLandID.ToString();
             _valI = LandProperties.GetData<IntType>(landPropertiesTableName, landID, "price");
-            if (_money > _valI.Value)
+            if (_money >= _valI.Value)
             {
                 _money -= _valI.Value;
                 GameState.SetData<IntType>(gameStateTableName, globals, "money", new IntType(_money));
