@@ -92,12 +92,13 @@ namespace Game.Tests
             Assert.False(run.Obj(GM + "overtimePanel/_skipTrash").activeSelf);
             Assert.Equal("Overtime costs $30 (half a day of wages)", run.Text(GM + "overtimeCost"));
             DayTests.Set(run, "GameState", "globals", "money", new IntType(20));
-            run.Do(Click(GM + "overtimePanel/_overtime"));
+            run.Do(Click(GM + "overtimePanel/_overtime"), "wait 1");
             Assert.Equal(UI(run, "UI_329"), Warning(run));
             Assert.Equal(20, run.Int("GameState", "globals", "money"));
+            Assert.True(run.Obj(GM + "overtimePanel").activeSelf);
 
             DayTests.Set(run, "GameState", "globals", "money", new IntType(1000));
-            run.Do(Click(GM + "_topBarMiddlePanel/fastForwardButton2"), "wait 8", Click(GM + "overtimePanel/_overtime"));
+            run.Do(Click(GM + "overtimePanel/_overtime"));
             Assert.Equal(970, run.Int("GameState", "globals", "money"));
             Assert.Equal(UI(run, "UI_336") + " 30/-", Warning(run));
             Assert.False(run.Get<Button>(GM + "overtimePanel/_overtime").interactable);

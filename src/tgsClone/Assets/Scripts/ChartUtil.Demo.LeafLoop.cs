@@ -506,6 +506,7 @@ namespace ChartUtil.Demo {
       animUpdated = false;
       timeStep = timeStepF1;
       fast = true;
+      fast2 = false;
       playSprite.sprite = pauseTex;
       playing = true;
       ffplaySprite.color = new Color(0.9f, 0.8f, 0.3f, 1f);
@@ -1735,8 +1736,6 @@ namespace ChartUtil.Demo {
     }
     public void overtime() {
       overtimePanel.SetActive(false);
-      factoryTimeProgress = factoryTime * 0.5f;
-      factoryTimeCounter.fillAmount = 0.5f;
       _valI = GameState.GetData<IntType>(gameStateTableName, globals, "money");
       int money = _valI.Value;
       _valI = GameState.GetData<IntType>(gameStateTableName, globals, "maxWorkers");
@@ -1746,6 +1745,8 @@ namespace ChartUtil.Demo {
 
       money -= _workers * wage / 2;
       if (money > 0) {
+        factoryTimeProgress = factoryTime * 0.5f;
+        factoryTimeCounter.fillAmount = 0.5f;
         GameState.SetData<IntType>(gameStateTableName, globals, "money", new IntType(money));
         tgsData.todayExpense += (_workers * wage / 2);
         _factTime = true;
