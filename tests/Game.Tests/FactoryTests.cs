@@ -128,7 +128,7 @@ namespace Game.Tests
             Assert.Equal(UI(run, "processB6"), run.Text(GM + "processPanel/processText"));
             Assert.Equal(1, run.Get<CanvasGroup>(GM + "panelRoot/machinePanel").alpha);
 
-            DayTests.Set(run, "GameState", "globals", "money", new IntType(700));
+            DayTests.Set(run, "GameState", "globals", "money", new IntType(699));
             run.Do(Buy("6/roast1"), Click(Install + "installMachineButton"));
             Assert.Equal(UI(run, "UI_329"), Warning(run));
             Assert.False(run.Bool("FactorySlots", "slot1", "hasMachine"));

@@ -521,7 +521,7 @@ namespace ChartUtil.Demo
                     int sum = _valI.Value;
                     _valI = Machine.GetData<IntType>(machineTableName, buttonID, "price");
 
-                    if (sum > _valI.Value)
+                    if (sum >= _valI.Value)
                     {
 
                         sum = sum - _valI.Value;
@@ -773,9 +773,8 @@ namespace ChartUtil.Demo
                 tempText.text = avgTemp.ToString() + " °C";
                 tempRoot.SetActive(true);
 
-                //avg humidity
-                _val = Seasons.GetData<FloatType>(seasonsTableName, interpolate, "humidity");
-                double rh = Math.Round(_val.Value, 1);
+                //humidity
+                double rh = Math.Round(relativeHumidity(settings1Slider2.value, settings2Slider2.value, machineID) * 100, 1);
 
                 humidityText.text = rh.ToString() + " %";
 
@@ -796,8 +795,7 @@ namespace ChartUtil.Demo
 
                 if (_valI.Value > 0)
                 {
-                    _val = Machine.GetData<FloatType>(machineTableName, machineID, "protectionStatic");
-                    protectText.text = _val.Value.ToString() + " %";
+                    protectText.text = Math.Round(protection(settings1Slider2.value, settings2Slider2.value, machineID), 1).ToString() + " %";
                     protectRoot.SetActive(true);
                 }
                 else
@@ -1185,13 +1183,13 @@ namespace ChartUtil.Demo
                     }
 
                     _canvasGroup = clockPanel.GetComponent<CanvasGroup>();
-                    _canvasGroup.interactable = false;
+                    _canvasGroup.interactable = !_HoldingAreaSelectButton.machineOn;
 
                     _canvasGroup = controlPanel1.GetComponent<CanvasGroup>();
-                    _canvasGroup.interactable = false;
+                    _canvasGroup.interactable = !_HoldingAreaSelectButton.machineOn;
 
                     _canvasGroup = controlPanel2.GetComponent<CanvasGroup>();
-                    _canvasGroup.interactable = false;
+                    _canvasGroup.interactable = !_HoldingAreaSelectButton.machineOn;
 
                     currentlySelectedFactoryID = "slot" + tgsData._currentlySelectedFactoryID.ToString();
                 }
@@ -1479,7 +1477,7 @@ namespace ChartUtil.Demo
             s.data.Add(new Data(_uvDamage, x, true));
 
             //humidity
-            float _humidity = relativeHumidity(settings1Slider2.value, settings2Slider2.value, machineID);
+            float _humidity = relativeHumidity(s1, s2, machineID);
             double rh = Math.Round(_humidity * 100, 1);
             humidityText.text = rh.ToString() + " %";
 
@@ -1488,7 +1486,7 @@ namespace ChartUtil.Demo
             s.data.Add(new Data(_moistureLoss, x, true));
 
             //protection
-            double protectionET = Math.Round(protection(settings1Slider2.value, settings2Slider2.value, machineID), 1);
+            double protectionET = Math.Round(protection(s1, s2, machineID), 1);
             protectText.text = protectionET.ToString() + " %";
 
             //evaporation
