@@ -302,7 +302,7 @@ namespace ChartUtil.Demo
                 childCount = leafVizRoot.transform.childCount;
                 _leavesIDlast = leavesID.Count;
                 _leavesIDlast --;
-                for (int i= 0; i < childCount - 1; i++)
+                for (int i= 0; i < childCount && leavesID.Count > 0; i++)
                 {
                     _leafImage = leafVizRoot.transform.GetChild(i).GetComponent<RawImage>();
 					
@@ -491,7 +491,7 @@ namespace ChartUtil.Demo
                 machineImpact = Remap(_val.Value,0,3,0,1);
                 if(machineImpact > 0)
                 {
-                    processRed.a =Mathf.Clamp(machineImpact * machineSettings,0.3f,1);
+                    processRed.a =Mathf.Clamp(machineImpact,0.3f,1);
                 }else
                 {
                     processRed.a = 0;
