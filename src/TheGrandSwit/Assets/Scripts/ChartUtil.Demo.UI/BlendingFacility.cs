@@ -99,6 +99,11 @@ public DataboxObject LeafProperties;
         GameState.OnDatabaseLoaded += DatabaseLoaded;
     }
 
+    void OnDisable()
+    {
+        GameState.OnDatabaseLoaded -= DatabaseLoaded;
+    }
+
     private void DatabaseLoaded()
     {
         dataready = true;
@@ -106,7 +111,7 @@ public DataboxObject LeafProperties;
     }
     void tryInit()
     {
-        if (dataready && flag == false)
+        if (dataready && flag)
         {
             Initialize();
         }
@@ -420,7 +425,7 @@ public DataboxObject LeafProperties;
                 progressBar.text = (delay - _progress).ToString();
                 _drumAnim.SetBool("anim", true);
             }
-            else { blendOn = false; _LeafLoop.blenderOn = false; _drumAnim.SetBool("anim", false); yield return new WaitForEndOfFrame();}
+            else { _progress = 0; progressBar.text = delay.ToString(); blendOn = false; _LeafLoop.blenderOn = false; _sprite.color = Color.red; _drumAnim.SetBool("anim", false); skipBlend(); yield return new WaitForEndOfFrame();}
             if (_progress >= delay)
             {
                 _progress = 0;
