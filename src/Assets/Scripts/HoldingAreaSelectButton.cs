@@ -98,7 +98,10 @@ namespace ChartUtil.Demo
                 if (factory)
                 {
                     _sfxPlay.sfxButton(4);
-                    _button.ButtonClicked();
+                    if (_button)
+                    {
+                        _button.ButtonClicked();
+                    }
                 }
                 else // storage area
                 {

@@ -255,6 +255,8 @@ public class Automation : MonoBehaviour
 
         if(Input.GetButton("Fire2")){   // RIGHT CLICK!
             
+            _buttonText.text = "Linking Inactive";
+            StopLinking(startPos);
             _cursorSprite.enabled = false;
             _UIManager.linkMode = false;
             _toggle = false;
