@@ -1020,6 +1020,8 @@ namespace ChartUtil.Demo
                         checkBoxesButton[3].interactable = true;
                         checkBoxesButton[4].interactable = true;
                         checkBoxesButton[5].interactable = true;
+                        _button = startPluckingButton.GetComponent<Button>();
+                        _button.onClick.RemoveAllListeners();
                         _button = playButton.GetComponent<Button>();
                         _button.interactable = false;
                         _button.onClick.RemoveAllListeners();
@@ -1508,6 +1510,7 @@ namespace ChartUtil.Demo
                         arrows[12].SetActive(true);
                         _button = _machineInstall.buttoncache[13].gameObject.GetComponent<Button>();
                         _button.interactable = false;
+                        _button.onClick.RemoveAllListeners();
                         _button = installMachineButton.GetComponent<Button>();
                         _button.interactable = true;
                         _button.onClick.AddListener(() => InstallRMachineClicked());
@@ -2047,6 +2050,8 @@ namespace ChartUtil.Demo
                         arrows[31].SetActive(true);
                         _dropSlider.interactable = false;
                         _dropButton.onClick.AddListener(() => DropButtonClicked4());
+                        _button = installMachineButton.GetComponent<Button>();
+                        _button.onClick.RemoveAllListeners();
                         break;
                     case 103:
                         _canvasGroup = tutorialPanel.GetComponent<CanvasGroup>();

@@ -68,6 +68,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFirstTutorialsButtonsDoNotPullALaterTutorialBackToTheirSteps()
+        {
+            const string Pluck = "panelRoot/pluckingPanel/pluckingPanel/";
+            using var run = new GameRun().Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 10");
+            run.Do(Next, Click("processButton"), Next, Next, Click("processPanel/processCloseButton"), "call GameManager/farmlandRoot/land1 LandSelectButton LandButton", Click("ButtonBarRoot/buttonBars2"),
+                $"call {GM}{Pluck}leafButton3/checkBox Toggle isOn True", $"call {GM}{Pluck}leafButton4/checkBox Toggle isOn True", Click("tutorialPanel/prevButton"),
+                Click("_topBarMiddlePanel/dayProgressButton"), "wait 3", Next, Click("processButton"));
+            foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} Button onClick");
+            run.Do(Click("processPanel/processCloseButton"), Area(10, "HoldingAreaButton"), Machine("buttonParents0/wither3"), Next, Machine("installMachineButton"), Next, Timer(20), Timer(10))
+                .Do(Drop(0, Area(10, "HoldingAreaDrop"))).Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), Next, Click("_topBarMiddlePanel/fastForwardButton"), "wait 20");
+            run.Do(Area(11, "HoldingAreaButton"), Machine("buttonParents3/oxid1"), Next, Machine("installMachineButton"), Timer(150))
+                .Do(Drop(10, Area(11, "HoldingAreaDrop"))).Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), "wait 75");
+            run.Do(Area(12, "HoldingAreaButton"), Machine("buttonParents6/roast1"), Machine("installMachineButton"), Timer(50))
+                .Do(Drop(11, Area(12, "HoldingAreaDrop"))).Do(Next, Click("factoryRoot/holdingArea12/beaconButton"), "wait 1",
+                Click("ButtonBarRoot/buttonBars6"), "wait 60", Next, Area(12, "HoldingAreaButton"));
+            run.Do(Drop(12, $"call \"{GM}ordersPanel/orders/Order 1\" OrderButton DroppedOnOrderButton"))
+                .Do(Next, Area(13, "HoldingAreaButton"), Machine("buttonParents0/wither2"), Machine("installMachineButton")).Do(Drop(12, Area(13, "HoldingAreaDrop")));
+            run.Do(Click("ordersPanel/deliveryButton"), Next, "wait 2", Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
+            Assert.Equal(103, Step(run));
+            run.Do(Area(14, "HoldingAreaButton"), Machine("buttonParents6/roast1"));
+            Assert.Equal(103, Step(run));
+            run.Do(Machine("installMachineButton"));
+            Assert.Equal(103, Step(run));
+            run.Do(Click("_topBarMiddlePanel/skipButton"), "wait 1", "call GameManager/farmlandRoot/land1 LandSelectButton LandButton", Click("ButtonBarRoot/buttonBars2"),
+                $"call {GM}{Pluck}leafButton1/checkBox Toggle isOn True", Click(Pluck + "startStopPluckButton"));
+            Assert.Equal(103, Step(run));
+            run.Clean();
+        }
+
+        [Fact]
         public void TheLevelTutorialsGoOnAndBackAreSkippedAndReplayedWithTheThumb()
         {
             using var run = ProgressTests.Reach(1);
