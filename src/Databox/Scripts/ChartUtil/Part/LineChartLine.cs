@@ -214,7 +214,7 @@ namespace ChartUtil
             {
                 float pos = st * i;
                 Vector2 blast = pLast;
-                pLast = ChartHelper.BerzierCurve(pos, pLast, p0 + t0, p1 + t1, p1);
+                pLast = ChartHelper.BerzierCurve(pos, p0, p0 + t0, p1 + t1, p1);
 
                 points = ChartGraphic.CreateRect(pLast - blast, this.width * 0.5f);
                 this.AddPolygon(blast, points, uvs, this.color, i, stepCount);
