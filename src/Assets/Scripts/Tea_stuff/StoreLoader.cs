@@ -1041,7 +1041,7 @@ namespace ChartUtil.Demo
             _val = StoreBank.GetData<FloatType>(storeBankTableName, productID, "quality");
             float quality = _val.Value;
             float price2 = checkprice(leafType, quality);
-            priceMultiplierEdit = priceMultiplierEdit - 0.05f;
+            priceMultiplierEdit = Mathf.Max(priceMultiplierEdit - 0.05f, 0.05f);
             float price1 = price2 * priceMultiplierEdit;
             priceMultiplierText1.text = (System.Math.Round((priceMultiplierEdit - 1f) * 100f, 2)).ToString() + " %";
             double finalPricep = System.Math.Round(price1, 1);
@@ -1088,7 +1088,7 @@ namespace ChartUtil.Demo
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                 _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_412", tgsData.language);
                 _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
 
             }
             else
@@ -1097,7 +1097,7 @@ namespace ChartUtil.Demo
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                 _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_413", tgsData.language);
                 _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
             }
         }
 
