@@ -508,6 +508,9 @@ public class CutScene : MonoBehaviour {
 		hover1Text.text = _stringValue.Value;
 		hover1.transform.position = _transform.position;
 		_hover = hover1.GetComponent<CanvasGroup>();
+		if (_delayedHoverVanish != null) {
+			StopCoroutine (_delayedHoverVanish);
+		}
 		_delayedHoverVanish = StartCoroutine (delayedHoverVanish (_hover));
 	}
 

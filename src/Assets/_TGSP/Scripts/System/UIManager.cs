@@ -1255,7 +1255,7 @@ namespace ChartUtil.Demo {
 
                     if (_weightInput.text.Length > 0)
                     {
-                        wt2 = float.Parse(_weightInput.text);
+                        float.TryParse(_weightInput.text, out wt2);
                     }
                     else
                     {

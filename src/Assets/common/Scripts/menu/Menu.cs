@@ -317,6 +317,7 @@ namespace ChartUtil.Demo
                 {
                     GameData.SetData(gameDataTableName, runTimeData, "gameProgress" + ID.ToString(), new IntType(0));
                 }
+                GameData.SaveDatabase("GameData");
                 
 
                 _canvasGroup1 = newGamePanel.GetComponent<CanvasGroup>();
