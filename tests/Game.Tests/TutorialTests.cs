@@ -32,7 +32,7 @@ namespace Game.Tests
             run.Do(Next, Click("processButton"), Next, Next, Click("processPanel/processCloseButton"), "call GameManager/farmlandRoot/land1 LandSelectButton LandButton",
                 Click("ButtonBarRoot/buttonBars2"), "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton3/checkBox Toggle isOn True");
             Assert.Equal(8, Step(run));
-            run.Do("call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
+            run.Do("call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton4/checkBox Toggle isOn True", Click("tutorialPanel/prevButton"), Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
             Assert.Equal("7 kg", run.Get<TMPro.TextMeshPro>(GM + "holdingAreaRoot/holdingArea0/kgs").text);
             run.Do(Next, Click("processButton"));
             foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} Button onClick");
@@ -56,7 +56,7 @@ namespace Game.Tests
             run.Do(Next, "wait 2");
 
             var reached = run.Log.Where(l => Regex.IsMatch(l, @"^progress\d+$")).Select(l => int.Parse(l.Substring(8))).Distinct();
-            var order = Enumerable.Range(1, 8).Concat(new[] { 12, 13, 14, 15, 99, 100, 101 }).Concat(Enumerable.Range(16, 32))
+            var order = Enumerable.Range(1, 8).Concat(new[] { 12, 11, 13, 14, 15, 99, 100, 101 }).Concat(Enumerable.Range(16, 32))
                 .Concat(Enumerable.Range(94, 5)).Concat(new[] { 48, 49 });
             Assert.Equal(order, reached);
             Assert.Equal(0, Alpha(run, "tutorialPanel"));
@@ -64,35 +64,16 @@ namespace Game.Tests
             Assert.True(run.Get<Button>(GM + "_topBarMiddlePanel/dayProgressButton").interactable);
             Assert.Equal(2, run.Int("GameState", "globals", "orderNo"));
             Assert.Equal("Jan, Week 2, 2022", run.Text(GM + "_currentDate"));
-            run.Clean();
-        }
 
-        [Fact]
-        public void TheFirstTutorialsButtonsDoNotPullALaterTutorialBackToTheirSteps()
-        {
-            const string Pluck = "panelRoot/pluckingPanel/pluckingPanel/";
-            using var run = new GameRun().Do("wait 2", "call GameManager/menuPanel/newGameButton Button onClick", "wait 1", "call GameManager/_buttons/skipButton Button onClick", "wait 10");
-            run.Do(Next, Click("processButton"), Next, Next, Click("processPanel/processCloseButton"), "call GameManager/farmlandRoot/land1 LandSelectButton LandButton", Click("ButtonBarRoot/buttonBars2"),
-                $"call {GM}{Pluck}leafButton3/checkBox Toggle isOn True", $"call {GM}{Pluck}leafButton4/checkBox Toggle isOn True", Click("tutorialPanel/prevButton"),
-                Click("_topBarMiddlePanel/dayProgressButton"), "wait 3", Next, Click("processButton"));
-            foreach (var p in new[] { 23, 24, 25 }) run.Do($"call {GM}processPanel/processButtonRoot/process{p} Button onClick");
-            run.Do(Click("processPanel/processCloseButton"), Area(10, "HoldingAreaButton"), Machine("buttonParents0/wither3"), Next, Machine("installMachineButton"), Next, Timer(20), Timer(10))
-                .Do(Drop(0, Area(10, "HoldingAreaDrop"))).Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), Next, Click("_topBarMiddlePanel/fastForwardButton"), "wait 20");
-            run.Do(Area(11, "HoldingAreaButton"), Machine("buttonParents3/oxid1"), Next, Machine("installMachineButton"), Timer(150))
-                .Do(Drop(10, Area(11, "HoldingAreaDrop"))).Do(StartMachine, Click("ButtonBarRoot/buttonBars6"), "wait 75");
-            run.Do(Area(12, "HoldingAreaButton"), Machine("buttonParents6/roast1"), Machine("installMachineButton"), Timer(50))
-                .Do(Drop(11, Area(12, "HoldingAreaDrop"))).Do(Next, Click("factoryRoot/holdingArea12/beaconButton"), "wait 1",
-                Click("ButtonBarRoot/buttonBars6"), "wait 60", Next, Area(12, "HoldingAreaButton"));
-            run.Do(Drop(12, $"call \"{GM}ordersPanel/orders/Order 1\" OrderButton DroppedOnOrderButton"))
-                .Do(Next, Area(13, "HoldingAreaButton"), Machine("buttonParents0/wither2"), Machine("installMachineButton")).Do(Drop(12, Area(13, "HoldingAreaDrop")));
-            run.Do(Click("ordersPanel/deliveryButton"), Next, "wait 2", Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
+            // the first tutorial's buttons (back at step 12 gave start plucking one) don't pull the factory tutorial back
+            run.Do(Click("_topBarMiddlePanel/dayProgressButton"), "wait 3");
             Assert.Equal(103, Step(run));
             run.Do(Area(14, "HoldingAreaButton"), Machine("buttonParents6/roast1"));
             Assert.Equal(103, Step(run));
             run.Do(Machine("installMachineButton"));
             Assert.Equal(103, Step(run));
             run.Do(Click("_topBarMiddlePanel/skipButton"), "wait 1", "call GameManager/farmlandRoot/land1 LandSelectButton LandButton", Click("ButtonBarRoot/buttonBars2"),
-                $"call {GM}{Pluck}leafButton1/checkBox Toggle isOn True", Click(Pluck + "startStopPluckButton"));
+                "call GameManager/panelRoot/pluckingPanel/pluckingPanel/leafButton1/checkBox Toggle isOn True", Click("panelRoot/pluckingPanel/pluckingPanel/startStopPluckButton"));
             Assert.Equal(103, Step(run));
             run.Clean();
         }
