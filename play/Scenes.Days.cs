@@ -84,7 +84,7 @@ namespace Play
                 ("ButtonBarRoot/buttonBars6", "LeafInspector.LeafInspectorButtonPressed") })
                 Button(gm.transform, path, "GameManager:" + call);
             var areas = gm.GetComponent<UIManager>().holdingArea;
-            for (int i = 10; i < areas.Length; i++)
+            for (int i = 10; i < areas.Length; i++) // holdingArea[0..9] are the storages, [10..] the factory slots
                 SceneListener.Add(areas[i].transform.Find("beaconButton").gameObject, Factory + i + ":HoldingAreaSelectButton.BeaconButtonClicked");
             foreach (Transform step in gm.transform.Find("processPanel/processButtonRoot")) SceneListener.Add(step.gameObject, "ProcessButton.OpenBottomPanel");
             gm.GetComponent<MachineInstall>()._slider.maxValue = 3600;
