@@ -367,8 +367,6 @@ namespace ChartUtil.Demo
                 _val = LandProperties.GetData<FloatType>(landPropertiesTableName, landID, "altitude");
                 float _landAltitude = _val.Value;
                 float _buttonAltitude = 0f;
-                _level = GameState.GetData<IntType>(gameStateTableName, globals, "level").Value;
-                level = _level;
                 refreshLevels();
                 for (int i = 0; i < buttoncache.Count; i++)
                 {
@@ -376,14 +374,9 @@ namespace ChartUtil.Demo
                     Button button = buttoncache[i].GetComponent<Button>();
                     _val = PluckingManagement.GetData<FloatType>(pluckingTableName, buttonID, "altitudeCapping");
                     _buttonAltitude = _val.Value;
-                    _valI = PluckingManagement.GetData<IntType>(pluckingTableName, buttonID, "level");
-                    if (_landAltitude > _buttonAltitude || !button.interactable)
+                    if (_landAltitude > _buttonAltitude)
                     {
                         button.interactable = false;
-                    }
-                    else
-                    {
-                        button.interactable = true;
                     }
                 }
                 busyPanel.gameObject.SetActive(false);

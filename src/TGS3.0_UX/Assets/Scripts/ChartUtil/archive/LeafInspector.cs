@@ -115,7 +115,6 @@ namespace ChartUtil.Demo
         bool exists;
         float cultivarWt;
         float machineImpact;
-        float machineSettings;
         string factoryID = "", machineID = "";
         Color processGreen = new Color(174f/255f,229f/255f,102f/255f,1);
         Color processRed = new Color(0.8679245f,0.4646275f,0.3561766f,1);
