@@ -1,4 +1,4 @@
-// A machine of the machine catalogue (missing from the first commit; rebuilt from MachineInstall's uses).
+// A machine of the machine catalogue.
 using UnityEngine;
 
 namespace ChartUtil.Demo
