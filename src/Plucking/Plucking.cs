@@ -1207,7 +1207,6 @@ namespace ChartUtil.Demo
 
                 _valI = PlantProperties.GetData<IntType>(plantPropertiesTableName, farmID, "pluckInstrumentID");
                 int instrumentID = _valI.Value;
-                _ = ID;
                 if (val == 1)
                 {
                     groupingCheckbox1.SetActive(true);
