@@ -580,7 +580,7 @@ namespace ChartUtil.Demo
             float cultivar = CloneProperties.GetData<FloatType>(clonePropertiesTableName, entryID, "altitude").Value;
             float altitude = LandProperties.GetData<FloatType>(landPropertiesTableName, landID, "altitude").Value;
 
-            float factor_cultivar = Math.Max(0, 1 - (float)Math.Pow((Math.Abs(cultivar - altitude) / 1200), (float)1.5));
+            float factor_cultivar = Math.Max(0, 1 - (float)Math.Pow((Math.Abs(cultivar - altitude) / 1200), 1.5));
 
             float iron = LandProperties.GetData<FloatType>(landPropertiesTableName, landID, "iron").Value;
             float factor_iron = (0.5f + 0.5f * (Mathf.Pow(iron / 100f, 0.5f)));
@@ -634,7 +634,7 @@ namespace ChartUtil.Demo
             float cultivar = CloneProperties.GetData<FloatType>(clonePropertiesTableName, entryID, "altitude").Value;
             float altitude = LandProperties.GetData<FloatType>(landPropertiesTableName, landID, "altitude").Value;
 
-            float factor_cultivar = Math.Max(0, 1 - (float)Math.Pow((Math.Abs(cultivar - altitude) / 1200), (float)1.5));
+            float factor_cultivar = Math.Max(0, 1 - (float)Math.Pow((Math.Abs(cultivar - altitude) / 1200), 1.5));
 
             float iron = LandProperties.GetData<FloatType>(landPropertiesTableName, landID, "iron").Value;
             float factor_iron = (0.5f + 0.5f * (Mathf.Pow(iron / 100f, 0.5f)));
