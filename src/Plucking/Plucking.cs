@@ -1402,7 +1402,7 @@ namespace ChartUtil.Demo
             {
                 farmID = "farm" + tgsData._currentlySelectedLandID;
                 _valB = PlantProperties.GetData<BoolType>(plantPropertiesTableName, farmID, "pluckingActive");
-                bool CYCLE = _valB.Value;
+                bool pluckingActive = _valB.Value;
 
                 _sfxPlay.sfxButton(1);
 
@@ -1413,7 +1413,7 @@ namespace ChartUtil.Demo
                 _workers = _valI1.Value;
                 _valI1 = PluckingManagement.GetData<IntType>(pluckingTableName, "pluckInstrument" + _currentlySelectedPluckingID, "workerReq");
 
-                if (CYCLE == false)
+                if (pluckingActive == false)
                 {
                     if (_money >= _valI.Value && _workers >= _valI1.Value)
                     {
