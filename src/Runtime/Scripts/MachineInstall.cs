@@ -269,7 +269,7 @@ namespace ChartUtil.Demo
                 for (int j = 1; j <= noOfmachineButtons[i]; j++)
                 {
                     buttonID = "machine" + m.ToString();
-                    createdButton = Instantiate(machineButtonPrefab, new Vector3(0, 0, 0), Quaternion.identity, buttonParents[i].transform) as GameObject;
+                    createdButton = Instantiate(machineButtonPrefab, new Vector3(0, 0, 0), Quaternion.identity, buttonParents[i].transform);
                     createdButton.name = machineNamePrefixes[i] + j.ToString();
                     createdButton.GetComponent<machineButton>().ID = m;
 
