@@ -554,10 +554,10 @@ namespace ChartUtil.Demo
                         _child.gameObject.SetActive(true);
 
                         _val = Machine.GetData<FloatType>(machineTableName, buttonID, "settings1U");
-                        FactorySlots.SetData<FloatType>(factorySlotsTableName, currentlySelectedFactoryID, "slider1", new FloatType(Convert.ToSingle(_val.Value)));
+                        FactorySlots.SetData<FloatType>(factorySlotsTableName, currentlySelectedFactoryID, "slider1", new FloatType(_val.Value));
 
                         _val = Machine.GetData<FloatType>(machineTableName, buttonID, "settings2U");
-                        FactorySlots.SetData<FloatType>(factorySlotsTableName, currentlySelectedFactoryID, "slider2", new FloatType(Convert.ToSingle(_val.Value)));
+                        FactorySlots.SetData<FloatType>(factorySlotsTableName, currentlySelectedFactoryID, "slider2", new FloatType(_val.Value));
 
                         RefreshMachineInstall(2, tgsData._currentlySelectedFactoryID);
                         _UIManager.toolBox.transform.position = _factorySlots[tgsData._currentlySelectedFactoryID - 1].transform.position;
