@@ -274,11 +274,11 @@ namespace ChartUtil.Demo
                     createdButton.GetComponent<machineButton>().ID = m;
 
                     //icon
-                    Texture2D _sprite = Machine.GetData<ResourceType>(machineTableName, buttonID, "icon").Load() as Texture2D;
+                    Texture2D iconTexture = Machine.GetData<ResourceType>(machineTableName, buttonID, "icon").Load() as Texture2D;
 
                     _child = createdButton.transform.Find("icon");
                     _machineIcon = _child.GetComponent<RawImage>();
-                    _machineIcon.texture = _sprite;
+                    _machineIcon.texture = iconTexture;
 
                     //machineName
                     entryName = machineNamePrefixes[i] + j.ToString();
@@ -412,9 +412,9 @@ namespace ChartUtil.Demo
         void DisplayMachineDetails(string machineID)
         {//diplayMachine Details -----------------------------------------------------------------------------
             //icon
-            Texture2D _sprite = Machine.GetData<ResourceType>(machineTableName, machineID, "icon").Load() as Texture2D;
+            Texture2D iconTexture = Machine.GetData<ResourceType>(machineTableName, machineID, "icon").Load() as Texture2D;
             _machineIcon = machineIcon.GetComponent<RawImage>();
-            _machineIcon.texture = _sprite;
+            _machineIcon.texture = iconTexture;
 
             //machineName
             _stringValue = Machine.GetData<StringType>(machineTableName, machineID, "title");
@@ -616,9 +616,9 @@ namespace ChartUtil.Demo
                 _text.text = "$" + (_valI.Value / 2).ToString();//it's half price if you sell then delete
 
                 //icon
-                Texture2D _sprite = Machine.GetData<ResourceType>(machineTableName, machineID, "icon").Load() as Texture2D;
+                Texture2D iconTexture = Machine.GetData<ResourceType>(machineTableName, machineID, "icon").Load() as Texture2D;
                 _machineIcon = machineIcon1.GetComponent<RawImage>();
-                _machineIcon.texture = _sprite;
+                _machineIcon.texture = iconTexture;
 
                 //machineName
                 _stringValue = Machine.GetData<StringType>(machineTableName, machineID, "title");
