@@ -689,7 +689,7 @@ namespace ChartUtil.Demo
                 }
 
                 _valI = Machine.GetData<IntType>(machineTableName, machineID, "sliderNos");
-                int s = _valI.Value;
+                int sliderNos = _valI.Value;
 
                 settings1Panel.SetActive(false);
                 settings2Panel.SetActive(false);
@@ -715,7 +715,7 @@ namespace ChartUtil.Demo
 
                 avgTemp = (float)Math.Round(avgTemp, 1);
 
-                if (s > 1)
+                if (sliderNos > 1)
                 {// sliderNo is 2
                     //activate panels
                     settings1Panel.SetActive(true);
