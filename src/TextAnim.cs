@@ -1,4 +1,4 @@
-// Types the cutscene text on letter by letter (missing from the first commit; rebuilt from CutScene's calls).
+// Types the cutscene text on letter by letter.
 using System.Collections;
 using UnityEngine;
 using TMPro;
