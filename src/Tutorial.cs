@@ -195,14 +195,12 @@ namespace ChartUtil.Demo
 
         private void OnEnable()
         {
-            GameState.OnDatabaseLoaded = (DataboxObject.DataboxEvents)System.Delegate.Combine
-                (GameState.OnDatabaseLoaded, new DataboxObject.DataboxEvents(DatabaseLoaded));
+            GameState.OnDatabaseLoaded += DatabaseLoaded;
         }
 
         private void OnDisable()
         {
-            GameState.OnDatabaseLoaded = (DataboxObject.DataboxEvents)System.Delegate.Remove
-                (GameState.OnDatabaseLoaded, new DataboxObject.DataboxEvents(DatabaseLoaded));
+            GameState.OnDatabaseLoaded -= DatabaseLoaded;
         }
 
         void DatabaseLoaded()
