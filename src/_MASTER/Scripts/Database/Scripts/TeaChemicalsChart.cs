@@ -1,4 +1,4 @@
-// Shows the chemical picked on the tea chemicals chart (missing from the first commit; rebuilt from its uses).
+// Shows the chemical picked on the tea chemicals chart.
 using UnityEngine;
 using Databox;
 using TMPro;
