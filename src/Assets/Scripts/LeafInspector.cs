@@ -615,7 +615,7 @@ namespace ChartUtil.Demo
         {
                 buttonID = "clone"+ID;
                 Image _image;
-                Color _abbia = new Color(0.3f,0.3f,0.3f);
+                Color _absent = new Color(0.3f,0.3f,0.3f);
                 Color _middle = new Color(0.7764707f,0.7529413f,0.3882353f);
                      for(int i = 1; i <=27; i++)
                     {
@@ -629,7 +629,7 @@ namespace ChartUtil.Demo
                             _image.color = _middle; 
                         } else
                         {
-                            _image.color =_abbia;
+                            _image.color =_absent;
                         }
                     }   
                
