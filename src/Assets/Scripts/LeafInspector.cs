@@ -1013,14 +1013,14 @@ namespace ChartUtil.Demo
                 _valB = LeafChemicalsStatic.GetData< BoolType > (leafChemicalsStaticTableName, "compound"+ID, flavourName[i]);
                
                 
-                TextMeshProUGUI _outline = flavourText[i].GetComponent<TextMeshProUGUI>();
+                TextMeshProUGUI _flavourLabel = flavourText[i].GetComponent<TextMeshProUGUI>();
                 if(_valB.Value)
                 {
                      
-                    _outline.color = yellowColor;
+                    _flavourLabel.color = yellowColor;
                 }else
                 {
-                    _outline.color = greenColor;
+                    _flavourLabel.color = greenColor;
                 }
             }
         } 
@@ -1028,8 +1028,8 @@ namespace ChartUtil.Demo
         {
             for(int i=0;i < flavourName.Length;i ++)
             {
-                TextMeshProUGUI _outline = flavourText[i].GetComponent<TextMeshProUGUI>();
-                _outline.color = greenColor;
+                TextMeshProUGUI _flavourLabel = flavourText[i].GetComponent<TextMeshProUGUI>();
+                _flavourLabel.color = greenColor;
             }
         }
         private void otherUI(string leafType, float leafQuality,float kgs)
