@@ -1449,34 +1449,34 @@ namespace ChartUtil.Demo
         // hover
           public void LeafHoverIn(int ID, bool top, Transform _transform)
         {
-			string _outline = "";
+			string _maxText = "";
             entryName = "hover" +ID;
             _stringValue = UILocalizedStatic.GetData< StringType > (uItableName, entryName, tgsData.language);
             string _hoverText = _stringValue.Value;
             switch(ID)
             {
                 case 42 : 
-                _outline = _enzymeActivityBarMax.ToString("0.00");
+                _maxText = _enzymeActivityBarMax.ToString("0.00");
                 break;
                 case 43 : 
-                _outline  = (_cellDamageBarMax*100).ToString("0.00");
+                _maxText  = (_cellDamageBarMax*100).ToString("0.00");
                 break;
                 case 44 : 
-                _outline  = (_protectionBarMax*100).ToString("0.00");
+                _maxText  = (_protectionBarMax*100).ToString("0.00");
                 break;
                 case 54 : 
-                _outline  = (_leafDesBarMax*100).ToString("0.00");
+                _maxText  = (_leafDesBarMax*100).ToString("0.00");
                 break;
             }
              if(!top)
              {
-                _UIManager.hover1Text.text = _hoverText+ _outline;
+                _UIManager.hover1Text.text = _hoverText+ _maxText;
                 _UIManager.hover1.transform.position = _transform.position;
                 _hover = _UIManager.hover1.GetComponent<CanvasGroup>();
                 _hv = StartCoroutine(delayedHover(_hover));
              }else
              {
-                _UIManager.hover2Text.text = _hoverText+ _outline;
+                _UIManager.hover2Text.text = _hoverText+ _maxText;
                 _UIManager.hover2.transform.position = _transform.position;
                 _hover = _UIManager.hover2.GetComponent<CanvasGroup>();
                 _hv = StartCoroutine(delayedHover(_hover));
