@@ -615,7 +615,7 @@ namespace ChartUtil.Demo
         {
                 buttonID = "clone"+ID;
                 Image _image;
-                Color _abbia = new Color(0.3f,0.3f,0.3f);
+                Color _absent = new Color(0.3f,0.3f,0.3f);
                 Color _middle = new Color(0.7764707f,0.7529413f,0.3882353f);
                      for(int i = 1; i <=27; i++)
                     {
@@ -629,7 +629,7 @@ namespace ChartUtil.Demo
                             _image.color = _middle; 
                         } else
                         {
-                            _image.color =_abbia;
+                            _image.color =_absent;
                         }
                     }   
                
@@ -1013,14 +1013,14 @@ namespace ChartUtil.Demo
                 _valB = LeafChemicalsStatic.GetData< BoolType > (leafChemicalsStaticTableName, "compound"+ID, flavourName[i]);
                
                 
-                TextMeshProUGUI _outline = flavourText[i].GetComponent<TextMeshProUGUI>();
+                TextMeshProUGUI _flavourLabel = flavourText[i].GetComponent<TextMeshProUGUI>();
                 if(_valB.Value)
                 {
                      
-                    _outline.color = yellowColor;
+                    _flavourLabel.color = yellowColor;
                 }else
                 {
-                    _outline.color = greenColor;
+                    _flavourLabel.color = greenColor;
                 }
             }
         } 
@@ -1028,8 +1028,8 @@ namespace ChartUtil.Demo
         {
             for(int i=0;i < flavourName.Length;i ++)
             {
-                TextMeshProUGUI _outline = flavourText[i].GetComponent<TextMeshProUGUI>();
-                _outline.color = greenColor;
+                TextMeshProUGUI _flavourLabel = flavourText[i].GetComponent<TextMeshProUGUI>();
+                _flavourLabel.color = greenColor;
             }
         }
         private void otherUI(string leafType, float leafQuality,float kgs)
@@ -1449,34 +1449,34 @@ namespace ChartUtil.Demo
         // hover
           public void LeafHoverIn(int ID, bool top, Transform _transform)
         {
-			string _outline = "";
+			string _maxText = "";
             entryName = "hover" +ID;
             _stringValue = UILocalizedStatic.GetData< StringType > (uItableName, entryName, tgsData.language);
             string _hoverText = _stringValue.Value;
             switch(ID)
             {
                 case 42 : 
-                _outline = _enzymeActivityBarMax.ToString("0.00");
+                _maxText = _enzymeActivityBarMax.ToString("0.00");
                 break;
                 case 43 : 
-                _outline  = (_cellDamageBarMax*100).ToString("0.00");
+                _maxText  = (_cellDamageBarMax*100).ToString("0.00");
                 break;
                 case 44 : 
-                _outline  = (_protectionBarMax*100).ToString("0.00");
+                _maxText  = (_protectionBarMax*100).ToString("0.00");
                 break;
                 case 54 : 
-                _outline  = (_leafDesBarMax*100).ToString("0.00");
+                _maxText  = (_leafDesBarMax*100).ToString("0.00");
                 break;
             }
              if(!top)
              {
-                _UIManager.hover1Text.text = _hoverText+ _outline;
+                _UIManager.hover1Text.text = _hoverText+ _maxText;
                 _UIManager.hover1.transform.position = _transform.position;
                 _hover = _UIManager.hover1.GetComponent<CanvasGroup>();
                 _hv = StartCoroutine(delayedHover(_hover));
              }else
              {
-                _UIManager.hover2Text.text = _hoverText+ _outline;
+                _UIManager.hover2Text.text = _hoverText+ _maxText;
                 _UIManager.hover2.transform.position = _transform.position;
                 _hover = _UIManager.hover2.GetComponent<CanvasGroup>();
                 _hv = StartCoroutine(delayedHover(_hover));
