@@ -644,7 +644,7 @@ namespace ChartUtil.Demo
         }
 		public void _createCheckMarketPrice(float _enteredPrice, float _pricemod)
 		{
-			float priceta = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
+			float demandmultiplier = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
 			entryName = "leafCollection" + selectedID.ToString();
             if (LeafProperties.EntryExists(leafPropertiesTableName, entryName))
             {
@@ -659,7 +659,7 @@ namespace ChartUtil.Demo
                         _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                         _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_412", tgsData.language);
                         _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
 
                     }
                     else
@@ -668,7 +668,7 @@ namespace ChartUtil.Demo
                         _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                         _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_413", tgsData.language);
                         _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
 
                     }
                 }
@@ -1083,7 +1083,7 @@ namespace ChartUtil.Demo
             _val = StoreBank.GetData<FloatType>(storeBankTableName, productID, "quality");
             float storedQuality = _val.Value;
 
-			float priceta = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
+			float demandmultiplier = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
             quality = (int)Mathf.Ceil(_val.Value);
             float price1 = checkprice(_leafType, storedQuality);
             float price2 = price1 * priceMultiplierEdit;
@@ -1093,7 +1093,7 @@ namespace ChartUtil.Demo
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                 _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_412", tgsData.language);
                 _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
 
             }
             else
@@ -1102,7 +1102,7 @@ namespace ChartUtil.Demo
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                 _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_413", tgsData.language);
                 _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
             }
         }
 
