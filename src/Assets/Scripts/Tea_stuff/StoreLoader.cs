@@ -251,8 +251,8 @@ namespace ChartUtil.Demo
                 _productPrice = checkprice(_valI.Value, _val.Value);
                 _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "priceMod");
                 _productPrice = _productPrice * _val.Value;
-                double multiplierep = System.Math.Round(_productPrice, 1);
-                price1.text = "$" + multiplierep.ToString();
+                double roundedPrice = System.Math.Round(_productPrice, 1);
+                price1.text = "$" + roundedPrice.ToString();
                 if (status > 1) 
                 {
                     paused.alpha = 1f;
@@ -379,8 +379,8 @@ namespace ChartUtil.Demo
                     float storedQuality = _val.Value;
                     productQuality = Mathf.Round(_val.Value * 10f) * 0.1f;
                     quality = (int)Mathf.Ceil(productQuality);
-                    double multiplier1 = System.Math.Round(_val.Value, 1);
-                    _editPanelSelectorQuality.text = multiplier1.ToString("0.0");
+                    double roundedQuality = System.Math.Round(_val.Value, 1);
+                    _editPanelSelectorQuality.text = roundedQuality.ToString("0.0");
                     float price1 = checkprice(_leafTypeSelected, storedQuality);
                     _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "priceMod");
                     _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_399", tgsData.language);
@@ -539,8 +539,8 @@ namespace ChartUtil.Demo
                         productQuality = Mathf.Round(_val.Value * 10f) * 0.1f;
                         quality = (int)Mathf.Ceil(productQuality);
 						Debug.Log("productQuality" + productQuality.ToString());
-                        double multiplier = System.Math.Round(productQuality, 1);
-                        createStartBrandingQuality.text = multiplier.ToString("0.0");
+                        double roundedQuality = System.Math.Round(productQuality, 1);
+                        createStartBrandingQuality.text = roundedQuality.ToString("0.0");
                         for (int i = 0; i <= 4; i++)
                         {
                             if ((quality - 1) >= i)
@@ -741,8 +741,8 @@ namespace ChartUtil.Demo
 					_final_stars[i].color = _grey;
 				}
 			}
-			double multiplier = System.Math.Round(productQuality, 1);
-			createFinalizeQuality.text = multiplier.ToString("0.0");
+			double roundedQuality = System.Math.Round(productQuality, 1);
+			createFinalizeQuality.text = roundedQuality.ToString("0.0");
 			_stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_416", tgsData.language);
             _finalNotes.text = _stringValue.Value + productNotes;
 			CanvasChange(createSaveDetails, false);
@@ -801,8 +801,8 @@ namespace ChartUtil.Demo
                     _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "quality");
                     productQuality = Mathf.Round(_val.Value * 10f) * 0.1f;
                     quality = (int)Mathf.Ceil(productQuality);
-                    double multiplier = System.Math.Round(productQuality, 1);
-                    _editPanelAddtoStockQuality.text = multiplier.ToString("0.0");
+                    double roundedQuality = System.Math.Round(productQuality, 1);
+                    _editPanelAddtoStockQuality.text = roundedQuality.ToString("0.0");
                     for (int i = 0; i <= 4; i++)
                     {
                         if ((quality - 1) >= i)
@@ -905,8 +905,8 @@ namespace ChartUtil.Demo
                 _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "quality");
                 productQuality = (float)System.Math.Round(_val.Value, 1);
                 quality = (int)Mathf.Ceil(productQuality);
-                double multiplier = System.Math.Round(productQuality, 1);
-                _editPaneCompareQualityP.text = multiplier.ToString();
+                double roundedQuality = System.Math.Round(productQuality, 1);
+                _editPaneCompareQualityP.text = roundedQuality.ToString();
                 for (int i = 0; i <= 4; i++)
                 {
                     if ((quality - 1) >= i)
@@ -941,8 +941,8 @@ namespace ChartUtil.Demo
                         _selectedKgs = (_val.Value);
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, entryNameSelected, "quality");
                         selectedQuality = (int)Mathf.Ceil((float)(System.Math.Round(_val.Value, 1)));
-                        double multiplier1 = System.Math.Round(_val.Value, 1);
-                        _editPaneCompareQualityS.text = multiplier1.ToString();
+                        double roundedSelectedQuality = System.Math.Round(_val.Value, 1);
+                        _editPaneCompareQualityS.text = roundedSelectedQuality.ToString();
                         for (int i = 0; i <= 4; i++)
                         {
                             if ((selectedQuality - 1) >= i)
@@ -1067,8 +1067,8 @@ namespace ChartUtil.Demo
             _val = StoreBank.GetData<FloatType>(storeBankTableName, productID, "priceMod");
             priceMultiplierEdit = _val.Value;
             _productPrice = _productPrice * _val.Value;
-            double multiplier = System.Math.Round(_productPrice, 1);
-            _changePrice.text = multiplier.ToString();
+            double roundedPrice = System.Math.Round(_productPrice, 1);
+            _changePrice.text = roundedPrice.ToString();
 			_stringValue = StoreBank.GetData<StringType>(storeBankTableName, productID, "tastingNotes");
 			_changeNotes.text = _stringValue.Value;
             CanvasChange(editSelector, false);
