@@ -1310,38 +1310,38 @@ namespace ChartUtil.Demo
 		public float checkprice(int _leafType, float fQuality ){
             _valI = GameState.GetData<IntType>(gameStateTableName, globals, "currentMonth");
 			int m = _valI.Value;
-					int _data = (int)fQuality;
+					int wholeQuality = (int)fQuality;
 		float _price = 0f;
 					switch (_leafType)
 					{
 						case 1:
-							entryName1 = whiteTeaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = whiteTeaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = whiteTeaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = whiteTeaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 
 							break;
 						case 2:
-							entryName1 = greenTeaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = greenTeaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = greenTeaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = greenTeaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 							break;
 						case 3:
-							entryName1 = oolongTeaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = oolongTeaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = oolongTeaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = oolongTeaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 							break;
 						case 4:
-							entryName1 = blackteaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = blackteaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = blackteaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = blackteaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 							break;
 					}
 		return _price;}
