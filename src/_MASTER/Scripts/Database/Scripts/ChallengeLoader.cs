@@ -402,8 +402,7 @@ namespace ChartUtil.Demo
                     _val = GameState.GetData<FloatType>(gameStateTableName, globals, "avgRating");
                     _avgRating = _val.Value;
 
-                    double _temp1 = System.Math.Round(_avgRating, 2);
-                    _levelBarT.text = _temp1.ToString() + " Stars";
+                    _levelBarT.text = System.Math.Round(_avgRating, 2).ToString() + " Stars";
                     _levelProgressBar.value = _avgRating / 2f;
                     _button = chemicalsButton.GetComponent<Button>();
                     _button.interactable = true;
