@@ -251,8 +251,8 @@ namespace ChartUtil.Demo
                 _productPrice = checkprice(_valI.Value, _val.Value);
                 _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "priceMod");
                 _productPrice = _productPrice * _val.Value;
-                double multiplierep = System.Math.Round(_productPrice, 1);
-                price1.text = "$" + multiplierep.ToString();
+                double roundedPrice = System.Math.Round(_productPrice, 1);
+                price1.text = "$" + roundedPrice.ToString();
                 if (status > 1) 
                 {
                     paused.alpha = 1f;
@@ -379,8 +379,8 @@ namespace ChartUtil.Demo
                     float storedQuality = _val.Value;
                     productQuality = Mathf.Round(_val.Value * 10f) * 0.1f;
                     quality = (int)Mathf.Ceil(productQuality);
-                    double multiplier1 = System.Math.Round(_val.Value, 1);
-                    _editPanelSelectorQuality.text = multiplier1.ToString("0.0");
+                    double roundedQuality = System.Math.Round(_val.Value, 1);
+                    _editPanelSelectorQuality.text = roundedQuality.ToString("0.0");
                     float price1 = checkprice(_leafTypeSelected, storedQuality);
                     _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "priceMod");
                     _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_399", tgsData.language);
@@ -539,8 +539,8 @@ namespace ChartUtil.Demo
                         productQuality = Mathf.Round(_val.Value * 10f) * 0.1f;
                         quality = (int)Mathf.Ceil(productQuality);
 						Debug.Log("productQuality" + productQuality.ToString());
-                        double multiplier = System.Math.Round(productQuality, 1);
-                        createStartBrandingQuality.text = multiplier.ToString("0.0");
+                        double roundedQuality = System.Math.Round(productQuality, 1);
+                        createStartBrandingQuality.text = roundedQuality.ToString("0.0");
                         for (int i = 0; i <= 4; i++)
                         {
                             if ((quality - 1) >= i)
@@ -644,7 +644,7 @@ namespace ChartUtil.Demo
         }
 		public void _createCheckMarketPrice(float _enteredPrice, float _pricemod)
 		{
-			float priceta = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
+			float demandmultiplier = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
 			entryName = "leafCollection" + selectedID.ToString();
             if (LeafProperties.EntryExists(leafPropertiesTableName, entryName))
             {
@@ -659,7 +659,7 @@ namespace ChartUtil.Demo
                         _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                         _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_412", tgsData.language);
                         _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
 
                     }
                     else
@@ -668,7 +668,7 @@ namespace ChartUtil.Demo
                         _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                         _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_413", tgsData.language);
                         _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                        _createPriceWarning.text = _stringValue.Value + subtract.ToString() + "/-" + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
 
                     }
                 }
@@ -741,8 +741,8 @@ namespace ChartUtil.Demo
 					_final_stars[i].color = _grey;
 				}
 			}
-			double multiplier = System.Math.Round(productQuality, 1);
-			createFinalizeQuality.text = multiplier.ToString("0.0");
+			double roundedQuality = System.Math.Round(productQuality, 1);
+			createFinalizeQuality.text = roundedQuality.ToString("0.0");
 			_stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_416", tgsData.language);
             _finalNotes.text = _stringValue.Value + productNotes;
 			CanvasChange(createSaveDetails, false);
@@ -801,8 +801,8 @@ namespace ChartUtil.Demo
                     _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "quality");
                     productQuality = Mathf.Round(_val.Value * 10f) * 0.1f;
                     quality = (int)Mathf.Ceil(productQuality);
-                    double multiplier = System.Math.Round(productQuality, 1);
-                    _editPanelAddtoStockQuality.text = multiplier.ToString("0.0");
+                    double roundedQuality = System.Math.Round(productQuality, 1);
+                    _editPanelAddtoStockQuality.text = roundedQuality.ToString("0.0");
                     for (int i = 0; i <= 4; i++)
                     {
                         if ((quality - 1) >= i)
@@ -905,8 +905,8 @@ namespace ChartUtil.Demo
                 _val = StoreBank.GetData<FloatType>(storeBankTableName, entryName, "quality");
                 productQuality = (float)System.Math.Round(_val.Value, 1);
                 quality = (int)Mathf.Ceil(productQuality);
-                double multiplier = System.Math.Round(productQuality, 1);
-                _editPaneCompareQualityP.text = multiplier.ToString();
+                double roundedQuality = System.Math.Round(productQuality, 1);
+                _editPaneCompareQualityP.text = roundedQuality.ToString();
                 for (int i = 0; i <= 4; i++)
                 {
                     if ((quality - 1) >= i)
@@ -941,8 +941,8 @@ namespace ChartUtil.Demo
                         _selectedKgs = (_val.Value);
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, entryNameSelected, "quality");
                         selectedQuality = (int)Mathf.Ceil((float)(System.Math.Round(_val.Value, 1)));
-                        double multiplier1 = System.Math.Round(_val.Value, 1);
-                        _editPaneCompareQualityS.text = multiplier1.ToString();
+                        double roundedSelectedQuality = System.Math.Round(_val.Value, 1);
+                        _editPaneCompareQualityS.text = roundedSelectedQuality.ToString();
                         for (int i = 0; i <= 4; i++)
                         {
                             if ((selectedQuality - 1) >= i)
@@ -1067,8 +1067,8 @@ namespace ChartUtil.Demo
             _val = StoreBank.GetData<FloatType>(storeBankTableName, productID, "priceMod");
             priceMultiplierEdit = _val.Value;
             _productPrice = _productPrice * _val.Value;
-            double multiplier = System.Math.Round(_productPrice, 1);
-            _changePrice.text = multiplier.ToString();
+            double roundedPrice = System.Math.Round(_productPrice, 1);
+            _changePrice.text = roundedPrice.ToString();
 			_stringValue = StoreBank.GetData<StringType>(storeBankTableName, productID, "tastingNotes");
 			_changeNotes.text = _stringValue.Value;
             CanvasChange(editSelector, false);
@@ -1083,7 +1083,7 @@ namespace ChartUtil.Demo
             _val = StoreBank.GetData<FloatType>(storeBankTableName, productID, "quality");
             float storedQuality = _val.Value;
 
-			float priceta = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
+			float demandmultiplier = (float)System.Math.Pow(1/ System.Math.Max(0.1,_pricemod),3);
             quality = (int)Mathf.Ceil(_val.Value);
             float price1 = checkprice(_leafType, storedQuality);
             float price2 = price1 * priceMultiplierEdit;
@@ -1093,7 +1093,7 @@ namespace ChartUtil.Demo
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                 _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_412", tgsData.language);
                 _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
 
             }
             else
@@ -1102,7 +1102,7 @@ namespace ChartUtil.Demo
                 _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_401", tgsData.language);
                 _stringValue1 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_413", tgsData.language);
                 _stringValue2 = UILocalizedStatic.GetData<StringType>(uItableName, "UI_434", tgsData.language);
-                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(priceta, 2).ToString();
+                _editPriceWarning.text = _stringValue.Value + " " + subtract.ToString() + "/- "  + _stringValue1.Value + "<br><color=#FFFFFF>" + _stringValue2.Value + " = " + System.Math.Round(demandmultiplier, 2).ToString();
             }
         }
 
@@ -1310,38 +1310,38 @@ namespace ChartUtil.Demo
 		public float checkprice(int _leafType, float fQuality ){
             _valI = GameState.GetData<IntType>(gameStateTableName, globals, "currentMonth");
 			int m = _valI.Value;
-					int _data = (int)fQuality;
+					int wholeQuality = (int)fQuality;
 		float _price = 0f;
 					switch (_leafType)
 					{
 						case 1:
-							entryName1 = whiteTeaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = whiteTeaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = whiteTeaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = whiteTeaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 
 							break;
 						case 2:
-							entryName1 = greenTeaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = greenTeaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = greenTeaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = greenTeaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 							break;
 						case 3:
-							entryName1 = oolongTeaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = oolongTeaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = oolongTeaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = oolongTeaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 							break;
 						case 4:
-							entryName1 = blackteaPrices[Mathf.Clamp(_data-1,0,5)].ToString();
+							entryName1 = blackteaPrices[Mathf.Clamp(wholeQuality-1,0,5)].ToString();
 							_val = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							entryName1 = blackteaPrices[Mathf.Clamp(_data,0,4)].ToString();
+							entryName1 = blackteaPrices[Mathf.Clamp(wholeQuality,0,4)].ToString();
 							_val1 = Sales.GetData<FloatType>(salesTableName, "month"+m.ToString(), entryName1);
-							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-_data);
+							_price = Mathf.Lerp(_val.Value, _val1.Value, fQuality-wholeQuality);
 							break;
 					}
 		return _price;}
