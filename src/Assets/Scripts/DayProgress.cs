@@ -801,8 +801,8 @@ namespace ChartUtil.Demo
 							effect = pestM1 / 100f * weed;
 
 							float text_effect = 1f + .2f * (texture / 100f);
-							float drain_effect = 1f + .3f * (float)Mathf.Pow(drainage, 2);
-							float water_effect = 0.6f + 0.4f * (float)Mathf.Pow(water / 100f, 0.5f);
+							float drain_effect = 1f + .3f * Mathf.Pow(drainage, 2);
+							float water_effect = 0.6f + 0.4f * Mathf.Pow(water / 100f, 0.5f);
 							float pest_factor = text_effect * drain_effect * water_effect;
 							pest = Mathf.Clamp(pest + effect * pest_factor, 0, pestMax);
 							PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, "pest", new FloatType(pest));
@@ -821,8 +821,8 @@ namespace ChartUtil.Demo
 					PlantProperties.SetData<FloatType>(plantPropertiesTableName, farmID, "pestProtection", new FloatType(pestProtection));
 					//==weed
 					float text_effect2 = 1f + .25f * (texture / 100f);
-					float drain_effect2 = 1f + .5f * (float)Mathf.Pow(drainage, 2);
-					float water_effect2 = .3f + .7f * (float)Mathf.Pow(water / 100f, 0.5f);
+					float drain_effect2 = 1f + .5f * Mathf.Pow(drainage, 2);
+					float water_effect2 = .3f + .7f * Mathf.Pow(water / 100f, 0.5f);
 					float weed_factor = text_effect2 * drain_effect2 * water_effect2;
 					effect = rain / 1000f;
 					weed = (weed + effect) * weed_factor;
@@ -844,9 +844,9 @@ namespace ChartUtil.Demo
 					//npk
 					float factor_NPK = (float)Math.Pow(npk / 100f, 0.2f);
 					//texture
-					float factor_texture = 0.75f + 0.25f * (float)Mathf.Pow(texture / 100f, 0.2f);
+					float factor_texture = 0.75f + 0.25f * Mathf.Pow(texture / 100f, 0.2f);
 					//depth
-					float factor_depth = 0.75f + 0.25f * (float)Mathf.Pow(depth / 100f, 0.2f);
+					float factor_depth = 0.75f + 0.25f * Mathf.Pow(depth / 100f, 0.2f);
 					//water
 					float factor_water = (float)Math.Pow(water / 100f, 0.2f);
 					//shade
