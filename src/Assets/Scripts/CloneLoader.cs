@@ -930,7 +930,7 @@ namespace ChartUtil.Demo
         }
         public void OnItemClonePropertiesClick(int cateIndex, int seriesIndex)
         {
-            entryName = prefixclonePropertiesDetails + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixclonePropertiesDetails + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             propDetails.text = _stringValue.Value;
         }
@@ -1042,21 +1042,21 @@ namespace ChartUtil.Demo
         // GUI detailed information for Plant Compound and Plant Properties
         public void OnItemPlantPropertiesClick(int cateIndex, int seriesIndex)
         {
-            entryName = prefixPlantTreatmentImpact + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixPlantTreatmentImpact + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             plantPropertiesHeader.text = _stringValue.Value;
 
-            entryName = prefixPlantTreatmentDetails + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixPlantTreatmentDetails + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             plantPropertiesDetails.text = _stringValue.Value;
         }
         public void OnItemChemicalsClick(int cateIndex, int seriesIndex)
         {
-            entryName = "compound" + ((int)(cateIndex + 1)).ToString();
+            entryName = "compound" + (cateIndex + 1).ToString();
             _stringValue = LeafCompoundStatic.GetData<StringType>(leafCompoundStaticTableName, entryName, "name");
             chemicalsChartHeader.text = _stringValue.Value;
 
-            entryName = prefixleafCompoundDetails + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixleafCompoundDetails + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             chemicalsChartBody.text = _stringValue.Value;
         }
