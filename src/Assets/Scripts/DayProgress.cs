@@ -1070,16 +1070,16 @@ namespace ChartUtil.Demo
 
 			}
 			_valI = GameState.GetData<IntType>(gameStateTableName, globals, "workers");
-			int testing1 = _valI.Value;
+			int availableWorkers = _valI.Value;
 			_valI = GameState.GetData<IntType>(gameStateTableName, globals, "maxWorkers");
-			int testing2 = _valI.Value;
+			int totalWorkers = _valI.Value;
 			_valI = GameState.GetData<IntType>(gameStateTableName, globals, "wage");
 			int wage = _valI.Value;
-			tgsData.labourExpense = wage * testing2;
+			tgsData.labourExpense = wage * totalWorkers;
 
 			_valI = GameState.GetData<IntType>(gameStateTableName, globals, "money");
 			int currentMoney = _valI.Value;
-			currentMoney = currentMoney - (wage * testing2);
+			currentMoney = currentMoney - (wage * totalWorkers);
             if (currentMoney <= 0)
             {
 				bankRuptPanel.SetActive(true);
