@@ -705,8 +705,8 @@ namespace ChartUtil.Demo
         {
             buttonID = "clone" + ID.ToString();
             Image _image;
-            Color _true = new Color(0.5f, 0.5f, 0.5f);
-            Color _false = new Color(0.7764707f, 0.7529413f, 0.3882353f);
+            Color _absentColor = new Color(0.5f, 0.5f, 0.5f);
+            Color _presentColor = new Color(0.7764707f, 0.7529413f, 0.3882353f);
 
             float[] flavour = { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
 
@@ -722,8 +722,8 @@ namespace ChartUtil.Demo
 
                 if (_val.Value > 0)
                 {
-                    _false.a = Mathf.Clamp(_val.Value, 0.2f, 1);
-                    _image.color = _false;
+                    _presentColor.a = Mathf.Clamp(_val.Value, 0.2f, 1);
+                    _image.color = _presentColor;
                     _aromaButton.interactable = true;
 
                     // Green 
@@ -832,7 +832,7 @@ namespace ChartUtil.Demo
                 }
                 else
                 {
-                    _image.color = _true;
+                    _image.color = _absentColor;
                     _aromaButton.interactable = false;
                 }
             }
