@@ -705,8 +705,8 @@ namespace ChartUtil.Demo
         {
             buttonID = "clone" + ID.ToString();
             Image _image;
-            Color _true = new Color(0.5f, 0.5f, 0.5f);
-            Color _false = new Color(0.7764707f, 0.7529413f, 0.3882353f);
+            Color _absentColor = new Color(0.5f, 0.5f, 0.5f);
+            Color _presentColor = new Color(0.7764707f, 0.7529413f, 0.3882353f);
 
             float[] flavour = { 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 };
 
@@ -722,8 +722,8 @@ namespace ChartUtil.Demo
 
                 if (_val.Value > 0)
                 {
-                    _false.a = Mathf.Clamp(_val.Value, 0.2f, 1);
-                    _image.color = _false;
+                    _presentColor.a = Mathf.Clamp(_val.Value, 0.2f, 1);
+                    _image.color = _presentColor;
                     _aromaButton.interactable = true;
 
                     // Green 
@@ -832,7 +832,7 @@ namespace ChartUtil.Demo
                 }
                 else
                 {
-                    _image.color = _true;
+                    _image.color = _absentColor;
                     _aromaButton.interactable = false;
                 }
             }
@@ -930,7 +930,7 @@ namespace ChartUtil.Demo
         }
         public void OnItemClonePropertiesClick(int cateIndex, int seriesIndex)
         {
-            entryName = prefixclonePropertiesDetails + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixclonePropertiesDetails + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             propDetails.text = _stringValue.Value;
         }
@@ -1042,21 +1042,21 @@ namespace ChartUtil.Demo
         // GUI detailed information for Plant Compound and Plant Properties
         public void OnItemPlantPropertiesClick(int cateIndex, int seriesIndex)
         {
-            entryName = prefixPlantTreatmentImpact + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixPlantTreatmentImpact + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             plantPropertiesHeader.text = _stringValue.Value;
 
-            entryName = prefixPlantTreatmentDetails + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixPlantTreatmentDetails + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             plantPropertiesDetails.text = _stringValue.Value;
         }
         public void OnItemChemicalsClick(int cateIndex, int seriesIndex)
         {
-            entryName = "compound" + ((int)(cateIndex + 1)).ToString();
+            entryName = "compound" + (cateIndex + 1).ToString();
             _stringValue = LeafCompoundStatic.GetData<StringType>(leafCompoundStaticTableName, entryName, "name");
             chemicalsChartHeader.text = _stringValue.Value;
 
-            entryName = prefixleafCompoundDetails + ((int)(cateIndex + 1)).ToString();
+            entryName = prefixleafCompoundDetails + (cateIndex + 1).ToString();
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, entryName, tgsData.language);
             chemicalsChartBody.text = _stringValue.Value;
         }
