@@ -205,7 +205,7 @@ namespace ChartUtil.Demo
 			Debug.Log("noOfOrder="+noOfOrders.ToString());
 			for(int i = 1; i <= noOfOrders; i++){
 			    //create a bunch of stuff for each order
-			    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform) as GameObject;
+			    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform);
 			    createdButton.name = "order"+i.ToString();
 
 			    _orderButton = createdButton.GetComponent<OrderButton>();
@@ -275,7 +275,7 @@ namespace ChartUtil.Demo
 				case 1:
 				    _stringValue = UILocalizedStatic.GetData<StringType>(uItableName,"UI_397",tgsData.language);
 				    _orderNo.text = _stringValue.Value+" #1";
-				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform) as GameObject;
+				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform);
 				    createdButton.name = _stringValue.Value+" 1";
 
 				    _orderButton = createdButton.GetComponent<OrderButton>();
@@ -313,7 +313,7 @@ namespace ChartUtil.Demo
 				case 2:
 				    _stringValue = UILocalizedStatic.GetData<StringType>(uItableName,"UI_397",tgsData.language);
 				    _orderNo.text = _stringValue.Value+" #2";
-				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform) as GameObject;
+				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform);
 				    createdButton.name = _stringValue.Value+" 2";
 
 				    _orderButton = createdButton.GetComponent<OrderButton>();
@@ -351,7 +351,7 @@ namespace ChartUtil.Demo
 				case 3:
 				    _stringValue = UILocalizedStatic.GetData<StringType>(uItableName,"UI_397",tgsData.language);
 				    _orderNo.text = _stringValue.Value+" #3";
-				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform) as GameObject;
+				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform);
 				    createdButton.name = _stringValue.Value+" 3";
 
 				    _orderButton = createdButton.GetComponent<OrderButton>();
@@ -389,7 +389,7 @@ namespace ChartUtil.Demo
 				case 4:
 				    _stringValue = UILocalizedStatic.GetData<StringType>(uItableName,"UI_397",tgsData.language);
 				    _orderNo.text = _stringValue.Value+" #4";
-				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform) as GameObject;
+				    createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform);
 				    createdButton.name = _stringValue.Value+" 4";
 
 				    _orderButton = createdButton.GetComponent<OrderButton>();
@@ -445,7 +445,7 @@ namespace ChartUtil.Demo
 	_stringValue = UILocalizedStatic.GetData<StringType>(uItableName,"UI_397",tgsData.language);
 	_orderNo.text = _stringValue.Value+" #1";
 
-	createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform) as GameObject;
+	createdButton = Instantiate(orderButtonPrefab, new Vector3(0,0,0), Quaternion.identity, orderButtonParent.transform);
 	createdButton.name = _stringValue.Value+" 1";
 
 	OrderButton _orderButton = createdButton.GetComponent<OrderButton>();
