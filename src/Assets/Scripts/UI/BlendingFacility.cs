@@ -197,13 +197,13 @@ public DataboxObject LeafProperties;
 						{
 							Debug.Log("Lock the inputs and go to delayed application");
 							// lock global flags
-							HoldingAreaSelectButton holdScript2 = _UIManager.facilityHoldingAreas[index1].GetComponent<HoldingAreaSelectButton>();
-							holdScript2._enabled = false;
-							holdScript2._selectEnabled = false;
-							// lock global flags
-							HoldingAreaSelectButton holdScript1 = _UIManager.facilityHoldingAreas[index2].GetComponent<HoldingAreaSelectButton>();
+							HoldingAreaSelectButton holdScript1 = _UIManager.facilityHoldingAreas[index1].GetComponent<HoldingAreaSelectButton>();
 							holdScript1._enabled = false;
 							holdScript1._selectEnabled = false;
+							// lock global flags
+							HoldingAreaSelectButton holdScript2 = _UIManager.facilityHoldingAreas[index2].GetComponent<HoldingAreaSelectButton>();
+							holdScript2._enabled = false;
+							holdScript2._selectEnabled = false;
 							// lock global flags
 							HoldingAreaSelectButton holdScript3 = _UIManager.facilityHoldingAreas[index3].GetComponent<HoldingAreaSelectButton>();
 							holdScript3._enabled = false;
@@ -383,34 +383,34 @@ public DataboxObject LeafProperties;
 		_text.text = (Math.Round(_val.Value, 1)).ToString() + " kg";
 
 
-		HoldingAreaSelectButton holdScript = _UIManager.facilityHoldingAreas[index1].GetComponent<HoldingAreaSelectButton>();
-		holdScript._enabled = true;
-		holdScript._selectEnabled = true;
+		HoldingAreaSelectButton holdScript1 = _UIManager.facilityHoldingAreas[index1].GetComponent<HoldingAreaSelectButton>();
+		holdScript1._enabled = true;
+		holdScript1._selectEnabled = true;
 
-		HoldingAreaSelectButton holdScript4 = _UIManager.facilityHoldingAreas[index2].GetComponent<HoldingAreaSelectButton>();
-		holdScript4._enabled = true;
-		holdScript4._selectEnabled = true;
+		HoldingAreaSelectButton holdScript2 = _UIManager.facilityHoldingAreas[index2].GetComponent<HoldingAreaSelectButton>();
+		holdScript2._enabled = true;
+		holdScript2._selectEnabled = true;
 
-		HoldingAreaSelectButton holdScript5 = _UIManager.facilityHoldingAreas[index3].GetComponent<HoldingAreaSelectButton>();
-		holdScript5._enabled = true;
-		holdScript5._selectEnabled = true;
+		HoldingAreaSelectButton holdScript3 = _UIManager.facilityHoldingAreas[index3].GetComponent<HoldingAreaSelectButton>();
+		holdScript3._enabled = true;
+		holdScript3._selectEnabled = true;
     }
 
     private void skipBlend()
     {
         _LeafLoop.blenderOn = false;
 
-		HoldingAreaSelectButton holdScript = _UIManager.facilityHoldingAreas[index1].GetComponent<HoldingAreaSelectButton>();
-		holdScript._enabled = true;
-		holdScript._selectEnabled = true;
+		HoldingAreaSelectButton holdScript1 = _UIManager.facilityHoldingAreas[index1].GetComponent<HoldingAreaSelectButton>();
+		holdScript1._enabled = true;
+		holdScript1._selectEnabled = true;
 
-		HoldingAreaSelectButton holdScript4 = _UIManager.facilityHoldingAreas[index2].GetComponent<HoldingAreaSelectButton>();
-		holdScript4._enabled = true;
-		holdScript4._selectEnabled = true;
+		HoldingAreaSelectButton holdScript2 = _UIManager.facilityHoldingAreas[index2].GetComponent<HoldingAreaSelectButton>();
+		holdScript2._enabled = true;
+		holdScript2._selectEnabled = true;
 
-		HoldingAreaSelectButton holdScript5 = _UIManager.facilityHoldingAreas[index3].GetComponent<HoldingAreaSelectButton>();
-		holdScript5._enabled = true;
-		holdScript5._selectEnabled = true;
+		HoldingAreaSelectButton holdScript3 = _UIManager.facilityHoldingAreas[index3].GetComponent<HoldingAreaSelectButton>();
+		holdScript3._enabled = true;
+		holdScript3._selectEnabled = true;
     }
     
     IEnumerator delayedBlend()
