@@ -354,11 +354,11 @@ namespace ChartUtil.Demo {
             _valI = GameState.GetData<IntType>(gameStateTableName, globals, "currentMonth");
             //current week
             _valI1 = GameState.GetData<IntType>(gameStateTableName, globals, "currentWeek");
-            int _this = (_valI.Value - 1) * 4 + _valI1.Value;
+            int thisWeek = (_valI.Value - 1) * 4 + _valI1.Value;
 
             //in week 1 clear all weeks and carry on from week 48
             int lastWeek = 0;
-            if (_this == 1)
+            if (thisWeek == 1)
             {
                 lastWeek = 48;
                 for (int i=1; i <=48; i++) {
@@ -368,9 +368,9 @@ namespace ChartUtil.Demo {
                 
             }
             else
-                lastWeek = _this - 1;
+                lastWeek = thisWeek - 1;
             
-            _entryName = "" + "week" + _this;
+            _entryName = "" + "week" + thisWeek;
             string _entryNameLast = "" + "week" + lastWeek;
             Debug.Log("week" + _entryName);
 
@@ -399,27 +399,27 @@ namespace ChartUtil.Demo {
             Series cd = monthlyChart.chartData.series[3];
             cd.data.Clear();
 
-            bool _b = false;
+            bool hasEntry = false;
             for (int j = 1; j <= 48; j++)
             {
                 _entryName = "week" + j;
                 _valB = MonthlySales.GetData<BoolType>(monthlySalesTableName, _entryName, "entry");
-                _b = _valB.Value;
+                hasEntry = _valB.Value;
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "income");
                 val = _valI.Value;
-                ch.data.Add(new Data(val, x, _b));
+                ch.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "labour");
                 val = _valI.Value;
-                cs.data.Add(new Data(val, x, _b));
+                cs.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "expense");
                 val = _valI.Value;
-                ct.data.Add(new Data(val, x, _b));
+                ct.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "total");
                 val = _valI.Value;
-                cd.data.Add(new Data(val, x, _b));
+                cd.data.Add(new Data(val, x, hasEntry));
             }
             monthlyChart.UpdateChart();
 
