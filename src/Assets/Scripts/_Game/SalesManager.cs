@@ -197,22 +197,22 @@ namespace ChartUtil.Demo {
             //monthly chart show month Revenue
 
             //refresh monthly chart
-            Series ch = monthlyChart.chartData.series[0];
+            Series incomeSeries = monthlyChart.chartData.series[0];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_435", tgsData.language);
-            ch.data.Clear();
-            ch.name = _stringValue.Value;
-            Series cs = monthlyChart.chartData.series[1];
+            incomeSeries.data.Clear();
+            incomeSeries.name = _stringValue.Value;
+            Series labourSeries = monthlyChart.chartData.series[1];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_436", tgsData.language);
-            cs.data.Clear();
-            cs.name = _stringValue.Value;
-            Series ct = monthlyChart.chartData.series[2];
+            labourSeries.data.Clear();
+            labourSeries.name = _stringValue.Value;
+            Series expenseSeries = monthlyChart.chartData.series[2];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_437", tgsData.language);
-            ct.data.Clear();
-            ct.name = _stringValue.Value;
-            Series cd = monthlyChart.chartData.series[3];
+            expenseSeries.data.Clear();
+            expenseSeries.name = _stringValue.Value;
+            Series totalSeries = monthlyChart.chartData.series[3];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_438", tgsData.language);
-            cd.data.Clear();
-            cd.name = _stringValue.Value;
+            totalSeries.data.Clear();
+            totalSeries.name = _stringValue.Value;
             monthlyChart.UpdateChart();
 
             //refresh chart data
@@ -387,17 +387,17 @@ namespace ChartUtil.Demo {
 
             MonthlySales.SetData<IntType>(monthlySalesTableName, _entryName, "total", new IntType() { Value = _valI.Value });
 
-            Series ch = monthlyChart.chartData.series[0];
-            ch.data.Clear();
+            Series incomeSeries = monthlyChart.chartData.series[0];
+            incomeSeries.data.Clear();
 
-            Series cs = monthlyChart.chartData.series[1];
-            cs.data.Clear();
+            Series labourSeries = monthlyChart.chartData.series[1];
+            labourSeries.data.Clear();
 
-            Series ct = monthlyChart.chartData.series[2];
-            ct.data.Clear();
+            Series expenseSeries = monthlyChart.chartData.series[2];
+            expenseSeries.data.Clear();
 
-            Series cd = monthlyChart.chartData.series[3];
-            cd.data.Clear();
+            Series totalSeries = monthlyChart.chartData.series[3];
+            totalSeries.data.Clear();
 
             bool hasEntry = false;
             for (int j = 1; j <= 48; j++)
@@ -407,19 +407,19 @@ namespace ChartUtil.Demo {
                 hasEntry = _valB.Value;
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "income");
                 val = _valI.Value;
-                ch.data.Add(new Data(val, x, hasEntry));
+                incomeSeries.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "labour");
                 val = _valI.Value;
-                cs.data.Add(new Data(val, x, hasEntry));
+                labourSeries.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "expense");
                 val = _valI.Value;
-                ct.data.Add(new Data(val, x, hasEntry));
+                expenseSeries.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "total");
                 val = _valI.Value;
-                cd.data.Add(new Data(val, x, hasEntry));
+                totalSeries.data.Add(new Data(val, x, hasEntry));
             }
             monthlyChart.UpdateChart();
 
