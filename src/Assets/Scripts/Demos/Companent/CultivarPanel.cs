@@ -138,8 +138,8 @@ public class CultivarPanel : MonoBehaviour
         flag = true;
         _level = GameState.GetData<IntType>(gameStateTableName, globals, "level");
         level = _level.Value;
-        Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> ab = CloneProperties.GetEntriesFromTable(clonePropertiesTableName);
-        noOfCloneButtons = ab.Count;
+        Databox.Dictionary.OrderedDictionary<string, DataboxObject.DatabaseEntry> cloneEntries = CloneProperties.GetEntriesFromTable(clonePropertiesTableName);
+        noOfCloneButtons = cloneEntries.Count;
         for(int a=1; a<=noOfCloneButtons; a++){
             buttonID = "clone"+a.ToString();
             createdButton = Instantiate(cloneButtonPrefab, new Vector3(0,0,0), Quaternion.identity, cloneButtonParent.transform);
