@@ -247,7 +247,7 @@ namespace ChartUtil.Demo {
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, _entryName, "kgs");
                         _kgs = _val.Value;
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, _entryName, "quality");
-                        float a = _val.Value;
+                        float quality = _val.Value;
                         _quality = (int)_val.Value;
                         stars[0].color = _grey;
                         stars[1].color = _grey;
@@ -300,7 +300,7 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + whiteTeaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         if (_leafType == 2)
@@ -310,7 +310,7 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + greenTeaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         if (_leafType == 3)
@@ -320,7 +320,7 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + oolongTeaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         if (_leafType == 4)
@@ -330,13 +330,13 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + blackteaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         teaType.text = leafType;
                         teakgs.text = _kgs + " kg";
                         teaprice.text = "Market Price\n$" + _price;
-                        var rounded = Math.Round(a, 1);
+                        var rounded = Math.Round(quality, 1);
                         teaQuality.text = rounded + "";
                         buyPanel0.SetActive(false);
                         buyPanel1.SetActive(true);
