@@ -197,22 +197,22 @@ namespace ChartUtil.Demo {
             //monthly chart show month Revenue
 
             //refresh monthly chart
-            Series ch = monthlyChart.chartData.series[0];
+            Series incomeSeries = monthlyChart.chartData.series[0];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_435", tgsData.language);
-            ch.data.Clear();
-            ch.name = _stringValue.Value;
-            Series cs = monthlyChart.chartData.series[1];
+            incomeSeries.data.Clear();
+            incomeSeries.name = _stringValue.Value;
+            Series labourSeries = monthlyChart.chartData.series[1];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_436", tgsData.language);
-            cs.data.Clear();
-            cs.name = _stringValue.Value;
-            Series ct = monthlyChart.chartData.series[2];
+            labourSeries.data.Clear();
+            labourSeries.name = _stringValue.Value;
+            Series expenseSeries = monthlyChart.chartData.series[2];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_437", tgsData.language);
-            ct.data.Clear();
-            ct.name = _stringValue.Value;
-            Series cd = monthlyChart.chartData.series[3];
+            expenseSeries.data.Clear();
+            expenseSeries.name = _stringValue.Value;
+            Series totalSeries = monthlyChart.chartData.series[3];
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_438", tgsData.language);
-            cd.data.Clear();
-            cd.name = _stringValue.Value;
+            totalSeries.data.Clear();
+            totalSeries.name = _stringValue.Value;
             monthlyChart.UpdateChart();
 
             //refresh chart data
@@ -247,7 +247,7 @@ namespace ChartUtil.Demo {
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, _entryName, "kgs");
                         _kgs = _val.Value;
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, _entryName, "quality");
-                        float a = _val.Value;
+                        float quality = _val.Value;
                         _quality = (int)_val.Value;
                         stars[0].color = _grey;
                         stars[1].color = _grey;
@@ -300,7 +300,7 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + whiteTeaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         if (_leafType == 2)
@@ -310,7 +310,7 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + greenTeaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         if (_leafType == 3)
@@ -320,7 +320,7 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + oolongTeaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         if (_leafType == 4)
@@ -330,13 +330,13 @@ namespace ChartUtil.Demo {
                             _val = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
                             _entryName = "" + blackteaPrices[Mathf.Clamp(_quality, 0, 4)];
                             _val1 = Sales.GetData<FloatType>(salesTableName, "month" + _thisMonth, _entryName);
-                            result = Mathf.Lerp(_val.Value, _val1.Value, a - _quality);
+                            result = Mathf.Lerp(_val.Value, _val1.Value, quality - _quality);
                             _price = _kgs * Mathf.Round(result);
                         }
                         teaType.text = leafType;
                         teakgs.text = _kgs + " kg";
                         teaprice.text = "Market Price\n$" + _price;
-                        var rounded = Math.Round(a, 1);
+                        var rounded = Math.Round(quality, 1);
                         teaQuality.text = rounded + "";
                         buyPanel0.SetActive(false);
                         buyPanel1.SetActive(true);
@@ -354,11 +354,11 @@ namespace ChartUtil.Demo {
             _valI = GameState.GetData<IntType>(gameStateTableName, globals, "currentMonth");
             //current week
             _valI1 = GameState.GetData<IntType>(gameStateTableName, globals, "currentWeek");
-            int _this = (_valI.Value - 1) * 4 + _valI1.Value;
+            int thisWeek = (_valI.Value - 1) * 4 + _valI1.Value;
 
             //in week 1 clear all weeks and carry on from week 48
             int lastWeek = 0;
-            if (_this == 1)
+            if (thisWeek == 1)
             {
                 lastWeek = 48;
                 for (int i=1; i <=48; i++) {
@@ -368,9 +368,9 @@ namespace ChartUtil.Demo {
                 
             }
             else
-                lastWeek = _this - 1;
+                lastWeek = thisWeek - 1;
             
-            _entryName = "" + "week" + _this;
+            _entryName = "" + "week" + thisWeek;
             string _entryNameLast = "" + "week" + lastWeek;
             Debug.Log("week" + _entryName);
 
@@ -387,39 +387,39 @@ namespace ChartUtil.Demo {
 
             MonthlySales.SetData<IntType>(monthlySalesTableName, _entryName, "total", new IntType() { Value = _valI.Value });
 
-            Series ch = monthlyChart.chartData.series[0];
-            ch.data.Clear();
+            Series incomeSeries = monthlyChart.chartData.series[0];
+            incomeSeries.data.Clear();
 
-            Series cs = monthlyChart.chartData.series[1];
-            cs.data.Clear();
+            Series labourSeries = monthlyChart.chartData.series[1];
+            labourSeries.data.Clear();
 
-            Series ct = monthlyChart.chartData.series[2];
-            ct.data.Clear();
+            Series expenseSeries = monthlyChart.chartData.series[2];
+            expenseSeries.data.Clear();
 
-            Series cd = monthlyChart.chartData.series[3];
-            cd.data.Clear();
+            Series totalSeries = monthlyChart.chartData.series[3];
+            totalSeries.data.Clear();
 
-            bool _b = false;
+            bool hasEntry = false;
             for (int j = 1; j <= 48; j++)
             {
                 _entryName = "week" + j;
                 _valB = MonthlySales.GetData<BoolType>(monthlySalesTableName, _entryName, "entry");
-                _b = _valB.Value;
+                hasEntry = _valB.Value;
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "income");
                 val = _valI.Value;
-                ch.data.Add(new Data(val, x, _b));
+                incomeSeries.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "labour");
                 val = _valI.Value;
-                cs.data.Add(new Data(val, x, _b));
+                labourSeries.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "expense");
                 val = _valI.Value;
-                ct.data.Add(new Data(val, x, _b));
+                expenseSeries.data.Add(new Data(val, x, hasEntry));
 
                 _valI = MonthlySales.GetData<IntType>(monthlySalesTableName, _entryName, "total");
                 val = _valI.Value;
-                cd.data.Add(new Data(val, x, _b));
+                totalSeries.data.Add(new Data(val, x, hasEntry));
             }
             monthlyChart.UpdateChart();
 
