@@ -896,38 +896,38 @@ namespace ChartUtil.Demo
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_339", language);
             _menu.l_feedback4 = _stringValue.Value;
 
-            bl_SingleSettingsBinding blSingleSettingsBinding1 = gameQuality.GetComponent<bl_SingleSettingsBinding>();
+            bl_SingleSettingsBinding gameQualityBinding = gameQuality.GetComponent<bl_SingleSettingsBinding>();
 
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_22", language);
-            blSingleSettingsBinding1.optionsNames[0] = _stringValue.Value;
+            gameQualityBinding.optionsNames[0] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_23", language);
-            blSingleSettingsBinding1.optionsNames[1] = _stringValue.Value;
+            gameQualityBinding.optionsNames[1] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_24", language);
-            blSingleSettingsBinding1.optionsNames[2] = _stringValue.Value;
+            gameQualityBinding.optionsNames[2] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_25", language);
-            blSingleSettingsBinding1.optionsNames[3] = _stringValue.Value;
+            gameQualityBinding.optionsNames[3] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_26", language);
-            blSingleSettingsBinding1.optionsNames[4] = _stringValue.Value;
+            gameQualityBinding.optionsNames[4] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_27", language);
-            blSingleSettingsBinding1.optionsNames[5] = _stringValue.Value;
+            gameQualityBinding.optionsNames[5] = _stringValue.Value;
 
-            bl_SingleSettingsBinding blSingleSettingsBinding2 = fullScreenMode.GetComponent<bl_SingleSettingsBinding>();
+            bl_SingleSettingsBinding fullScreenModeBinding = fullScreenMode.GetComponent<bl_SingleSettingsBinding>();
 
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_30", language);
-            blSingleSettingsBinding2.optionsNames[0] = _stringValue.Value;
+            fullScreenModeBinding.optionsNames[0] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_31", language);
-            blSingleSettingsBinding2.optionsNames[1] = _stringValue.Value;
+            fullScreenModeBinding.optionsNames[1] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_32", language);
-            blSingleSettingsBinding2.optionsNames[2] = _stringValue.Value;
+            fullScreenModeBinding.optionsNames[2] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_33", language);
-            blSingleSettingsBinding2.optionsNames[3] = _stringValue.Value;
+            fullScreenModeBinding.optionsNames[3] = _stringValue.Value;
 
-            bl_SingleSettingsBinding blSingleSettingsBinding3 = audioEnable.GetComponent<bl_SingleSettingsBinding>();
+            bl_SingleSettingsBinding audioEnableBinding = audioEnable.GetComponent<bl_SingleSettingsBinding>();
 
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_36", language);
-            blSingleSettingsBinding3.optionsNames[0] = _stringValue.Value;
+            audioEnableBinding.optionsNames[0] = _stringValue.Value;
             _stringValue = UILocalizedStatic.GetData<StringType>(uItableName, "UI_37", language);
-            blSingleSettingsBinding3.optionsNames[1] = _stringValue.Value;
+            audioEnableBinding.optionsNames[1] = _stringValue.Value;
         }
 
         private IEnumerator delayedInit()
