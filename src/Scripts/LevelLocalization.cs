@@ -69,8 +69,7 @@ public class LevelLocalization : MonoBehaviour
     {	
     	//language
         _valI = GameData.GetData<IntType>(gameDataTableName, runTimeData, "languageID");
-        int tempLanguage = _valI.Value;
-        switch(tempLanguage)
+        switch(_valI.Value)
         {
             case 0:
                 language = "english";

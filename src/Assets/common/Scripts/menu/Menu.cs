@@ -133,8 +133,6 @@ namespace ChartUtil.Demo
 
         private void Start()
         {
-            string unityVersion = Application.version;
-
             if (tgsData.demo)
             {
                 eaVersion.text = "Demo Version " + Application.version;
@@ -841,12 +839,11 @@ namespace ChartUtil.Demo
         public void refreshLocalization1()
         {
             _valI = GameData.GetData<IntType>(gameDataTableName, runTimeData, "languageID");
-            int languageBen = _valI.Value;
 
             
             
 
-            switch (languageBen)
+            switch (_valI.Value)
             {
                 case 0:
                     language = "english";
