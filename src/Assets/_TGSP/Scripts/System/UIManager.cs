@@ -290,7 +290,7 @@ namespace ChartUtil.Demo {
 					}
 				}
 				_valI = GameState.GetData<IntType>(gameStateTableName,globals,"level");
-				int currentmodifier = _valI.Value;
+				int currentLevel = _valI.Value;
 				_valI = LandProperties.GetData<IntType>(landPropertiesTableName,landID,"level");
 				_child = farmland[i-1].transform.Find("level");
 				Image _farmimage = farmland[i-1].GetComponent<Image>();
@@ -305,7 +305,7 @@ namespace ChartUtil.Demo {
 					TextMeshPro _firstLineP = _child.GetComponent<TextMeshPro>();
 					_firstLineP.text = entryName;
 				}else{
-					if(currentmodifier >= _valI.Value){
+					if(currentLevel >= _valI.Value){
 						_farmimage.raycastTarget = true;
 						_child.gameObject.SetActive(false);
 					}else{
@@ -2458,8 +2458,8 @@ namespace ChartUtil.Demo {
 			_stringValue = UILocalizedStatic.GetData<StringType>(uItableName,entryName,tgsData.language); 
 			level.text = _stringValue.Value;
 			_valI = GameState.GetData<IntType>(gameStateTableName,globals ,"level"); 
-			int _modifier = _valI.Value;
-			if(_modifier == 1){
+			int _level = _valI.Value;
+			if(_level == 1){
 				_valI1 = GameState.GetData<IntType>(gameStateTableName,globals ,"targetMoney"); 
 				int _target = _valI1.Value;
 				_target = _target + tgsData.todaySales;
@@ -2475,7 +2475,7 @@ namespace ChartUtil.Demo {
 			}
 			double _sb = System.Math.Round((double)_game, 1);
 			rating.text = _sb.ToString();
-			if(_modifier == 2){
+			if(_level == 2){
 				_challengeLoader._levelBarT.text = _sb.ToString()+" Stars";
 				_challengeLoader._levelProgressBar.value = _game/2;
 			}
@@ -2583,7 +2583,7 @@ StartCoroutine(sMessage(_canvasGroup));
 			for(int i=1;i<=noOfFarmlands;i++){
 				landID = "land"+i.ToString();
 				_valI = GameState.GetData<IntType>(gameStateTableName,globals ,"level"); 
-				int currentmodifier = _valI.Value;
+				int currentLevel = _valI.Value;
 				_valI = LandProperties.GetData<IntType>(landPropertiesTableName,landID,"level");
 				_child = farmland[i-1].transform.Find("level");
 				Image _farmimage = farmland[i-1].GetComponent<Image>();
@@ -2598,7 +2598,7 @@ StartCoroutine(sMessage(_canvasGroup));
 					TextMeshPro _firstLineP = _child.GetComponent<TextMeshPro>();
 					_firstLineP.text = entryName;
 				}else{
-					if(currentmodifier >= _valI.Value){
+					if(currentLevel >= _valI.Value){
 						_farmimage.raycastTarget = true;
 						_child.gameObject.SetActive(false);
 					}else{
