@@ -471,14 +471,14 @@ namespace ChartUtil.Demo {
 						_stringValue = FacilitySlots.GetData<StringType>(facilitySlotsTableName, slot, "facilityID"); 
 						if(_stringValue.Value == "facility1" && _valI.Value < 0){
 							_valI = GameState.GetData<IntType>(gameStateTableName,globals ,"maxWorkers"); 
-							int maxWorkk = _valI.Value;
-							maxWorkk = maxWorkk + workerinQuarter;
+							int _maxWorkers = _valI.Value;
+							_maxWorkers = _maxWorkers + workerinQuarter;
 							_valI = GameState.GetData<IntType>(gameStateTableName,globals ,"workers"); 
-							int _worksss = _valI.Value;
-							_worksss = _worksss + workerinQuarter;
-							Debug.Log("_workers"+_worksss.ToString());
-							GameState.SetData(gameStateTableName, globals, "maxWorkers", new IntType(maxWorkk));
-							GameState.SetData(gameStateTableName, globals, "workers", new IntType(_worksss));
+							int _works = _valI.Value;
+							_works = _works + workerinQuarter;
+							Debug.Log("_workers"+_works.ToString());
+							GameState.SetData(gameStateTableName, globals, "maxWorkers", new IntType(_maxWorkers));
+							GameState.SetData(gameStateTableName, globals, "workers", new IntType(_works));
 						}
 						// spawning a holing area initial
 						if(_stringValue.Value == "facility2"){
@@ -1759,11 +1759,11 @@ namespace ChartUtil.Demo {
 								_val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, oldID, "quality");
 								float _quality = _val.Value;
 								_aOrder.quality = _val.Value;
-								int _iV = 0;
-								_iV = _aOrder.kgs * (int)_storeLoader.checkprice(_teaType, _quality);
+								int _orderValue = 0;
+								_orderValue = _aOrder.kgs * (int)_storeLoader.checkprice(_teaType, _quality);
 								_orderGenerator.orderCache[index].GetComponent<Button>().interactable = false;
 								_aOrder._enabled = false;
-								_orderGenerator.orderItemDelivered(_iV, index);
+								_orderGenerator.orderItemDelivered(_orderValue, index);
 								_val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, oldID, "kgs");
 								oldKgs = _val.Value;
 								remainingKgs = _val.Value - dropKgs;
@@ -2469,15 +2469,15 @@ namespace ChartUtil.Demo {
 				GameState.SetData(gameStateTableName,globals,"targetMoney",new IntType(_target));
 			}
 			_val = GameState.GetData<FloatType>(gameStateTableName,globals ,"avgRating"); 
-			float _game = _val.Value;
-			if(float.IsNaN(_game)){
-				_game = 0;
+			float _avgRating = _val.Value;
+			if(float.IsNaN(_avgRating)){
+				_avgRating = 0;
 			}
-			double _sb = System.Math.Round((double)_game, 1);
-			rating.text = _sb.ToString();
+			double _roundedRating = System.Math.Round((double)_avgRating, 1);
+			rating.text = _roundedRating.ToString();
 			if(_level == 2){
-				_challengeLoader._levelBarT.text = _sb.ToString()+" Stars";
-				_challengeLoader._levelProgressBar.value = _game/2;
+				_challengeLoader._levelBarT.text = _roundedRating.ToString()+" Stars";
+				_challengeLoader._levelProgressBar.value = _avgRating/2;
 			}
 			crowdRefresh();
 		}
@@ -2560,9 +2560,9 @@ namespace ChartUtil.Demo {
             createdButton.GetComponent<TextMeshProUGUI>().text = message;
             if (warningCache.Count >= 5)
             {
-                GameObject _Der = warningCache[0];
+                GameObject _oldest = warningCache[0];
                 warningCache.RemoveAt(0);
-                Destroy(_Der);
+                Destroy(_oldest);
             }
             warningCache.Add(createdButton);        
 
@@ -2632,7 +2632,7 @@ StartCoroutine(sMessage(_canvasGroup));
 				if (LeafProperties.EntryExists(leafPropertiesTableName, oldID))
 				{
 					_stringValue = LeafProperties.GetData<StringType>(leafPropertiesTableName, oldID, "factoryID");
-					string _facotryID = _stringValue.Value;
+					string _factoryID = _stringValue.Value;
 					_valB = LeafProperties.GetData<BoolType>(leafPropertiesTableName, oldID, "factory");
 					if (_valB.Value && _transferfromLeafID < 100)
 					{
@@ -2651,9 +2651,9 @@ StartCoroutine(sMessage(_canvasGroup));
 
 						_child = holdingH.transform.Find("coin");
 						_child.gameObject.SetActive(false);
-						 _valB = FactorySlots.GetData<BoolType>(factorySlotsTableName, _facotryID, "machineOn");
+						 _valB = FactorySlots.GetData<BoolType>(factorySlotsTableName, _factoryID, "machineOn");
 						if(_valB.Value){
-							 FactorySlots.SetData(factorySlotsTableName, _facotryID, "machineOn", new BoolType(false));
+							 FactorySlots.SetData(factorySlotsTableName, _factoryID, "machineOn", new BoolType(false));
 							holdingH.GetComponent<HoldingAreaSelectButton>().machineOn = false;
 							_valI = GameState.GetData<IntType>(gameStateTableName, globals, "workers");
 							int _works = _valI.Value;
@@ -2663,7 +2663,7 @@ StartCoroutine(sMessage(_canvasGroup));
 							    _child = holdingH.transform.Find("isoIconRoot/machine"); 
 							    Animator _anim = _child.GetComponent<Animator>();
 							    _anim.SetTrigger("idle");
-						FactorySlots.SetData(factorySlotsTableName, _facotryID, "leafCollectionID", new StringType("leafCollection0"));
+						FactorySlots.SetData(factorySlotsTableName, _factoryID, "leafCollectionID", new StringType("leafCollection0"));
 					}
 					else if (_transferfromLeafID >= 100) 
 					{
