@@ -339,7 +339,7 @@ namespace ChartUtil.Demo {
 						_stringValue = FactorySlots.GetData<StringType>(factorySlotsTableName, slot, "machineID");
 						GameObject go = Machine.GetData<ResourceType>(machineTableName,_stringValue.Value,"prefab").Load() as GameObject;
 						_child = holdingArea[j-1].transform.Find("isoIconRoot");
-						createdMachine = Instantiate(go, new Vector3(0f, 0f, 0f), Quaternion.identity, _child) as GameObject;
+						createdMachine = Instantiate(go, new Vector3(0f, 0f, 0f), Quaternion.identity, _child);
 						_createdMachine = createdMachine.GetComponent<RectTransform>();
 						_createdMachine.anchoredPosition = new Vector2(0f, 0f);
 						_createdMachine.name = "machine";
@@ -449,7 +449,7 @@ namespace ChartUtil.Demo {
 					 _stringValue = FacilitySlots.GetData<StringType>(facilitySlotsTableName, slot, "facilityID"); 
 					 GameObject go = Facility.GetData<ResourceType>(facilityTableName,_stringValue.Value,"prefab").Load() as GameObject;
 					 _child = facilityArea[i-1].transform.Find("isoIconRoot");
-					 createdFacility = Instantiate(go, new Vector3(0f, 0f, 0f), Quaternion.identity, _child) as GameObject;
+					 createdFacility = Instantiate(go, new Vector3(0f, 0f, 0f), Quaternion.identity, _child);
 					 _createdFacility = createdFacility.GetComponent<RectTransform>();
 					 _createdFacility.anchoredPosition = new Vector2(0f, 0f);
 					 _createdFacility.name = "facility";
@@ -2556,7 +2556,7 @@ namespace ChartUtil.Demo {
 		    TextMeshProUGUI _firstLine = _child.GetComponent<TextMeshProUGUI>();
 			_canvasGroup.alpha = 1;
 			_firstLine.text = message;
-            createdButton = Instantiate(warningMessagePrefab, new Vector3(0f, 0f, 0f), Quaternion.identity, warningMessageRoot.transform) as GameObject;
+            createdButton = Instantiate(warningMessagePrefab, new Vector3(0f, 0f, 0f), Quaternion.identity, warningMessageRoot.transform);
             createdButton.GetComponent<TextMeshProUGUI>().text = message;
             if (warningCache.Count >= 5)
             {
