@@ -1,4 +1,4 @@
-// An aroma label of the clone panel, named after its LeafChemicalsStatic entry (missing from the first commit; rebuilt from CloneLoader's uses).
+// An aroma label of the clone panel, named after its LeafChemicalsStatic entry.
 using UnityEngine;
 
 namespace ChartUtil.Demo

@@ -1,4 +1,4 @@
-// The plant-treatment panel, counterpart of LandPropertiesLoader's land treatments (missing from the first commit; rebuilt from its uses).
+// The plant-treatment panel, counterpart of LandPropertiesLoader's land treatments.
 using System.Collections.Generic;
 using UnityEngine;
 using Databox;

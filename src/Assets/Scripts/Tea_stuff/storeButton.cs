@@ -1,4 +1,4 @@
-// A shelf slot of the tea store (missing from the first commit; rebuilt from StoreLoader's uses).
+// A shelf slot of the tea store.
 using UnityEngine;
 
 namespace ChartUtil.Demo

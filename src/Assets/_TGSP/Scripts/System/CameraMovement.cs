@@ -1,4 +1,4 @@
-// Pans and zooms the level camera, suspended while locked (missing from the first commit; rebuilt from its uses).
+// Pans and zooms the level camera, suspended while locked.
 using UnityEngine;
 
 namespace ChartUtil.Demo

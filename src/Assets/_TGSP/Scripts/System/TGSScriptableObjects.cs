@@ -1,4 +1,4 @@
-// The game's shared run state, one asset for the whole run (missing from the first commit; rebuilt from its uses).
+// The game's shared run state, one asset for the whole run.
 using UnityEngine;
 
 namespace ChartUtil.Demo

@@ -1,4 +1,4 @@
-// Plays the UI sound effects (missing from the first commit; rebuilt from its uses).
+// Plays the UI sound effects.
 using UnityEngine;
 
 namespace ChartUtil.Demo

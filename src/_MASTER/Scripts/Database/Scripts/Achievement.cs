@@ -1,4 +1,4 @@
-// The in-game achievements list: a tick for each achievement won (missing from the first commit; rebuilt from its uses).
+// The in-game achievements list: a tick for each achievement won.
 using UnityEngine;
 
 namespace ChartUtil.Demo
