@@ -527,7 +527,6 @@ namespace ChartUtil.Demo
                         entryName = "leafCollection" + tgsData._currentlySelectedLeafID.ToString();
                         selectedID = tgsData._currentlySelectedLeafID;
                         _val = LeafProperties.GetData<FloatType>(leafPropertiesTableName, entryName, "kgs");
-                        double kgs = System.Math.Round(_val.Value, 1);
 						_productKgs = _val.Value;
                         _valI = LeafProperties.GetData<IntType>(leafPropertiesTableName, entryName, "leafType");
                         _leafTypeSelected = _valI.Value;
